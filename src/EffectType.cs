@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Values are sequential, so inserting a member renumbers every one after it.
+/// </summary>
+public enum EffectType
+{
+	NONE = 0,
+	CANDY_COLLECTED,
+	SUGAR_RUSH_POWERUP_COLLECTED,
+	MONSTER_COSTUME_POWERUP_COLLECTED,
+	FREEZE_POWERUP_COLLECTED,
+	TOUCH_INDICATOR,
+	WARNING,
+	ARROW_INDICATOR,
+	CORRECT_INDICATOR,
+	CORRECT_STATIC_INDICATOR,
+	WRONG_INDICATOR,
+	WRONG_STATIC_INDICATOR,
+	POOF,
+	SUGAR_RUSH_GLOW,
+	ITEM_SPAWN,
+}
