@@ -8,45 +8,6 @@ public enum CharacterType
 	MONSTER
 };
 
-public enum HeroType
-{
-	HARRY,
-	LARRY,
-	NONE
-};
-
-public enum MonsterType
-{
-	NONE,
-	FRANKENSTEIN,
-	GHOST,
-	GRIM_REAPER,
-	JACK_O_LANTERN,
-	MUMMY,
-	SCARECROW,
-	VAMPIRE,
-	WEREWOLF,
-	WITCH,
-	ZOMBIE
-};
-
-public enum LookDirection
-{
-	NONE,
-	LEFT,
-	RIGHT
-}
-
-public enum MovementDirection
-{
-	NONE,
-	LEFT,
-	RIGHT,
-	UP,
-	DOWN,
-	UNIDIRECTIONAL
-};
-
 // Character image state denotes which image is being used for rendering
 // among the frame sprite, side view sprite, animation sprite, etc.
 public enum CharacterImageState
@@ -445,10 +406,9 @@ public class Character : MonoBehaviour
 					}
 				}
 
-				// The angle advances only for power-up types in the MONSTER_COSTUME..CANDY_BASKET
-				// range of the PowerupType enum. For other types the angle stays put and the alpha
-				// computed below stays constant.
-				if(m_powerupType >= PowerupType.MONSTER_COSTUME && m_powerupType <= PowerupType.CANDY_BASKET)
+				// The angle advances for the power-up types in the SUGAR_RUSH..CANDY_BASKET range of
+				// the PowerupType enum.
+				if(m_powerupType >= PowerupType.SUGAR_RUSH && m_powerupType <= PowerupType.CANDY_BASKET)
 				{				
 					m_powerupEffectAngle += 5.0f;
 				}
@@ -569,10 +529,12 @@ public class Character : MonoBehaviour
 			SetCharacterImageDepth(CharacterImageState.CHARACTER_SIDE_VIEW_ANIMATED, 30);
 		}
 		
-		// m_characterAI is dereferenced without a null check here, and Setup creates it only for
-		// non-hero characters.
-		m_characterAI.Reset(false);
-		m_characterAI.ResetBehaviour(false);
+		// Setup creates m_characterAI only for non-hero characters.
+		if(null != m_characterAI)
+		{
+			m_characterAI.Reset(false);
+			m_characterAI.ResetBehaviour(false);
+		}
 		// Passing true puts Scarecrow and Vampire back into their normal movement images before
 		// the state is set below.
 		ChangeCharacterBehaviour(true);

@@ -18,7 +18,7 @@ public class CollectibleItem : MonoBehaviour
 	/// <summary>
 	/// Read for power-ups only. Coins ignore it.
 	/// </summary>
-	public HeroType m_takenByCharacter = HeroType.WENDY; // used only by powerups
+	public HeroType m_takenByCharacter = HeroType.NONE; // used only by powerups
 	
 	
 	public string m_spritefile = string.Empty;
@@ -26,7 +26,7 @@ public class CollectibleItem : MonoBehaviour
 	
 	public int m_spawnPointIndex = 0;
 	
-	public PowerupType m_powerupType = PowerupType.BLUNDERBUSS;
+	public PowerupType m_powerupType = PowerupType.NONE;
 	
 	// variables for the animated movement:
 	private bool m_startMovement = false;

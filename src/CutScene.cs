@@ -195,8 +195,7 @@ public class CutScene : MonoBehaviour {
             AudioManager.PlayMusic(MusicFile.MAIN_MENU_BG, true);
         }
 
-        // In-game notifications are paused for the whole cutscene. Nothing shown here resumes
-        // them.
+        // In-game notifications are paused for the whole cutscene; leaving it resumes them.
         NotificationManager.Instance.PauseNotificationDisplay(true);
     }
 	
@@ -613,6 +612,7 @@ public class CutScene : MonoBehaviour {
             {
 				GamePlayerInfo.SceneToLoad = "ScreenManager";
 				GamePlayerInfo.ScreenToLoad = SubScreenID.MainMenu;
+				NotificationManager.Instance.PauseNotificationDisplay(false);
                 Application.LoadLevel("Loading");
                 return;
             }
@@ -727,6 +727,7 @@ public class CutScene : MonoBehaviour {
             {
 				GamePlayerInfo.SceneToLoad = "ScreenManager";
 				GamePlayerInfo.ScreenToLoad = SubScreenID.MainMenu;
+				NotificationManager.Instance.PauseNotificationDisplay(false);
                 Application.LoadLevel("Loading");
                 return ;
             }

@@ -1,35 +1,11 @@
 using UnityEngine;
 
-/// <summary>
-/// Declaration order is what the priority numbers follow, so code comparing these values with &lt;
-/// or &gt; depends on it; insert new devices only at the matching position.
-/// </summary>
-public enum Device
-{
-	NONE,			// Priority:
-	IPAD1,			// 1
-	IPHONE_1G,		// 2
-	IPOD_TOUCH_1G,	// 3
-	IPHONE_3G,		// 4
-	IPOD_TOUCH_2G,	// 5
-	IPHONE_3GS,		// 6
-	IPOD_TOUCH_3G,	// 7
-	IPHONE_4,		// 8
-	IPOD_TOUCH_4G,	// 9
-	IPAD2_3G,		// 10
-	IPAD2_WiFi,		// 11
-	IPHONE_4s,		// 12
-	IPAD3_WiFi,		// 13
-	IPAD3_4G,		// 14
-	IPHONE_5,		// 15
-};
-
 public class DeviceManager
 {
 	protected static DeviceManager s_Instance = null;
 	/// <summary>
-	/// Created lazily on first access, so code that reads CurrentDevice before Initialize runs gets
-	/// NONE, the default of the enum.
+	/// Created lazily on first access; creating it runs Initialize, so both devices are classed
+	/// from the screen before any code reads them.
 	/// </summary>
 	public static DeviceManager Instance
 	{
@@ -43,6 +19,7 @@ public class DeviceManager
 	
 	private DeviceManager()
 	{
+		Initialize();
 	}
 	
 	public Device CurrentDevice
@@ -64,12 +41,53 @@ public class DeviceManager
 	private Device m_currentReferenceDevice;
 	
 	/// <summary>
-	/// Both values are fixed here rather than detected, so every device-specific branch, such as
-	/// the 88-unit floor shift for IPHONE_5 on vertical levels, follows these two assignments.
+	/// The screen's resolution class, whichever way the device is held: the Android classes by
+	/// their pixel sizes, UNKNOWN for any other size.
+	/// </summary>
+	public Device ActualDevice
+	{
+		get
+		{
+			int longSide = System.Math.Max(Screen.width, Screen.height);
+			int shortSide = System.Math.Min(Screen.width, Screen.height);
+			if(longSide == 480 && shortSide == 320)
+				return Device.HVGA;
+			if(longSide == 800 && shortSide == 480)
+				return Device.WVGA;
+			if(longSide == 854 && shortSide == 480)
+				return Device.FWVGA;
+			if(longSide == 1024 && shortSide == 600)
+				return Device.WSVGA;
+			if(longSide == 1280 && shortSide == 800)
+				return Device.WXGA;
+			return Device.UNKNOWN;
+		}
+	}
+	
+	/// <summary>
+	/// Classes the screen as the device whose layout the screens follow, by its long side over its
+	/// short side, so either orientation gives the same class: 4:3 an iPad, 3:2 an iPhone (retina
+	/// from 960x640), anything wider the IPHONE_5's 16:9, which the Android classes refine.
+	/// </summary>
+	public void UpdateRefDeviceByGameResolution(bool isLandscape)
+	{
+		int longSide = System.Math.Max(Screen.width, Screen.height);
+		int shortSide = System.Math.Min(Screen.width, Screen.height);
+		float aspectRatio = (float)longSide / shortSide;
+		if(aspectRatio < 1.45f)
+			m_currentReferenceDevice = (shortSide >= 1536) ? Device.IPAD_RETINA : Device.IPAD;
+		else if(aspectRatio < 1.55f)
+			m_currentReferenceDevice = (shortSide >= 640) ? Device.IPHONE_RETINA : Device.IPHONE;
+		else
+			m_currentReferenceDevice = Device.IPHONE_5;
+	}
+	
+	/// <summary>
+	/// Classes the screen: the device by its resolution, the reference device by its shape.
 	/// </summary>
 	public void Initialize()
 	{
-		m_currentDevice = Device.IPHONE_4;
-		m_currentReferenceDevice = Device.IPAD3_WiFi;	
+		m_currentDevice = ActualDevice;
+		UpdateRefDeviceByGameResolution(Screen.width > Screen.height);
 	}
 }

@@ -561,7 +561,7 @@ public partial class Game : MonoBehaviour
 					}
 				}
 			}
-			else if (m_tutorials.CurrentInstruction.state == Instruction.State.INITIAL || m_tutorials.CurrentInstruction.state == Instruction.State.END)
+			else if (m_tutorials.CurrentInstruction.state == Instruction.State.NONE || m_tutorials.CurrentInstruction.state == Instruction.State.END)
 			{
 				tapped = false;
 			}
@@ -906,7 +906,7 @@ public partial class Game : MonoBehaviour
 		
 		if (null != m_telePortAnim)
 		{
-			m_telePortAnim.Show(true, m_storeManager.GetCurrentUpgradeLevel(PowerupType.TELEPORTATION_HAT));
+			m_telePortAnim.Show(true, m_currentTeleportsAvailable - 1);
 			m_telePortAnim.SetPosition(m_heroCharacter.m_position);
 		}
 	}

@@ -538,8 +538,7 @@ public partial class Game : MonoBehaviour
                         topLeftPos.x -= 10;
                     }
 
-                    else if ((DeviceManager.Instance.CurrentReferenceDevice == Device.IPHONE_5) ||
-                        (DeviceManager.Instance.CurrentReferenceDevice == Device.WVGA))
+                    else if (DeviceManager.Instance.CurrentReferenceDevice == Device.IPHONE_5 && DeviceManager.Instance.ActualDevice == Device.WVGA)
                     {
                         topLeftPos.x -= 58;
                     }

@@ -1274,7 +1274,7 @@ public partial class Game : MonoBehaviour
 				// enum changes which states count as coming through a door.
 				if((character.CurrentFloor == floor) &&		//same floor
 					(character.TargetDoorIndex == door) &&	//same door
-					(character.CharacterState >= CharacterState.MOVES_LEFT_SMALL && character.CharacterState <= CharacterState.SPAWNING)) //in relavent states
+					(character.CharacterState >= CharacterState.WAITING_FOR_TARGET_DOOR_TO_OPEN && character.CharacterState <= CharacterState.TARGET_DOOR_CLOSING)) //in relavent states
 				{
 					return true;
 				}

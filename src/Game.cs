@@ -1,7 +1,877 @@
 using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
 
 public partial class Game : MonoBehaviour
 {
+	/// <summary>
+	/// Screen kinds MoreGames picks its layout by.
+	/// </summary>
+	public enum ScreenType
+	{
+		NONE,
+		NORMAL_DISPLAY,
+		RETINA_DISPLAY,
+		IPAD_DISPLAY,
+		IPAD_RETINA_DISPLAY
+	}
+
+	#region Constants
+	// HUD, overlay and divider sprites are stretched to this width whatever the orientation.
+	private const float SCREEN_SCALE_X = 1280.0f;
+	// Floors are 120 units apart.
+	private const float FLOOR_HEIGHT = 120.0f;
+	// Survival clock start and cap. Layout reads it as 60 too (seconds per minute, half a floor
+	// height, the stopwatch x), so it stays 60.
+	private const float SURVIVAL_MODE_TIME = 60.0f;
+	// The survival clock warns (sound, flashing time) from this many seconds left.
+	private const float SURVIVAL_WARNING_TIME = 10.0f;
+	// Time given back for each survival round completed; SurvivalTransition announces it.
+	public const float SURVIVAL_MODE_ROUND_COMPLETE_TIME_TO_ADD = 10.0f;
+	// Night mode flicker steps; the flicker relies on 1 < 2 < 0.3 < 4.
+	private const float FLICKER_TIME_1 = 0.1f;
+	private const float FLICKER_TIME_2 = 0.2f;
+	private const float FLICKER_TIME_4 = 0.4f;
+	private const float FLICKER_TIME_6 = 0.6f;
+	private const float FLICKER_TIME_7 = 0.7f;
+	// After the hero's floor, the other floors fade in over this time.
+	private const float SHOW_OTHER_FLOORS_TIME = 1.0f;
+	// Grace period after a survival catch.
+	private const float INVINCIBILITY_TIME = 3.0f;
+	// A survival orientation is kept for this many rounds plus one, then flipped.
+	private const int MAX_TIMES_IN_ONE_ORIENTATION = 2;
+	// The rotate-device alert stays for 2.5 s, as in MatchGame.
+	private const float ROTATE_ALERT_TIME = 2.5f;
+	// Night mode: the lights stay on for one of these times, then go off for one of the others.
+	private static readonly float[] NIGHT_MODE_LIGHT_ON_TIME = { 4.0f, 5.0f, 6.0f };
+	private static readonly float[] NIGHT_MODE_LIGHT_OFF_TIME = { 2.0f, 3.0f };
+	// Door x slots: three across a horizontal floor, two across a vertical one.
+	private static float[] m_horizontalDoorX = { 160.0f, 480.0f, 800.0f };
+	private static float[] m_verticalDoorX = { 160.0f, 480.0f };
+	// The hero starts the unfreeze shake this long before a freeze ends (Character.Update).
+	private const float UNFREEZE_SHAKE_TIME = 2.0f;
+	// The teleport shrinks the hero away and grows him back at this many scale units a second.
+	private const float TELEPORTATION_SCALE_SPEED = 3.0f;
+	// Memory mini-game levels are lost when this time has elapsed before all candies are taken.
+	private const float MINI_GAME_1_TIME_LIMIT = 60.0f;
+	// A result dialog waits this long so the end of the level can be seen.
+	private const float RESULT_DIALOG_DELAY = 1.0f;
+	#endregion
+
+	#region Fields
+	// Prefabs the scene fills.
+	public GameObject m_characterPrefab;
+	public GameObject m_doorPrefab;
+	public GameObject m_hidingSpotPrefab;
+	public GameObject m_effectPrefab;
+	public GameObject m_timedTextPrefab;
+
+	// Services
+	private GameObject m_cameraMain;
+	private DialogManager m_dialogManager;
+	private StoreManager m_storeManager;
+	private AchievementsInfo m_achievementsInfo;
+	private SessionLevelInfo m_currentSessionLevelInfo;
+	private CollectibleItemManager m_collectibleItemManager;
+	private EffectManager m_effectManager;
+	private LevelParser m_levelParser;
+	private LevelInfo m_levelInfo;
+	private InGameTutorials m_tutorials;
+	private HelpInGame m_helpInGame;
+	private SurvivalTransition m_survivalTransition;
+	private TelePortationAnim m_telePortAnim;
+	private LivesStorePopup m_livesStorePopup;
+	private TouchFloorInfo m_touchFloorInfo;
+	private LifeAnimation m_lifeLostAnim;
+	private Hashtable m_telePortInformationHash;
+
+	// Characters and pools
+	private HeroAsset m_heroAsset;
+	private Character m_heroCharacter;
+	private HidingSpot m_currentHidingSpot;
+	private List<MonsterAsset> m_monsterAssetList;
+	private List<HidingSpotAsset> m_hidingSpotAssetList;
+	private List<DoorPair> m_doorPairsList;
+	private List<FloorSprite> m_floorSpriteList;
+	private List<FloorDividerSprite> m_floorDividerList;
+	private List<FloorFillersSprite> m_floorFillersList;
+	private List<FloorFillersSprite> m_floorFillers2List;
+	private List<NightModeOverlaySprite> m_nightModeOverlayList;
+	private List<FloorPillarsSprite> m_floorPillarsList;
+	private List<FloorRect> m_floorRectList;
+	private int[] m_hidingSpotCountInFloors;
+	private List<float> m_survivalRoundsTime;
+
+	// Sprites and texts
+	private gtSprite[] m_floorOverlays;
+	private gtSprite[] m_sprDoorHighlight;
+	private gtSprite[] m_sprFloorHeroPresentGlow;
+	private gtSprite[] m_sprTeleportationHat;
+	private gtSprite m_sprTeleportationHatToUse;
+	private gtSprite m_fillerBgHorizontal;
+	private gtSprite m_fillerBgVertical;
+	private gtSprite m_fillerRoofHorizontal;
+	private gtSprite m_fillerRoofVertical;
+	private gtSprite m_blackBarLeft;
+	private gtSprite m_blackBarRight;
+	private gtSprite m_spriteHudBg;
+	private gtSprite m_spriteHudCandyIcon;
+	private gtSprite m_spriteHudTimeIcon;
+	private gtSprite m_spriteHudTimeFreezeIcon;
+	private gtSprite m_bestTrophyIcon;
+	private gtSprite m_spriteLightningIcon;
+	private gtSprite m_sprLives;
+	private gtSprite m_tapBG;
+	private gtSprite m_survivalRoundEndOverlay;
+	private gtSprite m_rotateAlertBG;
+	private gtSprite m_rotateAlertImage;
+	private gtAnimatedSprite m_heroWinLevelAnim;
+	private DynamicText m_dynTextCandiesCollected;
+	private DynamicText m_dynTextLevelTime;
+	private DynamicText m_dynTextLevelTimeBestInfo;
+	private DynamicText m_dynTextLevelInfo;
+	private DynamicText m_dynTextSurvivalBestScore;
+	private DynamicText m_dynLivesText;
+	private DynamicText m_dynTextTeleportationHatRemainingTimer;
+	private Text m_tapText;
+	private Button m_butPause;
+
+	// Layout
+	private Rect m_screenBounds;
+	private Rect m_characterAndFillerBounds;
+	private Vector2 m_hudLifePositionHorizontal;
+	private Vector2 m_hudLifePositionVertical;
+	private string m_doorsInFloorInfo;
+
+	// State
+	private GameMode m_gameMode;
+	private GameState m_gameState;
+	private GameState m_prevGameState;
+	private MiniGameState m_miniGameState;
+	private FloorHighlightState m_floorHighlightState;
+	private NightModeState m_nightModeState;
+	private NightModeState m_nightModeStateBeforeFlicker;
+	private MonsterType m_monsterCaughtType;
+	private LevelOrientation m_previousLevelOrientation;
+
+	private float m_levelTimeElapsed;
+	private float m_levelTimer;
+	private float m_levelWarningTimeElapsed;
+	private float m_timeIconCurrentScaleValue;
+	private float m_timeInHidingSpot;
+	private float m_survivalRoundTimeElapsed;
+	private float m_inTeleportationHatTimeElapsed;
+	private float m_gameTimerStoppedTimeElapsed;
+	private float m_invincibilityTimeElapsed;
+	private float m_floorHighlightTimeElapsed;
+	private float m_nightModeEffectTimeElapsed;
+	private float m_nightModeWaitTime;
+	private float m_nightModeFadeTimeElapsed;
+	private float m_nightModeFlickerTimeElapsed;
+	private float m_nightModeOverlayAlpha;
+	private float m_rotateAlertTimer;
+	private float m_heroCharacterScale;
+	private float m_resultDialogDelay;
+
+	private int m_currentLives;
+	private int m_currentRoundLivesBought;
+	private int m_currentTeleportsAvailable;
+	private int m_survivalRoundsCompleted;
+	private int m_scoredInSurvivalWithoutPowerups;
+	private int m_shownHeroLevelWinAnimCount;
+	private int m_orientationChangeCount;
+	private int m_nightModeStateIndex;
+
+	private bool m_bMovingCharacter;
+	private bool m_bShowTouchIndicator;
+	private bool m_beatenHighScoreThisLevel;
+	private bool m_gotBestTimeThisLevel;
+	private bool m_completedShowingLevelWinAnimation;
+	private bool m_shownHeroLevelWinAnim;
+	private bool m_isMiniGameLevel;
+	private bool m_timeScaleUp;
+	private bool m_playingWarningTimerSound;
+	private bool m_teleportationHatEnabled;
+	private bool m_showTeleportationHat;
+	private bool m_telePortationAnimationEnabled;
+	private bool m_telePortAppearing;
+	private bool m_stopGameTimer;
+	private bool m_pauseGameTime;
+	private bool m_invincibilityEnabled;
+	private bool m_pausedAllMonsterAnimation;
+	private bool m_pausedHeroAnimation;
+	private bool m_hidInHidingSpotInThisQuestLevel;
+	private bool m_frozenMonstersInLevel;
+	private bool m_nightModeFlickerEffectDone;
+	private bool m_loadNewSurvivalGame;
+	private bool m_showSurvivalHelp;
+	#endregion
+
+	/// <summary>
+	/// The services come first (the store before LoadResources, which asks it for the hat levels),
+	/// then the pools, then the first level. LoadLevel is called directly: ResetLevel needs a hero.
+	/// </summary>
+	void Start()
+	{
+		m_cameraMain = GameObject.FindGameObjectWithTag("MainCamera");
+
+		GameObject dialogManager = GameObject.Find("DialogManagerObject");
+		m_dialogManager = (DialogManager)dialogManager.GetComponent("DialogManager");
+
+		m_storeManager = StoreManager.Instance;
+		m_achievementsInfo = AchievementsManager.CurrentAchievementsInfo;
+		m_currentSessionLevelInfo = GameTrackingManager.CurrentSessionLevelInfo;
+
+		GameObject collectibleItemManager = GameObject.Find("CollectibleItemManager");
+		m_collectibleItemManager = (CollectibleItemManager)collectibleItemManager.GetComponent("CollectibleItemManager");
+
+		m_effectManager = new EffectManager();
+		m_collectibleItemManager.SetEffectManager(ref m_effectManager, ref m_effectPrefab);
+
+		m_levelParser = new LevelParser();
+		m_levelInfo = new LevelInfo();
+		m_tutorials = new InGameTutorials(this);
+		m_helpInGame = new HelpInGame();
+		m_survivalTransition = new SurvivalTransition();
+		m_survivalTransition.HideAll();
+		m_telePortAnim = new TelePortationAnim("Hero/harry_front", m_storeManager.GetMaxUpgradeLevel(PowerupType.TELEPORTATION_HAT));
+		m_livesStorePopup = new LivesStorePopup(m_storeManager);
+		m_touchFloorInfo = new TouchFloorInfo();
+
+		m_monsterAssetList = new List<MonsterAsset>();
+		m_hidingSpotAssetList = new List<HidingSpotAsset>();
+		m_doorPairsList = new List<DoorPair>();
+		m_floorSpriteList = new List<FloorSprite>();
+		m_floorDividerList = new List<FloorDividerSprite>();
+		m_floorFillersList = new List<FloorFillersSprite>();
+		m_floorFillers2List = new List<FloorFillersSprite>();
+		m_nightModeOverlayList = new List<NightModeOverlaySprite>();
+		m_floorPillarsList = new List<FloorPillarsSprite>();
+		m_floorRectList = new List<FloorRect>();
+		m_survivalRoundsTime = new List<float>();
+
+		if (GamePlayerInfo.SURVIVAL_MODE == GamePlayerInfo.CurrentModeSelected)
+		{
+			m_gameMode = GameMode.SURVIVAL;
+			m_showSurvivalHelp = true;
+		}
+		else
+		{
+			m_gameMode = GameMode.QUEST;
+		}
+
+		LoadResources();
+
+		// The start values ResetLevel gives every later level.
+		m_levelTimer = SURVIVAL_MODE_TIME;
+		m_timeScaleUp = true;
+		m_timeIconCurrentScaleValue = 1.0f;
+		m_completedShowingLevelWinAnimation = true;
+		m_monsterCaughtType = MonsterType.NONE;
+		m_prevGameState = GameState.NONE;
+		m_resultDialogDelay = RESULT_DIALOG_DELAY;
+		ResetLives();
+
+		// LoadLevel starts a tracking session for quest levels only; a survival run starts its own,
+		// as LoadNewSurvivalGame does.
+		if (m_gameMode == GameMode.SURVIVAL)
+		{
+			m_currentSessionLevelInfo.ResetValues();
+			GameTrackingManager.AddSession();
+			GameTrackingManager.CurrentSession.StartSession();
+		}
+
+		SetState(GameState.INITIALISING);
+		LoadLevel();
+	}
+
+	/// <summary>
+	/// The scene's state machine, as MatchGame.Update runs its own. While a dialog is open the game
+	/// waits; its results (restart, next level, new survival game) are acted on once it closes.
+	/// </summary>
+	void Update()
+	{
+		// No level is built yet, or the scene is being left for the match game.
+		if (m_gameState == GameState.NONE || m_gameState == GameState.INITIALISING)
+		{
+			return;
+		}
+
+		UpdateScreenOrientation();
+		UpdateGameScores();
+
+		if (null != m_dialogManager.DialogList && m_dialogManager.DialogList.Count != 0)
+		{
+			// A dialog opened over play (OnApplicationPause) pauses it as the pause button does.
+			if (m_gameState == GameState.STARTED)
+			{
+				PauseGame();
+			}
+			return;
+		}
+
+		if (m_dialogManager.LevelRestart)
+		{
+			m_dialogManager.LevelRestart = false;
+			StopCurrentSession(SessionResultTypeConsequence.RESTART);
+			AudioManager.SetMusicVolume(1.0f);
+
+			if (m_gameMode == GameMode.SURVIVAL)
+			{
+				LoadNewSurvivalGame();
+			}
+			else
+			{
+				RestartGame();
+
+				// The replay is a new attempt, tracked as LoadLevel tracks one.
+				m_currentSessionLevelInfo.ResetValues();
+				GameTrackingManager.AddSession();
+				GameTrackingManager.CurrentSession.StartSession();
+			}
+			return;
+		}
+
+		if (m_dialogManager.LoadNextLevel)
+		{
+			// The dialog has already moved GamePlayerInfo.CurrentLevelSelected on.
+			m_dialogManager.LoadNextLevel = false;
+			StopCurrentSession(SessionResultTypeConsequence.NEXT);
+			AudioManager.SetMusicVolume(1.0f);
+			LoadNextLevel();
+			return;
+		}
+
+		if (m_loadNewSurvivalGame)
+		{
+			m_loadNewSurvivalGame = false;
+			StopCurrentSession(SessionResultTypeConsequence.RESTART);
+			AudioManager.SetMusicVolume(1.0f);
+			LoadNewSurvivalGame();
+			return;
+		}
+
+		// The pause dialog has closed: play goes on from where it stopped.
+		if (m_gameState == GameState.PAUSED)
+		{
+			ResumeGame();
+		}
+
+		if (m_butPause.Update())
+		{
+			PauseGame();
+			ShowDialog(Dialog.Type.PAUSE);
+			return;
+		}
+
+		switch (m_gameState)
+		{
+		case GameState.ROTATE_DEVICE_ALERT:
+			{
+				if (m_rotateAlertTimer >= 0.0f)
+				{
+					m_rotateAlertTimer -= Time.deltaTime;
+				}
+				else
+				{
+					ShowRotateAlert(false);
+					SetState(GameState.SHOWING_CHARACTER_FLOOR_HIGHLIGHT);
+				}
+			}
+			break;
+		case GameState.SHOWING_CHARACTER_FLOOR_HIGHLIGHT:
+			{
+				HandleFloorHighlight();
+			}
+			break;
+		case GameState.HELP:
+			{
+				if (CheckTap())
+				{
+					m_helpInGame.ShowHelp(false);
+
+					// Levels 3 and 8 have a second card.
+					if (!m_helpInGame.AllHelpShowed)
+					{
+						HelpInfo();
+					}
+					else
+					{
+						m_showSurvivalHelp = false;
+						m_helpInGame.SurvivalHelp = false;
+
+						// From here on as HandleFloorHighlight goes on for a level without help.
+						if (m_gameMode == GameMode.QUEST && m_tutorials.IsTutorialLevel(m_levelInfo.currentLevel))
+						{
+							SetState(GameState.STARTED);
+						}
+						else if (m_gameMode == GameMode.SURVIVAL && m_survivalRoundsTime.Count == 0)
+						{
+							SetState(GameState.LIVES_STORE);
+						}
+						else
+						{
+							SetState(GameState.HANDLE_TAP_TO_CONTINUE);
+						}
+					}
+				}
+			}
+			break;
+		case GameState.HANDLE_TAP_TO_CONTINUE:
+			{
+				if (CheckTap())
+				{
+					UpdateHandleToTapResources(false);
+					SetState(GameState.STARTED);
+				}
+			}
+			break;
+		case GameState.LIVES_STORE:
+			{
+				if (m_livesStorePopup.Update())
+				{
+					int livesBought = m_livesStorePopup.LivesBought;
+					m_currentLives += livesBought;
+					m_currentRoundLivesBought += livesBought;
+
+					m_livesStorePopup.Show(false, LevelOrientation.NONE);
+					SetState(GameState.STARTED);
+				}
+			}
+			break;
+		case GameState.STARTED:
+			{
+				if (m_telePortationAnimationEnabled)
+				{
+					UpdateTelePortationAnimation();
+				}
+
+				m_tutorials.Update();
+
+				// Monsters wait while a tutorial instruction waits for the player; HandleTutorialTap
+				// lets them go once it is being performed.
+				if (IsTutorialLevel() && !m_tutorials.TutorialFinished && !m_tutorials.isStarted)
+				{
+					StopAllMonsterUpdates(true);
+				}
+
+				HandleInput();
+				UpdateGame();
+				UpdateMiniGameState();
+			}
+			break;
+		case GameState.FINISHED_SURVIVAL_ROUND:
+			{
+				UpdateSurvivalRoundTransition();
+			}
+			break;
+		case GameState.WON_LEVEL:
+		case GameState.LOST_LEVEL:
+		case GameState.LOST_MINI_GAME_1:
+		case GameState.FINISHED_SURVIVAL_GAME:
+		case GameState.FINISHED_SUB_MODE_IN_GAME:
+			{
+				if (m_resultDialogDelay > 0.0f)
+				{
+					m_resultDialogDelay -= Time.deltaTime;
+				}
+				else
+				{
+					// The session is stopped by the dialog's answer: restart or next level here, the
+					// way back to the menus in the dialog.
+					m_resultDialogDelay = RESULT_DIALOG_DELAY;
+					UpdateCurrentSessionInfo();
+					ShowDialog(GetResultDialogType());
+				}
+			}
+			break;
+		}
+	}
+
+	private void PauseGame()
+	{
+		m_prevGameState = m_gameState;
+		SetState(GameState.PAUSED);
+		HandleLoopingGameAudio(false, true);
+		AudioManager.SetMusicVolume(0.3f);
+	}
+
+	/// <summary>
+	/// Only play itself is set up again; every other state keeps what it shows, with updates still
+	/// stopped as they were.
+	/// </summary>
+	private void ResumeGame()
+	{
+		GameState state = m_prevGameState;
+		m_prevGameState = GameState.NONE;
+
+		HandleLoopingGameAudio(false, false);
+		if (!IsResultState(state))
+		{
+			AudioManager.SetMusicVolume(1.0f);
+		}
+
+		if (state == GameState.STARTED)
+		{
+			SetState(GameState.STARTED);
+		}
+		else
+		{
+			m_gameState = state;
+		}
+	}
+
+	private bool IsResultState(GameState state)
+	{
+		return (state == GameState.WON_LEVEL ||
+		        state == GameState.LOST_LEVEL ||
+		        state == GameState.LOST_MINI_GAME_1 ||
+		        state == GameState.FINISHED_SURVIVAL_GAME ||
+		        state == GameState.FINISHED_SUB_MODE_IN_GAME);
+	}
+
+	private Dialog.Type GetResultDialogType()
+	{
+		Dialog.Type dialogType = Dialog.Type.NONE;
+		switch (m_gameState)
+		{
+		case GameState.WON_LEVEL:
+		case GameState.FINISHED_SUB_MODE_IN_GAME:
+			dialogType = Dialog.Type.WON_LEVEL;
+			break;
+		case GameState.LOST_LEVEL:
+			dialogType = (m_gameMode == GameMode.SURVIVAL) ? Dialog.Type.SURVIVAL_RESULT : Dialog.Type.LOSE_LEVEL;
+			break;
+		case GameState.LOST_MINI_GAME_1:
+			dialogType = Dialog.Type.LOSE_MINI_GAME;
+			break;
+		case GameState.FINISHED_SURVIVAL_GAME:
+			dialogType = Dialog.Type.SURVIVAL_RESULT;
+			break;
+		}
+		return dialogType;
+	}
+
+	/// <summary>
+	/// A hidden dialog of this type is shown again; otherwise a new one is added on top (depth 120).
+	/// </summary>
+	private void ShowDialog(Dialog.Type dialogType)
+	{
+		int hiddenIndex = m_dialogManager.GetHiddenDialogIndex(dialogType);
+
+		Dialog.Orientation orientation = Dialog.Orientation.NONE;
+		if (m_levelInfo.levelOrientation == LevelOrientation.HORIZONTAL)
+		{
+			orientation = Dialog.Orientation.HORIZONTAL;
+		}
+		else if (m_levelInfo.levelOrientation == LevelOrientation.VERTICAL)
+		{
+			orientation = Dialog.Orientation.VERTICAL;
+		}
+
+		if (hiddenIndex == -1)
+		{
+			m_dialogManager.AddDialog(dialogType, orientation, this, 120);
+		}
+		else
+		{
+			m_dialogManager.DisplayDialog(hiddenIndex, orientation);
+		}
+	}
+
+	private void StopCurrentSession(SessionResultTypeConsequence consequence)
+	{
+		m_currentSessionLevelInfo.m_resultTypeConsequence = consequence;
+		UpdateCurrentSessionInfo();
+		GameTrackingManager.CurrentSession.StopSession(ref m_currentSessionLevelInfo);
+	}
+
+	/// <summary>
+	/// A tap that ends on the pause button does not count, so pausing does not also go on.
+	/// </summary>
+	private bool CheckTap()
+	{
+		bool isTap = false;
+		Vector3 actualPosition = Vector3.zero;
+
+		if (Input.touchCount > 0)
+		{
+			Touch touch = Input.touches[0];
+			if (touch.phase == TouchPhase.Ended)
+			{
+				actualPosition = m_cameraMain.camera.ScreenToWorldPoint(touch.position);
+				isTap = true;
+			}
+		}
+		if (isTap)
+		{
+			if (m_butPause.BoundingRect.Contains(actualPosition))
+			{
+				isTap = false;
+			}
+		}
+		return isTap;
+	}
+
+	/// <summary>
+	/// Round won: the transition starts (and the round's bonus time is given), and once it has run
+	/// the next round is built.
+	/// </summary>
+	private void UpdateSurvivalRoundTransition()
+	{
+		if (m_survivalTransition.CurrentState == SurvivalTransition.State.NONE)
+		{
+			AddTime(SURVIVAL_MODE_ROUND_COMPLETE_TIME_TO_ADD);
+			m_survivalTransition.SetState(SurvivalTransition.State.STARTED);
+		}
+
+		m_survivalTransition.Update();
+
+		if (m_survivalTransition.CurrentState == SurvivalTransition.State.FINISHED)
+		{
+			m_survivalTransition.SetState(SurvivalTransition.State.NONE);
+			LoadSurvivalGame();
+		}
+	}
+
+	/// <summary>
+	/// Memory levels: taking every candy wins as on any level; running out of time loses.
+	/// </summary>
+	private void UpdateMiniGameState()
+	{
+		if (!m_isMiniGameLevel || m_miniGameState != MiniGameState.IN_PROGRESS)
+		{
+			return;
+		}
+
+		if (m_collectibleItemManager.LevelWon)
+		{
+			m_miniGameState = MiniGameState.WON;
+		}
+		else if (m_levelTimeElapsed >= MINI_GAME_1_TIME_LIMIT)
+		{
+			m_miniGameState = MiniGameState.LOST;
+
+			HandleLoopingGameAudio(true, false);
+			m_currentSessionLevelInfo.m_resultType = SessionResultType.TIME_UP;
+			UpdateCurrentSessionInfo();
+
+			SetState(GameState.LOST_MINI_GAME_1);
+		}
+	}
+
+	bool CheckMatchGame()
+	{
+		if (m_gameMode == GameMode.QUEST)
+		{
+			for (int index = 0; index < GameConstants.MATCH_GAME_LEVELS.Length; ++index)
+			{
+				if (GameConstants.MATCH_GAME_LEVELS[index] == GamePlayerInfo.CurrentLevelSelected)
+				{
+					return true;
+				}
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// The match scene uses the same sprite sheets, so it is loaded directly; it comes back to
+	/// "Game" for the level after it.
+	/// </summary>
+	void LoadMatchGame()
+	{
+		Application.LoadLevel("MatchingGame");
+	}
+
+	void ResetLives()
+	{
+		m_currentLives = m_storeManager.GetCurrentLivesLevel();
+		m_currentRoundLivesBought = 0;
+		m_storeManager.LivesForRound = 0;
+	}
+
+	void HelpInfo()
+	{
+		m_helpInGame.SurvivalHelp = (m_gameMode == GameMode.SURVIVAL && m_showSurvivalHelp);
+		m_helpInGame.GetHelpInfo(m_levelInfo.levelOrientation);
+	}
+
+	void StopGameTimer(bool stop)
+	{
+		m_stopGameTimer = stop;
+		m_gameTimerStoppedTimeElapsed = 0.0f;
+
+		m_spriteHudTimeIcon.hidden = stop;
+		m_spriteHudTimeFreezeIcon.hidden = !stop;
+	}
+
+	/// <summary>
+	/// Pausing after a survival catch also plays the lost life, from the hero up to the lives HUD;
+	/// UpdateGame resumes once it has ended.
+	/// </summary>
+	void PauseHeroAnimation(bool pause)
+	{
+		m_pausedHeroAnimation = pause;
+
+		if (null != m_heroCharacter)
+		{
+			m_heroCharacter.PauseAllAnimation(pause);
+			m_heroCharacter.StartUpdate = !pause;
+		}
+
+		if (pause)
+		{
+			m_lifeLostAnim.SetPosition(m_heroCharacter.m_position);
+			m_lifeLostAnim.SetHeartHudPosition(m_sprLives.GetPos());
+			m_lifeLostAnim.PlayAnim();
+		}
+		else
+		{
+			m_lifeLostAnim.ResetAnimationState();
+		}
+	}
+
+	void PauseAllMonsterAnimation(bool pause)
+	{
+		m_pausedAllMonsterAnimation = pause;
+		StopAllMonsterUpdates(pause);
+	}
+
+	private void ShowRotateAlert(bool show)
+	{
+		if (show)
+		{
+			// Calculate the rotate alert position on screen
+			Vector2 rotateAlertPosition = Vector2.zero;
+			float rotateDeviceRotation = 0.0f;
+			if (m_levelInfo.levelOrientation == LevelOrientation.VERTICAL)
+			{
+				rotateAlertPosition.x = 320.0f;
+				rotateAlertPosition.y = 480.0f;
+
+				if (Input.deviceOrientation == DeviceOrientation.LandscapeLeft)
+				{
+					rotateDeviceRotation = -90;
+				}
+				else
+				{
+					rotateDeviceRotation = 90;
+				}
+			}
+			else if (m_levelInfo.levelOrientation == LevelOrientation.HORIZONTAL)
+			{
+				rotateAlertPosition.x = 480.0f;
+				rotateAlertPosition.y = 320.0f;
+
+				if (Input.deviceOrientation == DeviceOrientation.Portrait)
+				{
+					rotateDeviceRotation = 90;
+				}
+				else
+				{
+					rotateDeviceRotation = -90;
+				}
+			}
+
+			m_rotateAlertImage.SetPos(rotateAlertPosition);
+			m_rotateAlertImage.transform.localEulerAngles = new Vector3(0, 0, rotateDeviceRotation);
+		}
+
+		m_rotateAlertBG.hidden = !show;
+		m_rotateAlertImage.hidden = !show;
+	}
+
+	public StoreManager StoreManager
+	{
+		get
+		{
+			return m_storeManager;
+		}
+	}
+
+	/// <summary>
+	/// Called by the hero UNFREEZE_SHAKE_TIME before a freeze ends: the frozen monsters shake until
+	/// they move again.
+	/// </summary>
+	public void StartUnfreezeShakeAnimationForMonsters()
+	{
+		foreach (MonsterAsset ma in m_monsterAssetList)
+		{
+			if (ma.Enabled)
+			{
+				Character character = ma.Character;
+				iTween.ShakePosition
+				(character.gameObject, iTween.Hash
+					("name", "Monster_Shake",
+					"x", 3,
+					"y", 3,
+					"time", UNFREEZE_SHAKE_TIME,
+					"oncompletetarget", gameObject,
+					"oncomplete", "PostMonsterFreezeShake",
+					"oncompleteparams", character)
+				);
+			}
+		}
+	}
+
+	/// <summary>
+	/// After a shake the monster is put back exactly where it stood.
+	/// </summary>
+	void PostMonsterFreezeShake(Character character)
+	{
+		character.SetPosition(character.m_position);
+	}
+
+	/// <summary>
+	/// The teleport: the hero (drawn by m_telePortAnim) shrinks away, moves to the tapped floor and
+	/// point kept in m_telePortInformationHash, and grows back there.
+	/// </summary>
+	private void UpdateTelePortationAnimation()
+	{
+		if (!m_telePortAppearing)
+		{
+			m_heroCharacterScale -= Time.deltaTime * TELEPORTATION_SCALE_SPEED;
+			if (m_heroCharacterScale <= 0.0f)
+			{
+				m_heroCharacterScale = 0.0f;
+
+				// The hero stands 15 below his floor's centre, as LoadLevel places him.
+				int floor = (int)m_telePortInformationHash["floor"];
+				Vector2 position = (Vector2)m_telePortInformationHash["position"];
+				position.y = GetFloorPosition(floor - 1).y - 15.0f;
+				m_telePortAnim.SetPosition(position);
+
+				m_telePortAppearing = true;
+			}
+		}
+		else
+		{
+			m_heroCharacterScale += Time.deltaTime * TELEPORTATION_SCALE_SPEED;
+			if (m_heroCharacterScale >= 1.0f)
+			{
+				m_heroCharacterScale = 1.0f;
+				EndTelePortationAnimation();
+				return;
+			}
+		}
+
+		m_telePortAnim.SetScale(m_heroCharacterScale);
+	}
+
+	private void EndTelePortationAnimation()
+	{
+		m_telePortAnim.SetScale(1.0f);
+		DisableTelePortAnimation();
+
+		m_bMovingCharacter = false;
+		m_heroCharacter.MoveToFloor((int)m_telePortInformationHash["floor"], (Vector2)m_telePortInformationHash["position"]);
+		m_heroCharacter.Show(true, false);
+
+		UsedTeleportationHat();
+		UpdateHeroPresentGlowPosition();
+	}
+
 	private void LoadResources()
 	{
 		//blank sprites (fill in for missing orientation image)

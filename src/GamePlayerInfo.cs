@@ -348,11 +348,10 @@ public class GamePlayerInfo : MonoBehaviour
 		string questModeTimes = string.Empty;
 		if(null != _instance.m_questModeTimes)
 		{
-			// Hashtable enumeration order is not defined, so entries are joined in whatever order
-			// the table yields them.
-			foreach(DictionaryEntry questModeTimesEntry in _instance.m_questModeTimes)
+			// joined by level (key) order, the order LoadData reads them back in
+			for(int ctr = 0; ctr < MAX_QUEST_LEVELS; ctr++)
 			{
-				questModeTimes = questModeTimes + string.Empty + questModeTimesEntry.Value + ";";
+				questModeTimes = questModeTimes + string.Empty + _instance.m_questModeTimes[ctr] + ";";
 			}
 		}
 		return questModeTimes;
@@ -363,9 +362,9 @@ public class GamePlayerInfo : MonoBehaviour
 		string questModeRatings = string.Empty;
 		if(null != _instance.m_questRatings)
 		{
-			foreach(DictionaryEntry questModeRatingsEntry in _instance.m_questRatings)
+			for(int ctr = 0; ctr < MAX_QUEST_LEVELS; ctr++)
 			{
-				questModeRatings = questModeRatings + string.Empty + questModeRatingsEntry.Value + "#";
+				questModeRatings = questModeRatings + string.Empty + _instance.m_questRatings[ctr] + "#";
 			}
 		}
 		return questModeRatings;

@@ -213,9 +213,9 @@ public class GameRatingManager : MonoBehaviour
 			
 			// take the user to rating URL
 			MarketingManager.OpenRatingURL();
+			_instance.m_ratedGame = true;
 		}
 		
-		// m_ratedGame is not set here, so the rated state never changes through this method.
 		_instance.SaveData();
 	}
 	

@@ -12,13 +12,12 @@ public class HTTPTools {
 
 	public static string HttpGet( string url ){
 		
-		HttpWebRequest r = WebRequest.Create( "http://developer.yahoo.com/" ) as HttpWebRequest;
+		HttpWebRequest r = WebRequest.Create( url ) as HttpWebRequest;
 		using( HttpWebResponse x = r.GetResponse() as HttpWebResponse )
 		{
 			StreamReader sr = new StreamReader(x.GetResponseStream());
+			return sr.ReadToEnd();
 		}
-		
-		return string.Empty;
 	}
 	
 	

@@ -364,14 +364,14 @@ public class InGameTutorials
 			Vector2 textPosition = Vector2.zero;
 
 			m_textBg.SetScale(width / 64, height / 64);
-			// Only the vertical and HORIZONTAL_1 orientations get a position; anything else draws
+			// Only the vertical and horizontal orientations get a position; anything else draws
 			// at the origin, and vertical leaves the text at the origin.
 			if (m_gamePtr.CurrentLevelOrientation == LevelOrientation.VERTICAL)
 			{
 				bgPosition.x = 320;
 				bgPosition.y = 960;
 			}
-			else if (m_gamePtr.CurrentLevelOrientation == LevelOrientation.HORIZONTAL_1)
+			else if (m_gamePtr.CurrentLevelOrientation == LevelOrientation.HORIZONTAL)
 			{
 				bgPosition.x = 480;
 				bgPosition.y = 520 - (linesCount * 20);

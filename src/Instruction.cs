@@ -136,7 +136,7 @@ public class Instruction
 
 				//When an instruction contains TOUCH effect, Each Instruction contains a touch rect in which on touch, 
 				//next Instructions will be executed.	
-				if (EffectType.TOUCH_INDICATOR == tempinfo.EffectType || EffectType.TAP_INDICATOR == tempinfo.EffectType)
+				if (EffectType.TOUCH_INDICATOR == tempinfo.EffectType)
 				{
 					SetTapRect(pos);
 				}
@@ -148,7 +148,7 @@ public class Instruction
 	{
 		Vector2 in_pos   = pos;
 
-		if(LevelOrientation.HORIZONTAL_1 == orientation)
+		if(LevelOrientation.HORIZONTAL == orientation)
 		{
 			in_pos.y = 640.0f-in_pos.y;
 		}

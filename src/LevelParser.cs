@@ -170,8 +170,6 @@ public class LevelParser
 
             //Set the character 
             string strCharacter = "NONE"; 
-            // characterInfo stays null when a parsed floor had no PlayableCharacter tag, and this
-            // access then throws.
             if(levelInfo.floorInfoList[floorNum].characterInfo.characterPresent)
             {
                 strCharacter = string.Empty + levelInfo.floorInfoList[floorNum].characterInfo.character;
@@ -346,7 +344,7 @@ public class LevelParser
     void GetFloorInfo(XMLElement element, ref List<FloorInfo> floorInfoList)
     {
         // Each call adds exactly one FloorInfo, so list index i matches the i-th Floor child.
-        // Sub-objects stay null when their tag is absent.
+        // Sub-objects stay empty (nothing present) when their tag is absent.
         FloorInfo floorInfo = new FloorInfo();
 
         int childCount = element.countChildren();

@@ -33,6 +33,9 @@ public class MarketingManager : MonoBehaviour
 			_instance = this;
 			
 			DontDestroyOnLoad (this.gameObject);
+			
+			// the answer to the rating alert
+			EtceteraAndroidManager.alertButtonClickedEvent += AlertButtonClicked;
 		}
 		else
 		{
@@ -127,8 +130,8 @@ public class MarketingManager : MonoBehaviour
 	
 	public static void ShowRatingAlertTwoButtons()
 	{
-		// Set before the native alert so OnApplicationPause ignores the pause it causes; nothing
-		// shown here sets it back to false.
+		// Set before the native alert so OnApplicationPause ignores the pause it causes; the
+		// alert's answer (AlertButtonClicked) sets it back to false.
 		ShowingAlertMessageNow = true;
 		// Shows a native Android dialog from Prime31 Etcetera with Rate and Cancel.
 		EtceteraAndroid.showAlert( "Rate " + GameConstants.APP_NAME, "If you like " + GameConstants.APP_NAME + ", please rate it. Thanks!", RATE_TEXT, CANCEL_TEXT );
@@ -162,6 +165,20 @@ public class MarketingManager : MonoBehaviour
 		set
 		{
 			_instance.m_showingAlertMessageNow = value;
+		}
+	}
+	
+	///////////////////////////////////////////////////////////////////////
+	///////////////////////////////////////////////////////////////////////
+	
+	// Rate takes the player to the rating link and marks the game rated; Cancel only closes it.
+	private void AlertButtonClicked(string buttonText)
+	{
+		ShowingAlertMessageNow = false;
+		
+		if (buttonText == RATE_TEXT)
+		{
+			GameRatingManager.UpdateRateNowPressed();
 		}
 	}
 	

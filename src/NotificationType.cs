@@ -3,7 +3,10 @@ using UnityEngine;
 public enum NotificationType
 {
 	/// <summary>
-	/// NONE, at zero, is the only member, so any other value needs a cast.
+	/// NONE stays at zero, the value of an unset notification.
 	/// </summary>
 	NONE,
+	FIRST_ACHIEVEMENT,
+	ACHIEVEMENT,
+	TOURNAMENT,
 }

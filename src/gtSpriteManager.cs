@@ -100,6 +100,11 @@ public class gtSpriteManager : MonoBehaviour
         return AddSprite(sheetIndex, spriteName, layer, -1.0f);
     }
 
+    public static gtSprite AddSprite(SpriteSheet sheet, string spriteName, int layer)
+    {
+        return AddSprite((int)sheet, spriteName, layer);
+    }
+
     public static gtSprite AddSprite(int sheetIndex, string spriteName, int layer, float segmentWidth)
     {
         if(null == _instance)

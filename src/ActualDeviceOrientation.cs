@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum ActualDeviceOrientation
+{
+	None,
+	Portrait,
+	PortraitUpsideDown,
+	LandscapeLeft,
+	LandscapeRight
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum MiniGameState
+{
+	NONE,
+	IN_PROGRESS,
+	WON,
+	LOST
+}
