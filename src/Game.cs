@@ -45,9 +45,10 @@ public partial class Game : MonoBehaviour
 	// Night mode: the lights stay on for one of these times, then go off for one of the others.
 	private static readonly float[] NIGHT_MODE_LIGHT_ON_TIME = { 4.0f, 5.0f, 6.0f };
 	private static readonly float[] NIGHT_MODE_LIGHT_OFF_TIME = { 2.0f, 3.0f };
-	// Door x slots: three across a horizontal floor, two across a vertical one.
+	// Door x slots: three across a horizontal floor, two across a vertical one, clear of the hiding
+	// spots (320, 640) and the monster slots.
 	private static float[] m_horizontalDoorX = { 160.0f, 480.0f, 800.0f };
-	private static float[] m_verticalDoorX = { 160.0f, 480.0f };
+	private static float[] m_verticalDoorX = { 120.0f, 520.0f };
 	// The hero starts the unfreeze shake this long before a freeze ends (Character.Update).
 	private const float UNFREEZE_SHAKE_TIME = 2.0f;
 	// The teleport shrinks the hero away and grows him back at this many scale units a second.

@@ -8,7 +8,6 @@ namespace UnityEngine
 	public sealed class Camera : Behaviour
 	{
 		public float orthographicSize = 100f;
-		public bool orthographic = true;
 
 		public static Camera main
 		{
@@ -28,7 +27,7 @@ namespace UnityEngine
 
 		public static Camera mainCamera { get { return main; } }
 
-		public float aspect { get { return (float)Screen.width / Screen.height; } }
+		float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		// orthographic projection; screen (0,0) is the bottom left corner, z is the distance from the camera
 		public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -48,7 +47,6 @@ namespace UnityEngine
 
 	public sealed class AudioClip : Object
 	{
-		public AudioClip() { }
 		public AudioClip(string name) { this.name = name; }
 	}
 
@@ -124,7 +122,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public Material material;
-		public bool enabled = true;
 	}
 
 	public sealed class MeshRenderer : Renderer
@@ -198,11 +195,6 @@ namespace UnityEngine
 			if (x >= 0 && y >= 0 && x < m_width && y < m_height) m_pixels[y * m_width + x] = color;
 		}
 
-		public Color GetPixel(int x, int y)
-		{
-			return (x >= 0 && y >= 0 && x < m_width && y < m_height) ? m_pixels[y * m_width + x] : Color.clear;
-		}
-
 		public void Apply() { }
 
 		// size from the PNG header (IHDR width and height, big-endian at bytes 16 and 20)
@@ -233,7 +225,6 @@ namespace UnityEngine
 	public sealed class GUIStyleState
 	{
 		public Texture2D background;
-		public Color textColor;
 	}
 
 	public sealed class GUIStyle

@@ -19,7 +19,6 @@ namespace UnityEngine
 		static List<Object> s_toDestroy = new List<Object>();
 		static List<Coroutine> s_coroutines = new List<Coroutine>();
 		static List<Touch> s_pendingTouches = new List<Touch>();
-		static Dictionary<int, Vector2> s_lastTouch = new Dictionary<int, Vector2>();
 		static Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
 		static Dictionary<string, Type> s_types = new Dictionary<string, Type>();
 		static bool s_pendingEscape;
@@ -157,9 +156,6 @@ namespace UnityEngine
 			t.m_fingerId = s_pendingTouches.Count;
 			t.m_phase = phase;
 			t.m_position = position;
-			Vector2 last;
-			t.m_deltaPosition = phase != TouchPhase.Began && s_lastTouch.TryGetValue(t.m_fingerId, out last) ? position - last : Vector2.zero;
-			s_lastTouch[t.m_fingerId] = position;
 			s_pendingTouches.Add(t);
 		}
 
@@ -254,7 +250,6 @@ namespace UnityEngine
 			s_toDestroy.Clear();
 			s_coroutines.Clear();
 			s_pendingTouches.Clear();
-			s_lastTouch.Clear();
 			s_pendingLevel = null;
 			s_pendingEscape = false;
 			s_quitRequested = false;

@@ -65,7 +65,6 @@ namespace UnityEngine
 		public static float time { get { return s_time; } }
 		public static float timeSinceLevelLoad { get { return s_time - s_levelLoadTime; } }
 		public static float realtimeSinceStartup { get { return s_realtime; } }
-		public static int frameCount { get { return s_frameCount; } }
 	}
 
 	public static class Screen
@@ -89,14 +88,11 @@ namespace UnityEngine
 	{
 		internal int m_fingerId;
 		internal Vector2 m_position;
-		internal Vector2 m_deltaPosition;
 		internal TouchPhase m_phase;
 
 		public int fingerId { get { return m_fingerId; } }
 		public Vector2 position { get { return m_position; } }
-		public Vector2 deltaPosition { get { return m_deltaPosition; } }
 		public TouchPhase phase { get { return m_phase; } }
-		public int tapCount { get { return 1; } }
 	}
 
 	public static class Input
@@ -112,8 +108,6 @@ namespace UnityEngine
 		public static int touchCount { get { return s_touches.Length; } }
 		public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
 		public static Vector3 mousePosition { get { return s_mousePosition; } }
-
-		public static Touch GetTouch(int index) { return s_touches[index]; }
 
 		public static bool GetMouseButtonDown(int button)
 		{
@@ -133,8 +127,6 @@ namespace UnityEngine
 
 		public static bool isWebPlayer { get { return false; } }
 		public static string persistentDataPath { get { return Host.SaveFolder; } }
-		public static int loadedLevel { get { return Host.s_levelIndex; } }
-		public static string loadedLevelName { get { return Host.CurrentScene; } }
 
 		public static void LoadLevel(string name) { Host.s_pendingLevel = name; }
 
@@ -179,7 +171,7 @@ namespace UnityEngine
 
 		internal static void Forget() { s_prefs = null; }
 
-		// one entry a line: kind (i, f or s), tab, escaped key, tab, escaped value
+		// one entry a line: kind (i or s), tab, escaped key, tab, escaped value
 		static void Load(string file)
 		{
 			s_prefs = new Dictionary<string, object>();
@@ -191,7 +183,6 @@ namespace UnityEngine
 				if (p.Length != 3) continue;
 				string key = Unescape(p[1]), value = Unescape(p[2]);
 				if (p[0] == "i") s_prefs[key] = int.Parse(value);
-				else if (p[0] == "f") s_prefs[key] = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
 				else s_prefs[key] = value;
 			}
 		}
@@ -202,9 +193,7 @@ namespace UnityEngine
 			StringBuilder sb = new StringBuilder();
 			foreach (KeyValuePair<string, object> kv in prefs)
 			{
-				string kind = kv.Value is int ? "i" : (kv.Value is float ? "f" : "s");
-				string value = kv.Value is float ? ((float)kv.Value).ToString("R", System.Globalization.CultureInfo.InvariantCulture) : kv.Value.ToString();
-				sb.Append(kind).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(value)).Append('\n');
+				sb.Append(kv.Value is int ? "i" : "s").Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(kv.Value.ToString())).Append('\n');
 			}
 			Directory.CreateDirectory(Host.SaveFolder);
 			File.WriteAllText(Path.Combine(Host.SaveFolder, FILE_NAME), sb.ToString());
@@ -236,14 +225,9 @@ namespace UnityEngine
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { object v; return Prefs.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static float GetFloat(string key, float defaultValue) { object v; return Prefs.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { object v; return Prefs.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 		public static void SetString(string key, string value) { Set(key, value); }
-		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
-		public static void DeleteAll() { Prefs.Clear(); Save(); }
 	}
 
 	public static class Resources

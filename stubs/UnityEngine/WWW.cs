@@ -46,7 +46,6 @@ namespace UnityEngine
 			}
 		}
 
-		public string url { get { return m_url; } }
 
 		public bool isDone
 		{
@@ -63,7 +62,7 @@ namespace UnityEngine
 		}
 
 		public string error { get { return isDone ? m_error : null; } }
-		public byte[] bytes { get { return isDone && m_bytes != null ? m_bytes : new byte[0]; } }
+		byte[] bytes { get { return isDone && m_bytes != null ? m_bytes : new byte[0]; } }
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 		public Texture2D texture { get { return Texture2D.FromPng(bytes, Path.GetFileNameWithoutExtension(m_url)); } }
 
