@@ -33,6 +33,12 @@ public class Effect : MonoBehaviour
 			m_animSprite = gtSpriteManager.AddAnimatedSprite((int)SpriteSheet.GAME_ASSETS, GetAnimationFile(m_type), EFFECT_DEPTH, EFFECT_FPS, 1, false);
 		}
 
+		// NONE (the time stopper and the teleportation hat show none) has no frames, so no sprite
+		if (null == m_animSprite)
+		{
+			return;
+		}
+
 		m_animSprite.Hide(true);
 		m_animSprite.SetAlpha(1.0f);
 		SetPosition(position);
@@ -48,6 +54,11 @@ public class Effect : MonoBehaviour
 
 	public void Play()
 	{
+		if (null == m_animSprite)
+		{
+			return;
+		}
+
 		if (m_isLoop)
 		{
 			m_animSprite.loopCycles = -1;
@@ -103,6 +114,11 @@ public class Effect : MonoBehaviour
 
 	public void SetPosition(Vector2 position)
 	{
+		if (null == m_animSprite)
+		{
+			return;
+		}
+
 		m_animSprite.SetPos(position);
 	}
 
@@ -114,6 +130,11 @@ public class Effect : MonoBehaviour
 
 	public void SetLayer(int depth)
 	{
+		if (null == m_animSprite)
+		{
+			return;
+		}
+
 		m_animSprite.SetLayer(depth);
 	}
 

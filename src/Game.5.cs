@@ -134,6 +134,7 @@ public partial class Game : MonoBehaviour
 					m_currentSessionLevelInfo.m_sugarRushPowerupCollectedCount++;
 					break;
 				case PowerupType.FREEZE:
+					newEffectType = EffectType.FREEZE_POWERUP_COLLECTED;
 					break;
 				case PowerupType.TELEPORTATION_HAT:
 					break;

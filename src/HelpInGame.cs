@@ -167,13 +167,13 @@ public class HelpInGame
 		case 5://8
 			monster = MonsterType.SCARECROW;
 			break;
-		case 7://12
+		case 7://11
 			monster = MonsterType.WEREWOLF;
 			break;
 		case 6://9
 			monster = MonsterType.MUMMY;
 			break;
-		case 8://11
+		case 8://12
 			monster = MonsterType.GRIM_REAPER;
 			break;
 		case 9://14

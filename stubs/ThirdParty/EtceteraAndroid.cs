@@ -11,7 +11,7 @@ public static class EtceteraAndroid
 	public static void showAlert(string title, string message, string positiveButton, string negativeButton)
 	{
 		PendingAlert = new string[] { title, message, positiveButton, negativeButton };
-		Console.WriteLine("ALERT " + title + " | " + message + " | [" + positiveButton + "] [" + negativeButton + "]");
+		UnityEngine.Host.Log("ALERT " + title + " | " + message + " | [" + positiveButton + "] [" + negativeButton + "]");
 	}
 
 	public static void ClickAlertButton(string buttonText)

@@ -1,0 +1,196 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Xunit;
+
+// The platform services: achievements and their banner, the save files, the rating alert, session
+// tracking and the HTTP helpers. Each run starts from the player's boot scene (splash, story
+// skipped at 12 s, main menu by 19 s) with scripted input.
+[Collection("Host")]
+public class ServicesTests
+{
+	const string TO_MENU = "12 tap 920 590; ";
+	const string TO_EXTRAS = TO_MENU + "19 tap 776 85; ";
+	const string TO_STORE = TO_MENU + "19 tap 90 250; 23 swipe 480 100 480 400; ";
+
+	static string NewSave()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "services-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	static List<string> Play(string save, int seconds, string input)
+	{
+		List<string> lines = PlayerRunner.Run(new[] { "--save", save, "--seconds", seconds.ToString(), "--do", input });
+		Assert.DoesNotContain(lines, l => l.StartsWith("ERROR"));
+		return lines;
+	}
+
+	// the lines of the "show" printed at the given time
+	static List<string> Shown(List<string> lines, string time)
+	{
+		int start = lines.FindIndex(l => l.StartsWith("SHOW ") && l.EndsWith(" at " + time + "s"));
+		Assert.True(start >= 0, "no show at " + time);
+		int end = lines.FindIndex(start + 1, l => !l.StartsWith("  "));
+		return lines.GetRange(start + 1, (end < 0 ? lines.Count : end) - start - 1);
+	}
+
+	static float Y(List<string> shown, string spriteOrText)
+	{
+		string line = shown.Find(l => l.StartsWith("  " + spriteOrText));
+		Assert.True(line != null, spriteOrText + " not shown");
+		string pos = line.Substring(line.LastIndexOf(", ") + 2);
+		return float.Parse(pos.TrimEnd(')'));
+	}
+
+	[Fact]
+	public void SquishedSpiderSlidesInAsBannerAndStaysEarnedInTheNextRun()
+	{
+		string save = NewSave();
+		// the menu spider hangs at the top right of Extras by 26 s
+		List<string> first = Play(save, 27, TO_EXTRAS + "26 tap 873 424; 26.1 show; 26.5 show");
+		Assert.Contains("  TEXT \"Spider Smasher\" (113, 681)", Shown(first, "26.10"));
+		Assert.True(Y(Shown(first, "26.10"), "SPRITE notification_bg") > Y(Shown(first, "26.50"), "SPRITE notification_bg"));
+		Assert.Contains("  TEXT \"Spider Smasher\" (113, 628)", Shown(first, "26.50"));
+
+		// Extras -> Achievements, six swipes up to the last page
+		string swipes = "";
+		for (int t = 25; t <= 30; t++) swipes += t + " swipe 480 200 480 500; ";
+		List<string> second = Play(save, 33, TO_EXTRAS + "23 tap 483 96; " + swipes + "32 show");
+		List<string> list = Shown(second, "32.00");
+		Assert.Contains("  TEXT \"1/35\" (753, 606)", list);
+		Assert.Contains("  TEXT \"You squished the spider.\" (186, 174)", list);
+		Assert.Contains("  TEXT \"Squish the spider 10 times.\" (186, 68)", list);
+	}
+
+	// the counters the game's events drive: each tier is earned once, at its target, queues one
+	// banner and is written to the file at once
+	[Fact]
+	public void EventCountersEarnEachTierOnceAtItsTarget()
+	{
+		Play(NewSave(), 2, "");
+		AchievementsInfo info = AchievementsManager.CurrentAchievementsInfo;
+		for (int i = 1; i <= 9; i++) info.UpdateAchievementInfo(Achievement.CANDY_RUSH_POWERUP_COLLECTED);
+		Assert.True(info.IsAchievementMade(Achievement.COLLECTED_CANDY_RUSH_POWERUP_FIRST_TIME));
+		Assert.False(info.IsAchievementMade(Achievement.COLLECTED_CANDY_RUSH_X_TIMES));
+		info.UpdateAchievementInfo(Achievement.CANDY_RUSH_POWERUP_COLLECTED);
+		info.UpdateAchievementInfo(Achievement.CANDY_RUSH_POWERUP_COLLECTED);
+		Assert.True(info.IsAchievementMade(Achievement.COLLECTED_CANDY_RUSH_X_TIMES));
+		for (int i = 1; i <= 5; i++) info.UpdateAchievementInfo(Achievement.CAUGHT_BY_MONSTER);
+		info.UpdateAchievementInfo(Achievement.CANDIES_COLLECTED_IN_SURVIVAL_MODE, 160);
+		Assert.True(info.IsAchievementMade(Achievement.CANDIES_COLLECTED_IN_SURVIVAL_MODE_TARGET_3));
+		Assert.False(info.IsAchievementMade(Achievement.CANDIES_COLLECTED_IN_SURVIVAL_MODE_TARGET_4));
+		Assert.Equal(6, NotificationManager.Instance.NotificationList.Count);
+		Assert.Equal(Achievement.COLLECTED_CANDY_RUSH_POWERUP_FIRST_TIME, NotificationManager.Instance.NotificationList[0].Achievement);
+
+		AchievementsInfo saved = new AchievementsInfo();
+		Assert.Equal(10, saved.m_totalCandyRushPowerupCollected);
+		Assert.Equal(5, saved.m_playerCaughtCount);
+		Assert.True(saved.IsAchievementMade(Achievement.CAUGHT_BY_MONSTER_TARGET_1));
+		Assert.False(saved.IsAchievementMade(Achievement.CAUGHT_BY_MONSTER_TARGET_2));
+		Assert.True(saved.IsAchievementMade(Achievement.CANDIES_COLLECTED_IN_SURVIVAL_MODE_TARGET_1));
+	}
+
+	[Fact]
+	public void StoreBalanceAndUpgradeAreKeptInTheSaveFolder()
+	{
+		string save = NewSave();
+		// a balance of 500 candies left by an earlier run: 9 counters (the 7th is the balance), 35 + 35 flags
+		using (BinaryWriter w = new BinaryWriter(File.Create(Path.Combine(save, "achievements.dat"))))
+		{
+			for (int i = 0; i < 9; i++) w.Write(i == 6 ? 500 : 0);
+			w.Write(new byte[70]);
+		}
+		// buy the first energy drink upgrade (150 candies) and confirm
+		List<string> first = Play(save, 28, TO_STORE + "25 tap 750 500; 26 tap 355 184; 27.5 show");
+		Assert.Contains("  TEXT \"350\" (690, 615)", Shown(first, "27.50"));
+
+		List<string> second = Play(save, 26, TO_STORE + "25.5 show");
+		List<string> store = Shown(second, "25.50");
+		Assert.Contains("  TEXT \"350\" (690, 615)", store);
+		Assert.Contains("  SPRITE thumbs_up (750, 500)", store);
+		Assert.Contains("  TEXT \"BUY\" (730, 360)", store);
+	}
+
+	[Fact]
+	public void RatingPromptAfterTenMinimizesAndExtrasRateAnswerThroughTheAlert()
+	{
+		string save = NewSave();
+		string minimizes = "";
+		for (int i = 1; i <= 10; i++) minimizes += i + " pause; " + i + ".5 resume; ";
+		// the prompt shows at the menu; a minimize while it is up is not counted, one after Cancel is
+		List<string> lines = Play(save, 29, minimizes + TO_MENU + "19.5 pause; 19.6 resume; 20 alert Cancel; "
+			+ "20.5 pause; 20.6 resume; 21 tap 776 85; 26 tap 617 112; 27 alert Rate; 28 show");
+		List<string> alerts = lines.FindAll(l => l.StartsWith("ALERT Rate "));
+		Assert.Equal(2, alerts.Count);
+		Assert.EndsWith("| [Rate] [Cancel]", alerts[0]);
+		List<string> urls = lines.FindAll(l => l.StartsWith("OPEN URL"));
+		Assert.Single(urls);
+		Assert.StartsWith("OPEN URL market://details?id=", urls[0]);
+		Assert.True(lines.IndexOf(urls[0]) > lines.IndexOf(alerts[1]));
+		// RATED_GAME earned: its banner
+		Assert.Contains("  TEXT \"You rated the game.\" (109, 598)", Shown(lines, "28.00"));
+		Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("GRM_MinimizedCount"));
+		Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("GRM_RatedGame"));
+		Assert.False(MarketingManager.ShowingAlertMessageNow);
+	}
+
+	[Fact]
+	public void EachRunWritesItsSessionsWithTheLevelPlayedOnQuit()
+	{
+		string save = NewSave();
+		// Play -> Quest -> level 1; the run ends in the level, and the end of a run closes the app
+		Play(save, 36, TO_MENU + "19 tap 766 180; 25 tap 500 425; 29 tap 350 450");
+		string file = Path.Combine(save, "game_tracking.csv");
+		string csv = File.ReadAllText(file, Encoding.UTF32);
+		Assert.StartsWith("Game Session;", csv);
+		Assert.Contains(";QUEST_GAME;1;", csv);
+
+		// a second run without a level appends its own numbered game session with no attempt
+		Play(save, 20, TO_MENU);
+		csv = File.ReadAllText(file, Encoding.UTF32);
+		Assert.Equal(1, csv.Split("Game Session;").Length - 1);
+		Assert.Contains(Environment.NewLine + "2;\"Time Started: ", csv);
+		Assert.Equal(2, csv.Split(";QUEST_GAME;").Length);
+	}
+
+	[Fact]
+	public void HttpGetAndPostFetchTheUrlGiven()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		string prefix = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+		probe.Stop();
+		HttpListener server = new HttpListener();
+		server.Prefixes.Add(prefix);
+		server.Start();
+		// answers each request with its method, path and body
+		Thread answer = new Thread(() =>
+		{
+			for (int i = 0; i < 2; i++)
+			{
+				HttpListenerContext c = server.GetContext();
+				string body = new StreamReader(c.Request.InputStream).ReadToEnd();
+				byte[] reply = Encoding.UTF8.GetBytes(c.Request.HttpMethod + " " + c.Request.Url.AbsolutePath + " " + body);
+				c.Response.OutputStream.Write(reply, 0, reply.Length);
+				c.Response.Close();
+			}
+		});
+		answer.Start();
+		try
+		{
+			Assert.Equal("GET /scores ", HTTPTools.HttpGet(prefix + "scores"));
+			Assert.Equal("POST /post name=Harry&score=1+2%263&", HTTPTools.HttpPost(prefix + "post", new[] { "name", "score" }, new[] { "Harry", "1 2&3" }));
+		}
+		finally
+		{
+			answer.Join(5000);
+			server.Close();
+		}
+	}
+}
