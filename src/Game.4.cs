@@ -252,6 +252,8 @@ public partial class Game : MonoBehaviour
                     PauseAllMonsterAnimation(false);
 
                     m_heroCharacter.ChangeToIdleState();
+                    // the monster that caught him walks on, out of its catching pose
+                    AddMonster(m_monsterCaughtType).Character.ChangeToMovingState();
                     m_pauseGameTime = false;
 
                     m_heroCharacter.StartBlinking(true);

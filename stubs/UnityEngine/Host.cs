@@ -462,6 +462,9 @@ namespace UnityEngine
 						Object uo = v as Object;
 						Object mapped;
 						if (!ReferenceEquals(uo, null) && map.TryGetValue(uo, out mapped)) v = mapped;
+						// as Unity's serialisation does, a clone gets its own copy of a list or array
+						else if (v is Array) v = ((Array)v).Clone();
+						else if (v is IList && v.GetType().IsGenericType) v = Activator.CreateInstance(v.GetType(), v);
 						f.SetValue(p[1], v);
 					}
 				}
