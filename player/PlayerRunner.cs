@@ -13,6 +13,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -169,7 +170,8 @@ public static class PlayerRunner
 		else m.Invoke(null, new object[] { button });
 	}
 
-	// the visible sprites back to front, the texts their glyph sprites spell, and the GUI texts
+	// the visible sprites (neither hidden nor fully transparent) back to front, the texts their
+	// glyph sprites spell, and the GUI texts
 	public static void Show(Action<string> print)
 	{
 		Type spriteType = Scenes.FindType("gtSprite");
@@ -179,7 +181,7 @@ public static class PlayerRunner
 		foreach (GameObject go in Host.Objects())
 		{
 			Component s = spriteType == null || !go.active ? null : go.GetComponent(spriteType);
-			if (s == null || (bool)spriteType.GetProperty("hidden").GetValue(s)) continue;
+			if (s == null || (bool)spriteType.GetProperty("hidden").GetValue(s) || ((Color[])spriteType.GetField("colors").GetValue(s))[0].a == 0f) continue;
 			if (camera != null)
 			{
 				Vector3 sp = camera.WorldToScreenPoint(go.transform.position);
@@ -187,8 +189,8 @@ public static class PlayerRunner
 			}
 			visible.Add(s);
 		}
-		// glyphs of one text were made one after the other and share the font and the depth
-		List<Component> glyphs = visible.FindAll(s => s.name.StartsWith("fonts/"));
+		// glyphs of one text share a parent (in the order they were made), the font and the depth
+		List<Component> glyphs = visible.FindAll(s => s.name.StartsWith("fonts/")).GroupBy(s => s.transform.parent).SelectMany(g => g).ToList();
 		visible.RemoveAll(s => s.name.StartsWith("fonts/"));
 		visible.Sort((a, b) => b.transform.position.z.CompareTo(a.transform.position.z));
 		foreach (Component s in visible) print("  SPRITE " + s.name + " " + Pos(s.transform.position));

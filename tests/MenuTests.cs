@@ -99,19 +99,6 @@ public class MenuTests
 		Assert.Equal("QUIT", lines[lines.Count - 1]);
 	}
 
-	// The spider walks in from the right along the bottom of the screens past the main menu; taps along
-	// its way squish it, which earns its achievement and the banner for it.
-	[Fact]
-	public void MenuSpiderSquishesWhenTapped()
-	{
-		string script = TO_MAIN_MENU + "16 " + PLAY;
-		for (int i = 0; i < 20; i++) script += "; " + (19 + i * 0.1f).ToString(CultureInfo.InvariantCulture) + " tap 600 28";
-		List<string> shows = Shows(Run(NewSave(), 22, script + "; 21.5 show"));
-
-		Assert.Contains("TEXT \"You squished the spider.\"", shows[0]);
-		Assert.True(AchievementsManager.CurrentAchievementsInfo.IsAchievementMade(Achievement.SQUISHED_THE_SPIDER));
-	}
-
 	[Fact]
 	public void SurvivalStaysLockedUntilQuestProgressPassesItsMarkThenStartsADayGame()
 	{

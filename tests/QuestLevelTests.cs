@@ -103,6 +103,21 @@ public class QuestLevelTests
 		Assert.Equal(Where(frozen, "Monster/Witch"), Where(stillFrozen, "Monster/Witch"));
 		Assert.Equal(Where(frozen, "Monster/Scarecrow"), Where(stillFrozen, "Monster/Scarecrow"));
 		Assert.NotEqual(Where(stillFrozen, "Monster/Scarecrow"), Where(thawed, "Monster/Scarecrow"));
+
+		// seed 2, with the hat bought up to level 2 in the store (three teleports): a teleport hat
+		// on Harry's floor; a tap on another floor shrinks him away and grows him back there
+		string save = NewSave(8);
+		PlayerRunner.Run(new[] { "--save", save, "--seconds", "0.1" });
+		StoreManager.Instance.SetUpgradeLevelForPowerups(PowerupType.TELEPORTATION_HAT, 2);
+		lines = Play(save, 52, 2, TO_LEVEL_SELECTION + "25 tap 535 208; 32 tap 480 320; 34 tap 480 320; 36 tap 480 320; " +
+			"38 tap 480 320; 47 tap 400 60; 49 show; 50 tap 480 300; 50.5 show; 51 show");
+		Assert.Equal(new Vector2(400, 85), Where(Shown(lines, 49), "powerup_teleportation_hat_2"));
+		List<string> teleporting = Shown(lines, 50.5f), there = Shown(lines, 51);
+		Assert.Equal(new Vector2(480, 281), Where(teleporting, "Hero/harry_front"));
+		Assert.Single(teleporting.FindAll(l => l.StartsWith("  SPRITE Hero/")));
+		// he stands on the tapped floor, the hat shows one teleport fewer
+		Assert.Equal(new Vector2(480, 285), Where(there, "Hero/"));
+		Assert.Equal(new Vector2(480, 325), Where(there, "powerup_teleportation_hat_1"));
 	}
 
 	[Fact]

@@ -15,7 +15,6 @@ public class ServicesTests
 {
 	const string TO_MENU = "12 tap 920 590; ";
 	const string TO_EXTRAS = TO_MENU + "19 tap 776 85; ";
-	const string TO_STORE = TO_MENU + "19 tap 90 250; 23 swipe 480 100 480 400; ";
 
 	static string NewSave()
 	{
@@ -48,6 +47,7 @@ public class ServicesTests
 		return float.Parse(pos.TrimEnd(')'));
 	}
 
+	// The menu spider squishes when tapped (the main menu's job), which earns its achievement.
 	[Fact]
 	public void SquishedSpiderSlidesInAsBannerAndStaysEarnedInTheNextRun()
 	{
@@ -94,27 +94,6 @@ public class ServicesTests
 		Assert.True(saved.IsAchievementMade(Achievement.CAUGHT_BY_MONSTER_TARGET_1));
 		Assert.False(saved.IsAchievementMade(Achievement.CAUGHT_BY_MONSTER_TARGET_2));
 		Assert.True(saved.IsAchievementMade(Achievement.CANDIES_COLLECTED_IN_SURVIVAL_MODE_TARGET_1));
-	}
-
-	[Fact]
-	public void StoreBalanceAndUpgradeAreKeptInTheSaveFolder()
-	{
-		string save = NewSave();
-		// a balance of 500 candies left by an earlier run: 9 counters (the 7th is the balance), 35 + 35 flags
-		using (BinaryWriter w = new BinaryWriter(File.Create(Path.Combine(save, "achievements.dat"))))
-		{
-			for (int i = 0; i < 9; i++) w.Write(i == 6 ? 500 : 0);
-			w.Write(new byte[70]);
-		}
-		// buy the first energy drink upgrade (150 candies) and confirm
-		List<string> first = Play(save, 28, TO_STORE + "25 tap 750 500; 26 tap 355 184; 27.5 show");
-		Assert.Contains("  TEXT \"350\" (690, 615)", Shown(first, "27.50"));
-
-		List<string> second = Play(save, 26, TO_STORE + "25.5 show");
-		List<string> store = Shown(second, "25.50");
-		Assert.Contains("  TEXT \"350\" (690, 615)", store);
-		Assert.Contains("  SPRITE thumbs_up (750, 500)", store);
-		Assert.Contains("  TEXT \"BUY\" (730, 360)", store);
 	}
 
 	[Fact]

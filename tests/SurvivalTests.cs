@@ -92,5 +92,7 @@ public class SurvivalTests
 		List<string> end = Shown(lines, "99.00");
 		Assert.True(HasText(end, "GAME OVER"));
 		Assert.True(HasText(end, "0:28"));
+		// the game played counts toward the rating alert, and the count is kept when the app closes
+		Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("GRM_SurvivalGamePlayedCount"));
 	}
 }

@@ -226,13 +226,15 @@ namespace UnityEngine
 			Broadcast("OnApplicationPause", paused);
 		}
 
-		// the app is closed: OnApplicationQuit and PlayerPrefs saved (once)
+		// the app is closed: OnApplicationQuit, OnDestroy (the objects stay listed for inspection)
+		// and PlayerPrefs saved (once)
 		public static void Quit()
 		{
 			s_quitRequested = true;
 			if (s_quitDone) return;
 			s_quitDone = true;
 			Broadcast("OnApplicationQuit");
+			Broadcast("OnDestroy");
 			PlayerPrefs.Save();
 		}
 
