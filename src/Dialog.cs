@@ -165,7 +165,7 @@ public class Dialog
 			{
 				Object.Destroy(m_sprMonster.gameObject);
 			}
-			m_sprMonster = gtSpriteManager.AddSprite(0, GetMonsterImageName(m_dialogManager.MonsterCaughtType), m_depth + 2);
+			m_sprMonster = gtSpriteManager.AddSprite(0, HelpInGame.GetMonsterImageName(m_dialogManager.MonsterCaughtType), m_depth + 2);
 			m_sprMonster.SetScale(0.5f);
 			m_sprMonster.SetPos(center.x - 220f, center.y);
 			m_sprMonster.gameObject.transform.parent = m_parentGO.transform;
@@ -202,23 +202,19 @@ public class Dialog
 			return true;
 		}
 
-		if (null != m_butNext)
+		if (null != m_butNext && m_butNext.Update())
 		{
 			if (m_type == Type.PAUSE)
 			{
-				if (m_butNext.Update())
-				{
-					// the owner picks up where it stopped once the list is empty
-					AudioManager.SetMusicVolume(1.0f);
-					return true;
-				}
+				// the owner picks up where it stopped once the list is empty
+				AudioManager.SetMusicVolume(1.0f);
 			}
-			else if (m_butNext.Update())
+			else
 			{
 				GamePlayerInfo.CurrentLevelSelected = GamePlayerInfo.CurrentLevelSelected + 1;
 				m_dialogManager.LoadNextLevel = true;
-				return true;
 			}
+			return true;
 		}
 
 		return false;
@@ -269,6 +265,8 @@ public class Dialog
 
 			case Type.WON_LEVEL:
 				title = "LEVEL " + level + " COMPLETE";
+				// the owner has just rated the result in the session's level info
+				m_stars = GameTrackingManager.CurrentSessionLevelInfo.m_starRating;
 				if (null != game)
 				{
 					if (game.MiniGameLevel)
@@ -281,8 +279,6 @@ public class Dialog
 					{
 						title = "NEW BEST TIME!";
 					}
-					// tutorial levels always get the full rating
-					m_stars = game.IsTutorialLevel() ? 3 : GetStars(game.CurrentLevelTime);
 				}
 				else if (null != matchGame)
 				{
@@ -292,7 +288,6 @@ public class Dialog
 					{
 						title = "NEW BEST!";
 					}
-					m_stars = GetStars(matchGame.CurrentMoves);
 				}
 				break;
 
@@ -331,75 +326,10 @@ public class Dialog
 		}
 	}
 
-	/// <summary>
-	/// Stars for a result against the level's "threeStarMax;twoStarMax" rating, as the game's
-	/// tracking and the level selection count them.
-	/// </summary>
-	private int GetStars(float result)
-	{
-		string rating = GamePlayerInfo.GetQuestModeRating(GamePlayerInfo.CurrentLevelSelected - 1);
-		if (rating.CompareTo(string.Empty) == 0)
-		{
-			rating = GameConstants.DEFAULT_RATING_TIMES;
-		}
-		string[] split = rating.Split(';');
-		int threeStarMax = int.Parse(split[0]);
-		int twoStarMax = int.Parse(split[1]);
-
-		if (result <= threeStarMax)
-		{
-			return 3;
-		}
-		else if (result <= twoStarMax)
-		{
-			return 2;
-		}
-		return 1;
-	}
-
 	private string GetTimeText(float time)
 	{
 		int minutes = (int)(time / 60);
 		int seconds = (int)time % 60;
 		return string.Empty + minutes + ":" + (seconds < 10 ? "0" : string.Empty) + seconds;
-	}
-
-	private string GetMonsterImageName(MonsterType monster)
-	{
-		string imgName = "intro_";
-		switch (monster)
-		{
-			case MonsterType.FRANKENSTEIN:
-				imgName += "frankenstein";
-				break;
-			case MonsterType.GHOST:
-				imgName += "ghost";
-				break;
-			case MonsterType.GRIM_REAPER:
-				imgName += "grimreaper";
-				break;
-			case MonsterType.JACK_O_LANTERN:
-				imgName += "jackolantern";
-				break;
-			case MonsterType.MUMMY:
-				imgName += "mummy";
-				break;
-			case MonsterType.SCARECROW:
-				imgName += "scarecrow";
-				break;
-			case MonsterType.VAMPIRE:
-				imgName += "vampire";
-				break;
-			case MonsterType.WEREWOLF:
-				imgName += "werewolf";
-				break;
-			case MonsterType.WITCH:
-				imgName += "witch";
-				break;
-			case MonsterType.ZOMBIE:
-				imgName += "zombie";
-				break;
-		}
-		return imgName;
 	}
 }

@@ -23,7 +23,6 @@ public class Door : MonoBehaviour
 
 	public DoorState m_state = DoorState.DOOR_CLOSED;
 
-	private DoorState m_animState = DoorState.DOOR_CLOSED;
 	private float m_animTimeElapsed = 0.0f;
 
 	private gtSprite m_doorCloseSprite;
@@ -43,10 +42,7 @@ public class Door : MonoBehaviour
 		{
 			m_doorCloseSprite = gtSpriteManager.AddSprite((int)SpriteSheet.GAME_ASSETS, "Door/door", DOOR_DEPTH);
 			m_doorCloseSprite.gameObject.transform.parent = gameObject.transform;
-		}
 
-		if (null == m_doorOpenSprite)
-		{
 			m_doorOpenSprite = gtSpriteManager.AddSprite((int)SpriteSheet.GAME_ASSETS, "Door/door_open", DOOR_DEPTH);
 			m_doorOpenSprite.gameObject.transform.parent = gameObject.transform;
 		}
@@ -67,7 +63,7 @@ public class Door : MonoBehaviour
 
 	private void Update()
 	{
-		if (DoorState.DOOR_OPENING == m_animState)
+		if (DoorState.DOOR_OPENING == m_state)
 		{
 			m_animTimeElapsed += Time.deltaTime;
 
@@ -83,19 +79,18 @@ public class Door : MonoBehaviour
 		get
 		{
 			// Nobody else starts the opening: the characters only wait for DOOR_OPENED.
-			if (DoorState.DOOR_CLOSED == m_animState)
+			if (DoorState.DOOR_CLOSED == m_state)
 			{
 				UpdateDoorState(DoorState.DOOR_OPENING);
 			}
 
-			return m_animState;
+			return m_state;
 		}
 	}
 
 	public void UpdateDoorState(DoorState state)
 	{
 		m_state = state;
-		m_animState = state;
 		m_animTimeElapsed = 0.0f;
 
 		if (DoorState.DOOR_OPENED == state || DoorState.DOOR_CLOSED == state)
@@ -112,13 +107,7 @@ public class Door : MonoBehaviour
 
 	public Vector2 GetDoorSpritePosition()
 	{
-		Vector2 pos = Vector2.zero;
-		if (null != m_doorCloseSprite)
-		{
-			pos = m_doorCloseSprite.GetPos();
-		}
-
-		return pos;
+		return m_doorCloseSprite.GetPos();
 	}
 
 	public void Show(bool show)
@@ -133,15 +122,8 @@ public class Door : MonoBehaviour
 		m_colorHidden = hide;
 
 		Color color = (hide ? Color.white : m_doorColor);
-		if (null != m_doorCloseSprite)
-		{
-			m_doorCloseSprite.SetColor(color);
-		}
-
-		if (null != m_doorOpenSprite)
-		{
-			m_doorOpenSprite.SetColor(color);
-		}
+		m_doorCloseSprite.SetColor(color);
+		m_doorOpenSprite.SetColor(color);
 	}
 
 	// level left: no place, no target, closed and hidden
@@ -159,10 +141,7 @@ public class Door : MonoBehaviour
 
 	private void UpdateSprites()
 	{
-		if (null == m_doorCloseSprite || null == m_doorOpenSprite)
-			return;
-
-		bool opened = (DoorState.DOOR_OPENED == m_animState);
+		bool opened = (DoorState.DOOR_OPENED == m_state);
 
 		m_doorCloseSprite.hidden = m_isHidden || opened;
 		m_doorOpenSprite.hidden = m_isHidden || !opened;

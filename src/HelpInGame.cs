@@ -92,8 +92,15 @@ public class HelpInGame
 	/// </summary>
 	string GetImageName(int index)
 	{
+		return GetMonsterImageName(GetMonsterTypeFromLevel(index));
+	}
+
+	/// <summary>
+	/// The monster's intro image; NONE gives just "intro_".
+	/// </summary>
+	public static string GetMonsterImageName(MonsterType monster)
+	{
 		string imgName = "intro_";
-		MonsterType monster = GetMonsterTypeFromLevel(index);
 
 		switch(monster)
 		{

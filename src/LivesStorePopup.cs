@@ -8,8 +8,8 @@ using UnityEngine;
 public class LivesStorePopup
 {
 	// candy taken for one extra life, and how many a run may buy
-	public static int LIFE_COST_IN_CANDY = 50;
-	public static int MAX_LIVES_TO_BUY = 3;
+	private const int LIFE_COST_IN_CANDY = 50;
+	private const int MAX_LIVES_TO_BUY = 3;
 
 	private gtSprite m_bg;
 	private DynamicText m_title;

@@ -145,8 +145,8 @@ public class ModeSelection : BaseScreen {
 		}
 		else
 		{
-			// Progress starts at 1 (the next level to win), so with an unlock value of 14 survival
-			// opens once level 14 is won, or when quest mode is completed.
+			// Uses a strict comparison: with an unlock value of 5, completing 5 levels is not
+			// enough and 6 is needed, unless quest mode is completed.
 			m_survivalModeUnlocked = GamePlayerInfo.QuestModeCompleted || (GamePlayerInfo.QuestLevelsCompleted > GamePlayerInfo.SurvivalModeUnlockAfter);
 		}
 	}

@@ -7,7 +7,7 @@ public enum SpriteSheet
 	WITHOUT_ALPHA_2,
 	HIGH_QUALITY_ALPHA,
 	/// <summary>
-	/// Count of the real sheets; stays last so its value (6) equals the number of members above and
+	/// Count of the real sheets; stays last so its value (5) equals the number of members above and
 	/// can size per-sheet arrays.
 	/// </summary>
 	TOTAL_SHEETS,

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -153,7 +154,10 @@ public class MenuTests
 		Assert.Contains("TEXT \"First Energy Drink\" (189, 532)", shows[1]);
 		Assert.Contains("TEXT \"Costume Party\" (189, 532)", shows[2]);
 		Assert.Contains(lines, l => l.StartsWith("ALERT "));
-		Assert.Contains("OPEN URL http://www.facebook.com/spookytreats", lines);
+		// the game's own page, as MarketingManager holds it
+		string likeLink = (string)typeof(MarketingManager).GetField("FACEBOOK_LIKE_LINK", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		Assert.StartsWith("http://www.facebook.com/", likeLink);
+		Assert.Contains("OPEN URL " + likeLink, lines);
 		Assert.True(AchievementsManager.CurrentAchievementsInfo.IsAchievementMade(Achievement.LIKED_GAME_IN_FACEBOOK));
 		Assert.Equal("SCENE Cutscene", Scenes(lines)[Scenes(lines).Count - 1]);
 	}

@@ -1,14 +1,11 @@
 // Stand-in for the Prime31 Google In-App Billing plug-in (GoogleIAB, GoogleIABManager, GoogleSkuInfo).
 // No store is reached: every answer is given at once, through the manager's events, and a purchase
-// is always cancelled (unpaid) unless a test's own code set AnswerPaidForTests.
+// is always cancelled (unpaid).
 using System;
 using System.Collections.Generic;
 
 public class GoogleSkuInfo
 {
-	public string productId;
-	public string title;
-	public string price;
 }
 
 public static class GoogleIABManager
@@ -38,14 +35,6 @@ public static class GoogleIABManager
 		}
 	}
 
-	internal static void RaisePurchaseSucceeded(string sku)
-	{
-		if (purchaseSucceededEvent != null)
-		{
-			purchaseSucceededEvent(sku);
-		}
-	}
-
 	internal static void RaisePurchaseCancelled(string sku)
 	{
 		if (purchaseCancelledEvent != null)
@@ -53,21 +42,10 @@ public static class GoogleIABManager
 			purchaseCancelledEvent(sku);
 		}
 	}
-
-	internal static void RaiseConsumePurchaseSucceeded(string sku)
-	{
-		if (consumePurchaseSucceededEvent != null)
-		{
-			consumePurchaseSucceededEvent(sku);
-		}
-	}
 }
 
 public static class GoogleIAB
 {
-	// Only a test's own code sets this; the game and the player never do.
-	public static bool AnswerPaidForTests;
-
 	public static void init(string publicKey)
 	{
 		GoogleIABManager.RaiseBillingSupported();
@@ -78,29 +56,18 @@ public static class GoogleIAB
 		List<GoogleSkuInfo> list = new List<GoogleSkuInfo>();
 		foreach (string sku in skus)
 		{
-			GoogleSkuInfo info = new GoogleSkuInfo();
-			info.productId = sku;
-			info.title = sku;
-			info.price = string.Empty;
-			list.Add(info);
+			list.Add(new GoogleSkuInfo());
 		}
 		GoogleIABManager.RaiseQueryInventorySucceeded(list);
 	}
 
 	public static void purchaseProduct(string sku)
 	{
-		if (AnswerPaidForTests)
-		{
-			GoogleIABManager.RaisePurchaseSucceeded(sku);
-		}
-		else
-		{
-			GoogleIABManager.RaisePurchaseCancelled(sku);
-		}
+		GoogleIABManager.RaisePurchaseCancelled(sku);
 	}
 
+	// nothing is ever bought, so there is nothing to consume
 	public static void consumeProduct(string sku)
 	{
-		GoogleIABManager.RaiseConsumePurchaseSucceeded(sku);
 	}
 }

@@ -130,39 +130,4 @@ public class XMLElement
 		string value = getStringAttribute(name);
 		return (value == null) ? 0.0 : double.Parse(value, CultureInfo.InvariantCulture);
 	}
-
-	// The element written back as XML text.
-	public override string ToString()
-	{
-		StringBuilder text = new StringBuilder();
-		XmlWriterSettings settings = new XmlWriterSettings();
-		settings.OmitXmlDeclaration = true;
-		settings.Indent = true;
-		using (XmlWriter writer = XmlWriter.Create(text, settings))
-		{
-			Write(writer);
-		}
-		return text.ToString();
-	}
-
-	private void Write(XmlWriter writer)
-	{
-		writer.WriteStartElement(m_name);
-		foreach (KeyValuePair<string, object> attribute in m_attributes)
-		{
-			writer.WriteAttributeString(attribute.Key, Convert.ToString(attribute.Value, CultureInfo.InvariantCulture));
-		}
-		if (m_children.Count > 0)
-		{
-			foreach (XMLElement child in m_children)
-			{
-				child.Write(writer);
-			}
-		}
-		else if (!string.IsNullOrEmpty(m_content))
-		{
-			writer.WriteString(m_content);
-		}
-		writer.WriteEndElement();
-	}
 }

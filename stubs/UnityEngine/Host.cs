@@ -34,7 +34,6 @@ namespace UnityEngine
 		public static string ResourcesRoot = "Resources";
 		public static string SaveFolder = "save";
 		public static float FrameTime = 1f / 30f;
-		public static int ErrorCount;
 
 		public static string CurrentScene { get; private set; }
 		public static float Time { get { return UnityEngine.Time.time; } }
@@ -53,12 +52,6 @@ namespace UnityEngine
 			set { Input.s_deviceOrientation = value; }
 		}
 
-		public static NetworkReachability Reachability
-		{
-			get { return Application.s_reachability; }
-			set { Application.s_reachability = value; }
-		}
-
 		// the landscape size; portrait orientations swap it
 		public static void SetScreenSize(int width, int height)
 		{
@@ -73,7 +66,6 @@ namespace UnityEngine
 
 		internal static void PrintError(string line)
 		{
-			ErrorCount++;
 			if (ErrorLog != null) ErrorLog(line);
 		}
 
@@ -153,7 +145,6 @@ namespace UnityEngine
 		public static void FeedTouch(TouchPhase phase, Vector2 position)
 		{
 			Touch t = new Touch();
-			t.m_fingerId = s_pendingTouches.Count;
 			t.m_phase = phase;
 			t.m_position = position;
 			s_pendingTouches.Add(t);
@@ -259,7 +250,6 @@ namespace UnityEngine
 			s_levelIndex = 0;
 			s_fixedTime = 0f;
 			CurrentScene = null;
-			ErrorCount = 0;
 			UnityEngine.Time.s_time = 0f;
 			UnityEngine.Time.s_deltaTime = 0f;
 			UnityEngine.Time.s_realtime = 0f;
@@ -273,7 +263,6 @@ namespace UnityEngine
 			Input.s_deviceOrientation = UnityEngine.DeviceOrientation.LandscapeLeft;
 			Input.multiTouchEnabled = true;
 			Screen.orientation = ScreenOrientation.LandscapeLeft;
-			Application.s_reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			GUI.s_labels.Clear();
 			PlayerPrefs.Forget();
 			Resources.Forget();

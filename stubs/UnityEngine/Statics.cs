@@ -86,11 +86,9 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		internal int m_fingerId;
 		internal Vector2 m_position;
 		internal TouchPhase m_phase;
 
-		public int fingerId { get { return m_fingerId; } }
 		public Vector2 position { get { return m_position; } }
 		public TouchPhase phase { get { return m_phase; } }
 	}
@@ -122,8 +120,7 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		internal static NetworkReachability s_reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static NetworkReachability internetReachability { get { return s_reachability; } }
+		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
 		public static bool isWebPlayer { get { return false; } }
 		public static string persistentDataPath { get { return Host.SaveFolder; } }
