@@ -1,7 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.Globalization;
-using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -14,18 +11,6 @@ public class MenuTests
 	const string TO_MAIN_MENU = "12 tap 920 590; ";			// skip the story; the main menu takes taps from 16 s
 	const string PLAY = "tap 766 180", EXTRAS = "tap 776 85", STORE = "tap 90 250";
 	const string QUEST = "tap 520 430", SURVIVAL = "tap 538 248", YES = "tap 355 184";
-
-	static string NewSave()
-	{
-		return Path.Combine(Path.GetTempPath(), "menus-" + Guid.NewGuid().ToString("N"));
-	}
-
-	static List<string> Run(string save, int seconds, string script)
-	{
-		List<string> lines = PlayerRunner.Run(new[] { "--save", save, "--seconds", seconds.ToString(CultureInfo.InvariantCulture), "--do", script });
-		Assert.DoesNotContain(lines, l => l.StartsWith("ERROR"));
-		return lines;
-	}
 
 	static List<string> Scenes(List<string> lines)
 	{
@@ -44,22 +29,19 @@ public class MenuTests
 		return shows;
 	}
 
-	// a save folder holding what the game itself writes: PlayerPrefs of a player past the first run
+	// a save of a player past the first run, with the quest best times as the game itself writes them
 	static string SaveWithProgress(int questLevelsCompleted, string questTimes)
 	{
-		string save = NewSave();
+		string save = Play.NewSave(questLevelsCompleted);
 		Host.SaveFolder = save;
-		PlayerPrefs.SetInt("RunningGameForFirstTime", 1);
-		GamePlayerInfo.QuestLevelsCompleted = questLevelsCompleted;
 		GamePlayerInfo.QuestModeTimes = questTimes;
-		PlayerPrefs.Save();
 		return save;
 	}
 
 	[Fact]
 	public void CutSceneAdvancesOnATapAndSkipLeadsThroughLoadingToTheMainMenu()
 	{
-		List<string> lines = Run(NewSave(), 20, "9.5 show; 10.5 tap 480 320; 11.5 show; " + TO_MAIN_MENU + "19 show");
+		List<string> lines = Play.Run(Play.NewSave(), 20, "9.5 show; 10.5 tap 480 320; 11.5 show; " + TO_MAIN_MENU + "19 show");
 
 		Assert.Equal(new[] { "SCENE boot", "SCENE Splash", "SCENE Loading", "SCENE Cutscene", "SCENE Loading", "SCENE ScreenManager" }, Scenes(lines));
 		List<string> shows = Shows(lines);
@@ -74,7 +56,7 @@ public class MenuTests
 	[Fact]
 	public void MainMenuOpensModeSelectionExtrasAndStoreAndEachLeadsBack()
 	{
-		List<string> shows = Shows(Run(NewSave(), 50, TO_MAIN_MENU + "16 " + PLAY + "; 22 show; 23 tap 340 63; 27 show; 28 " + EXTRAS
+		List<string> shows = Shows(Play.Run(Play.NewSave(), 50, TO_MAIN_MENU + "16 " + PLAY + "; 22 show; 23 tap 340 63; 27 show; 28 " + EXTRAS
 			+ "; 33 show; 34 tap 350 80; 38 show; 39 " + STORE + "; 44 show; 45 escape; 49 show"));
 
 		Assert.Contains("TEXT \"QUEST\"", shows[0]);
@@ -88,9 +70,9 @@ public class MenuTests
 	[Fact]
 	public void SoundTogglesAreKeptForTheNextRunAndEscapeAsksBeforeQuitting()
 	{
-		string save = NewSave();
-		Run(save, 17, TO_MAIN_MENU + "16 tap 90 50; 16.5 tap 90 150");
-		List<string> lines = Run(save, 30, TO_MAIN_MENU + "16 show; 17 escape; 18 show; 19 tap 380 190");
+		string save = Play.NewSave();
+		Play.Run(save, 17, TO_MAIN_MENU + "16 tap 90 50; 16.5 tap 90 150");
+		List<string> lines = Play.Run(save, 30, TO_MAIN_MENU + "16 show; 17 escape; 18 show; 19 tap 380 190");
 
 		List<string> shows = Shows(lines);
 		Assert.Contains("SPRITE ui/Buttons/music_pressed", shows[0]);
@@ -103,11 +85,11 @@ public class MenuTests
 	[Fact]
 	public void SurvivalStaysLockedUntilQuestProgressPassesItsMarkThenStartsADayGame()
 	{
-		List<string> locked = Run(SaveWithProgress(GamePlayerInfo.SurvivalModeUnlockAfter, ""), 30, TO_MAIN_MENU + "16 " + PLAY + "; 22 show; 23 " + SURVIVAL);
+		List<string> locked = Play.Run(SaveWithProgress(GamePlayerInfo.SurvivalModeUnlockAfter, ""), 30, TO_MAIN_MENU + "16 " + PLAY + "; 22 show; 23 " + SURVIVAL);
 		Assert.Contains("TEXT \"Complete 14 quest levels\"", Shows(locked)[0]);
 		Assert.Equal("SCENE ScreenManager", Scenes(locked)[Scenes(locked).Count - 1]);
 
-		List<string> open = Run(SaveWithProgress(GamePlayerInfo.SurvivalModeUnlockAfter + 1, ""), 30, TO_MAIN_MENU + "16 " + PLAY + "; 22 " + SURVIVAL);
+		List<string> open = Play.Run(SaveWithProgress(GamePlayerInfo.SurvivalModeUnlockAfter + 1, ""), 30, TO_MAIN_MENU + "16 " + PLAY + "; 22 " + SURVIVAL);
 		Assert.Equal(new[] { "SCENE LoadingGame", "SCENE Game" }, Scenes(open).GetRange(Scenes(open).Count - 2, 2));
 		Assert.Equal(GamePlayerInfo.SURVIVAL_MODE, GamePlayerInfo.CurrentModeSelected);
 		Assert.Equal(GamePlayerInfo.DAY_SUB_MODE, GamePlayerInfo.CurrentSubModeSelected);
@@ -120,7 +102,7 @@ public class MenuTests
 	{
 		string times = "50;100;200;";
 		for (int i = 3; i < GamePlayerInfo.TotalQuestLevels; i++) times += GamePlayerInfo.DefaultQuestTime + ";";
-		List<string> lines = Run(SaveWithProgress(11, times), 45, TO_MAIN_MENU + "16 " + PLAY + "; 22 " + QUEST + "; 26 show; 27 tap 660 478; "
+		List<string> lines = Play.Run(SaveWithProgress(11, times), 45, TO_MAIN_MENU + "16 " + PLAY + "; 22 " + QUEST + "; 26 show; 27 tap 660 478; "
 			+ "29 swipe 200 320 800 320; 31 show; 32 swipe 800 320 200 320; 34 show; 35 tap 505 464; 43 show");
 
 		List<string> shows = Shows(lines);
@@ -145,7 +127,7 @@ public class MenuTests
 	[Fact]
 	public void ExtrasShowCreditsAchievementsRateLikeAndTheStory()
 	{
-		List<string> lines = Run(NewSave(), 46, TO_MAIN_MENU + "16 " + EXTRAS + "; 22 tap 520 260; 25 show; 26 tap 850 50; 29 tap 483 96; 32 show; "
+		List<string> lines = Play.Run(Play.NewSave(), 46, TO_MAIN_MENU + "16 " + EXTRAS + "; 22 tap 520 260; 25 show; 26 tap 850 50; 29 tap 483 96; 32 show; "
 			+ "33 swipe 480 200 480 500; 35 show; 36 tap 106 74; 39 tap 617 112; 40 tap 750 128; 43 tap 500 400");
 
 		List<string> shows = Shows(lines);
@@ -169,22 +151,22 @@ public class MenuTests
 	public void StoreCandyPackEndsUnpaidAndAnUpgradeBoughtWithCandyIsKeptAfterARestart()
 	{
 		const string TO_UPGRADES = "16 " + STORE + "; 22 swipe 480 200 480 500; ";
-		Assert.Contains("TEXT \"INSUFFICIENT CANDY!\"", Shows(Run(NewSave(), 26, TO_MAIN_MENU + TO_UPGRADES + "24 tap 750 500; 25 show"))[0]);
+		Assert.Contains("TEXT \"INSUFFICIENT CANDY!\"", Shows(Play.Run(Play.NewSave(), 26, TO_MAIN_MENU + TO_UPGRADES + "24 tap 750 500; 25 show"))[0]);
 
-		string save = NewSave();
+		string save = Play.NewSave();
 		Host.SaveFolder = save;
 		AchievementsInfo info = new AchievementsInfo();
 		info.m_totalCandyCollected = 1000;
 		info.SaveInfoToFile();
 
-		List<string> lines = Run(save, 32, TO_MAIN_MENU + "16 " + STORE + "; 22 tap 750 500; 23 " + YES + "; 24 show; 25 tap 480 190; "
+		List<string> lines = Play.Run(save, 32, TO_MAIN_MENU + "16 " + STORE + "; 22 tap 750 500; 23 " + YES + "; 24 show; 25 tap 480 190; "
 			+ "26 swipe 480 200 480 500; 28 tap 750 500; 29 " + YES + "; 30 show");
 		List<string> shows = Shows(lines);
 		Assert.Contains("TEXT \"PURCHASE CANCELLED\"", shows[0]);
 		Assert.Contains("TEXT \"1000\"", shows[0]);
 		Assert.Contains("TEXT \"850\"", shows[1]);
 
-		shows = Shows(Run(save, 26, TO_MAIN_MENU + TO_UPGRADES + "24 show"));
+		shows = Shows(Play.Run(save, 26, TO_MAIN_MENU + TO_UPGRADES + "24 show"));
 		Assert.Contains("TEXT \"850\"", shows[0]);
 		Assert.Contains("SPRITE thumbs_up (750, 500)", shows[0]);
 		Assert.Equal(1, StoreManager.Instance.GetCurrentUpgradeLevel(PowerupType.SUGAR_RUSH));

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -15,35 +14,6 @@ public class MiniGameTests
 	// the first and the seventh button of a page
 	const string FIRST_BUTTON = "27.5 tap 350 450";
 	const string SEVENTH_BUTTON = "27.5 tap 380 194";
-
-	static string NewSave(int questLevelsCompleted)
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "minigame-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.txt"),
-			"i\tRunningGameForFirstTime\t1\ni\tQuestLevelsCompleted\t" + questLevelsCompleted + "\n");
-		return dir;
-	}
-
-	static List<string> Run(string save, float seconds, string input)
-	{
-		List<string> lines = PlayerRunner.Run(new[] { "--save", save, "--seconds", seconds.ToString(CultureInfo.InvariantCulture), "--do", input });
-		Assert.DoesNotContain(lines, l => l.StartsWith("ERROR"));
-		return lines;
-	}
-
-	static List<string> Shown(List<string> lines, string at)
-	{
-		int start = lines.FindIndex(l => l.StartsWith("SHOW") && l.Contains(" at " + at));
-		Assert.True(start >= 0, "no SHOW at " + at);
-		int end = lines.FindIndex(start + 1, l => !l.StartsWith("  "));
-		return lines.GetRange(start + 1, (end < 0 ? lines.Count : end) - start - 1);
-	}
-
-	static bool HasText(List<string> shown, string text)
-	{
-		return shown.Exists(l => l.StartsWith("  TEXT \"" + text + "\""));
-	}
 
 	// the night overlays (the black "flat" sprites at depth 70, z -7) at the end of a run
 	static List<float> NightDarkness()
@@ -65,19 +35,19 @@ public class MiniGameTests
 	public void NightLevelLightsFlickerGoOutAndComeBack()
 	{
 		// Level 19 says <NightMode>true</NightMode>; its help card and tap to continue, then play.
-		string save = NewSave(20);
+		string save = Play.NewSave(20);
 		string input = TO_LEVELS + "; " + FIRST_BUTTON + "; 36 tap 480 320; 37 tap 480 320";
 
 		// seed 1: lights on for 4 s, the flicker at 41.1 s, out at 41.6 s, back from 43.7 s
-		Run(save, 40f, input);
+		Play.Run(save, 40f, input);
 		Assert.All(NightDarkness(), a => Assert.Equal(0f, a));
-		Run(save, 41.2f, input);
+		Play.Run(save, 41.2f, input);
 		Assert.All(NightDarkness(), a => Assert.Equal(1f, a));
-		Run(save, 41.3f, input);
+		Play.Run(save, 41.3f, input);
 		Assert.All(NightDarkness(), a => Assert.Equal(0f, a));
-		Run(save, 42.6f, input);
+		Play.Run(save, 42.6f, input);
 		Assert.All(NightDarkness(), a => Assert.Equal(1f, a));
-		Run(save, 45f, input);
+		Play.Run(save, 45f, input);
 		Assert.All(NightDarkness(), a => Assert.Equal(0f, a));
 	}
 
@@ -86,9 +56,9 @@ public class MiniGameTests
 	{
 		// Level 7 leaves the Game scene for MatchingGame; the doors' pairs are read once the
 		// board is dealt, to choose the taps.
-		string save = NewSave(8);
+		string save = Play.NewSave(8);
 		string input = TO_LEVELS + "; " + SEVENTH_BUTTON + "; 34 tap 480 320";
-		List<string> lines = Run(save, 36f, input);
+		List<string> lines = Play.Run(save, 36f, input);
 		Assert.Contains("SCENE MatchingGame", lines);
 
 		List<MatchObject> objects = new List<MatchObject>();
@@ -123,27 +93,27 @@ public class MiniGameTests
 		string won = (t + 3f).ToString("0.0", CultureInfo.InvariantCulture);
 		string next = (t + 4f).ToString("0.0", CultureInfo.InvariantCulture);
 		string shownAfter = (t + 10f).ToString("0.0", CultureInfo.InvariantCulture);
-		lines = Run(save, t + 11f, input + "; " + won + " show; " + next + " tap 670 190; " + shownAfter + " show");
-		List<string> wonDialog = Shown(lines, won);
-		Assert.True(HasText(wonDialog, "MOVES 8"));
-		Assert.True(HasText(wonDialog, "NEXT"));
+		lines = Play.Run(save, t + 11f, input + "; " + won + " show; " + next + " tap 670 190; " + shownAfter + " show");
+		List<string> wonDialog = Play.Shown(lines, won);
+		Assert.True(Play.HasText(wonDialog, "MOVES 8"));
+		Assert.True(Play.HasText(wonDialog, "NEXT"));
 		// NEXT goes back to the Game scene with the level after it
 		Assert.True(lines.LastIndexOf("SCENE Game") > lines.LastIndexOf("SCENE MatchingGame"));
-		Assert.True(HasText(Shown(lines, shownAfter), "Level 8"));
+		Assert.True(Play.HasText(Play.Shown(lines, shownAfter), "Level 8"));
 	}
 
 	[Fact]
 	public void MemoryLevelIsLostWhenItsMinuteIsUp()
 	{
 		// Level 10 hides the door colours; the hero stands still until the minute is up.
-		string save = NewSave(11);
-		List<string> lines = Run(save, 100f, TO_LEVELS + "; " + FIRST_BUTTON + "; 36 tap 480 320; 37 tap 480 320; 96.9 show; 99 show");
+		string save = Play.NewSave(11);
+		List<string> lines = Play.Run(save, 100f, TO_LEVELS + "; " + FIRST_BUTTON + "; 36 tap 480 320; 37 tap 480 320; 96.9 show; 99 show");
 
-		List<string> before = Shown(lines, "96.90");
-		Assert.True(HasText(before, "0:59"));
-		Assert.False(HasText(before, "TIME UP!"));
-		List<string> lost = Shown(lines, "99.00");
-		Assert.True(HasText(lost, "1:00"));
-		Assert.True(HasText(lost, "TIME UP!"));
+		List<string> before = Play.Shown(lines, "96.90");
+		Assert.True(Play.HasText(before, "0:59"));
+		Assert.False(Play.HasText(before, "TIME UP!"));
+		List<string> lost = Play.Shown(lines, "99.00");
+		Assert.True(Play.HasText(lost, "1:00"));
+		Assert.True(Play.HasText(lost, "TIME UP!"));
 	}
 }

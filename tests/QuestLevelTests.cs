@@ -1,7 +1,5 @@
-using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -19,14 +17,14 @@ public class QuestLevelTests
 	[Fact]
 	public void Level1TutorialIsWonAndItsWinOpensLevel2()
 	{
-		string save = NewSave(0);
-		List<string> won = Play(save, 50, 1, TO_LEVEL_SELECTION + "25 tap 350 450; " + LEVEL_1_TUTORIAL + "48 show");
+		string save = Play.NewSave(0);
+		List<string> won = Play.Run(save, 50, TO_LEVEL_SELECTION + "25 tap 350 450; " + LEVEL_1_TUTORIAL + "48 show", 1);
 		List<string> dialog = Shown(won, 48);
 		Assert.Contains("  TEXT \"NEXT\" (640, 190)", dialog);
 		Assert.Contains("  TEXT \"3/3\" (334, 620)", dialog);
 
 		// the next start on the same save finds level 2 open and plays it
-		List<string> next = Play(save, 33, 1, TO_LEVEL_SELECTION + "24 show; 25 tap 505 464; 32 show");
+		List<string> next = Play.Run(save, 33, TO_LEVEL_SELECTION + "24 show; 25 tap 505 464; 32 show", 1);
 		Assert.DoesNotContain("  SPRITE locked (505, 464)", Shown(next, 24));
 		Assert.Contains("  SPRITE locked (660, 478)", Shown(next, 24));
 		Assert.Contains("  TEXT \"Level 2\" (426, 580)", Shown(next, 32));
@@ -36,9 +34,9 @@ public class QuestLevelTests
 	public void CaughtHeroLosesTheLevelAndRestartReplaysIt()
 	{
 		// level 3: Harry goes through the red door up to the zombie's floor
-		string save = NewSave(3);
-		List<string> lines = Play(save, 58, 1, TO_LEVEL_SELECTION + "25 tap 660 478; 32 tap 480 320; 34 tap 480 320; 36 tap 480 320; " +
-			"38 tap 160 70; 45 show; 46 tap 430 190; 47 show; 51 tap 480 320; 53 tap 480 320; 55 tap 480 320; 57 show");
+		string save = Play.NewSave(3);
+		List<string> lines = Play.Run(save, 58, TO_LEVEL_SELECTION + "25 tap 660 478; 32 tap 480 320; 34 tap 480 320; 36 tap 480 320; " +
+			"38 tap 160 70; 45 show; 46 tap 430 190; 47 show; 51 tap 480 320; 53 tap 480 320; 55 tap 480 320; 57 show", 1);
 		List<string> lost = Shown(lines, 45);
 		Assert.Contains("  TEXT \"CAUGHT!\" (426, 394)", lost);
 		Assert.Contains("  SPRITE Hero/harry_scarepose (160, 285)", lost);
@@ -60,9 +58,9 @@ public class QuestLevelTests
 	[Fact]
 	public void PauseDialogStopsPlayAndResumesIt()
 	{
-		string save = NewSave(3);
-		List<string> lines = Play(save, 47, 1, TO_LEVEL_SELECTION + "25 tap 660 478; 32 tap 480 320; 34 tap 480 320; 36 tap 480 320; " +
-			"39 tap 936 620; 40 show; 43 show; 43 tap 670 190; 44 tap 800 60; 46 show");
+		string save = Play.NewSave(3);
+		List<string> lines = Play.Run(save, 47, TO_LEVEL_SELECTION + "25 tap 660 478; 32 tap 480 320; 34 tap 480 320; 36 tap 480 320; " +
+			"39 tap 936 620; 40 show; 43 show; 43 tap 670 190; 44 tap 800 60; 46 show", 1);
 		List<string> paused = Shown(lines, 40);
 		Assert.Contains("  TEXT \"PAUSED\" (435, 394)", paused);
 		// nothing moves and the clock stands while the dialog is open
@@ -80,8 +78,8 @@ public class QuestLevelTests
 	public void PowerupsTakenChangePlayAsTheirCodeSays()
 	{
 		// level 8, seed 4: the first powerup is a time stopper on Harry's floor at x 720
-		List<string> lines = Play(NewSave(8), 54, 4, TO_LEVEL_SELECTION + "25 tap 535 208; 32 tap 480 320; 34 tap 480 320; 36 tap 480 320; " +
-			"38 tap 480 320; 46 show; 47 tap 720 60; 50 show; 53 show");
+		List<string> lines = Play.Run(Play.NewSave(8), 54, TO_LEVEL_SELECTION + "25 tap 535 208; 32 tap 480 320; 34 tap 480 320; 36 tap 480 320; " +
+			"38 tap 480 320; 46 show; 47 tap 720 60; 50 show; 53 show", 4);
 		Assert.Equal(720f, Where(Shown(lines, 46), "powerup_time_stopper").x);
 		List<string> taken = Shown(lines, 50), later = Shown(lines, 53);
 		Assert.DoesNotContain(taken, l => l.Contains("powerup_time_stopper"));
@@ -92,8 +90,8 @@ public class QuestLevelTests
 		Assert.NotEqual(Where(taken, "Monster/Scarecrow"), Where(later, "Monster/Scarecrow"));
 
 		// seed 1: a freeze on floor 2, reached through the pink doors
-		lines = Play(NewSave(8), 71, 1, TO_LEVEL_SELECTION + "25 tap 535 208; 32 tap 480 320; 34 tap 480 320; 36 tap 480 320; " +
-			"38 tap 480 320; 46 tap 800 70; 50 show; 52 tap 240 300; 57 show; 62 show; 70 show");
+		lines = Play.Run(Play.NewSave(8), 71, TO_LEVEL_SELECTION + "25 tap 535 208; 32 tap 480 320; 34 tap 480 320; 36 tap 480 320; " +
+			"38 tap 480 320; 46 tap 800 70; 50 show; 52 tap 240 300; 57 show; 62 show; 70 show", 1);
 		Assert.Equal(240f, Where(Shown(lines, 50), "powerup_freeze").x);
 		List<string> frozen = Shown(lines, 57), stillFrozen = Shown(lines, 62), thawed = Shown(lines, 70);
 		Assert.Contains(frozen, l => l.StartsWith("  SPRITE Effects/freeze_anim"));
@@ -106,11 +104,11 @@ public class QuestLevelTests
 
 		// seed 2, with the hat bought up to level 2 in the store (three teleports): a teleport hat
 		// on Harry's floor; a tap on another floor shrinks him away and grows him back there
-		string save = NewSave(8);
+		string save = Play.NewSave(8);
 		PlayerRunner.Run(new[] { "--save", save, "--seconds", "0.1" });
 		StoreManager.Instance.SetUpgradeLevelForPowerups(PowerupType.TELEPORTATION_HAT, 2);
-		lines = Play(save, 52, 2, TO_LEVEL_SELECTION + "25 tap 535 208; 32 tap 480 320; 34 tap 480 320; 36 tap 480 320; " +
-			"38 tap 480 320; 47 tap 400 60; 49 show; 50 tap 480 300; 50.5 show; 51 show");
+		lines = Play.Run(save, 52, TO_LEVEL_SELECTION + "25 tap 535 208; 32 tap 480 320; 34 tap 480 320; 36 tap 480 320; " +
+			"38 tap 480 320; 47 tap 400 60; 49 show; 50 tap 480 300; 50.5 show; 51 show", 2);
 		Assert.Equal(new Vector2(400, 85), Where(Shown(lines, 49), "powerup_teleportation_hat_2"));
 		List<string> teleporting = Shown(lines, 50.5f), there = Shown(lines, 51);
 		Assert.Equal(new Vector2(480, 281), Where(teleporting, "Hero/harry_front"));
@@ -124,20 +122,20 @@ public class QuestLevelTests
 	public void StarsFollowTheLevelsRatingAndTheBestTimeIsKept()
 	{
 		// level 1 is rated 35;70: won in 49 s it has two stars
-		string save = NewSave(0);
-		List<string> slow = Play(save, 93, 1, TO_LEVEL_SELECTION + "25 tap 350 450; 70 tap 720 60; 74 tap 480 70; 79 tap 240 180; " +
-			"85 show; 86 tap 230 190; 92 show");
+		string save = Play.NewSave(0);
+		List<string> slow = Play.Run(save, 93, TO_LEVEL_SELECTION + "25 tap 350 450; 70 tap 720 60; 74 tap 480 70; 79 tap 240 180; " +
+			"85 show; 86 tap 230 190; 92 show", 1);
 		Assert.Contains("  TEXT \"BEST 0:49\" (408, 296)", Shown(slow, 85));
 		Assert.Equal(2, Shown(slow, 92).FindAll(l => l.StartsWith("  SPRITE candy_win")).Count);
 
 		// in 12 s, a new best time and three stars
-		List<string> fast = Play(save, 56, 1, TO_LEVEL_SELECTION + "25 tap 350 450; " + LEVEL_1_TUTORIAL + "48 show; 49 tap 230 190; 55 show");
+		List<string> fast = Play.Run(save, 56, TO_LEVEL_SELECTION + "25 tap 350 450; " + LEVEL_1_TUTORIAL + "48 show; 49 tap 230 190; 55 show", 1);
 		Assert.Contains("  TEXT \"NEW BEST TIME!\" (363, 394)", Shown(fast, 48));
 		Assert.Contains("  TEXT \"BEST 0:12\" (408, 296)", Shown(fast, 48));
 		Assert.Equal(3, Shown(fast, 55).FindAll(l => l.StartsWith("  SPRITE candy_win")).Count);
 
 		// slower again: the best time stays
-		List<string> again = Play(save, 86, 1, TO_LEVEL_SELECTION + "25 tap 350 450; 70 tap 720 60; 74 tap 480 70; 79 tap 240 180; 85 show");
+		List<string> again = Play.Run(save, 86, TO_LEVEL_SELECTION + "25 tap 350 450; 70 tap 720 60; 74 tap 480 70; 79 tap 240 180; 85 show", 1);
 		Assert.DoesNotContain("  TEXT \"NEW BEST TIME!\" (363, 394)", Shown(again, 85));
 		Assert.Contains("  TEXT \"BEST 0:12\" (408, 296)", Shown(again, 85));
 	}
@@ -148,9 +146,9 @@ public class QuestLevelTests
 		// level 3: Harry's floor (3) has the red door at 160 and the yellow one at 480, where he
 		// starts; the other yellow door is on floor 2 at 800. A tap on Harry himself does nothing,
 		// so he steps aside before each door.
-		string save = NewSave(3);
-		List<string> lines = Play(save, 51, 1, TO_LEVEL_SELECTION + "25 tap 660 478; 32 tap 480 320; 34 tap 480 320; 36 tap 480 320; " +
-			"38 tap 400 60; 40 tap 480 70; 44 show; 45 tap 700 180; 47 tap 800 190; 50 show");
+		string save = Play.NewSave(3);
+		List<string> lines = Play.Run(save, 51, TO_LEVEL_SELECTION + "25 tap 660 478; 32 tap 480 320; 34 tap 480 320; 36 tap 480 320; " +
+			"38 tap 400 60; 40 tap 480 70; 44 show; 45 tap 700 180; 47 tap 800 190; 50 show", 1);
 		Assert.Equal(new Vector2(800, 165), Where(Shown(lines, 44), "Hero/"));
 		Assert.Equal(new Vector2(480, 45), Where(Shown(lines, 50), "Hero/"));
 	}
@@ -159,9 +157,9 @@ public class QuestLevelTests
 	public void HiddenHeroIsNotCaughtByAPassingMonster()
 	{
 		// level 8, seed 4: the witch comes down to Harry's floor and walks past the stove he hides in
-		string save = NewSave(8);
-		List<string> lines = Play(save, 66, 4, TO_LEVEL_SELECTION + "25 tap 535 208; 32 tap 480 320; 34 tap 480 320; 36 tap 480 320; " +
-			"38 tap 480 320; 40 tap 640 60; 57 show; 60 show; 65 show");
+		string save = Play.NewSave(8);
+		List<string> lines = Play.Run(save, 66, TO_LEVEL_SELECTION + "25 tap 535 208; 32 tap 480 320; 34 tap 480 320; 36 tap 480 320; " +
+			"38 tap 480 320; 40 tap 640 60; 57 show; 60 show; 65 show", 4);
 		Assert.Equal(new Vector2(800, 60), Where(Shown(lines, 57), "Monster/Front_Back/witch_front"));
 		Assert.Equal(new Vector2(560, 60), Where(Shown(lines, 60), "Monster/Witch"));
 		List<string> after = Shown(lines, 65);
@@ -173,8 +171,8 @@ public class QuestLevelTests
 	public void RotateAlertShowsWhenTheLevelTurnsTheScreen()
 	{
 		// level 15 is vertical; the menus before it are horizontal
-		string save = NewSave(15);
-		List<string> lines = Play(save, 37, 1, TO_LEVEL_SELECTION + "25 tap 675 350; 27 orientation Portrait; 28 show; 33 show; 36 show");
+		string save = Play.NewSave(15);
+		List<string> lines = Play.Run(save, 37, TO_LEVEL_SELECTION + "25 tap 675 350; 27 orientation Portrait; 28 show; 33 show; 36 show", 1);
 		Assert.Contains("  SPRITE rotate_device (320, 480)", Shown(lines, 28));
 		Assert.DoesNotContain(Shown(lines, 33), l => l.Contains("rotate_device"));
 		// then the level goes on in portrait, the HUD along the top of the 640x960 screen
@@ -204,7 +202,7 @@ public class QuestLevelTests
 		{
 			int level = (int)intro[0];
 			Vector2 button = LevelButton(level);
-			List<string> lines = Play(NewSave(level), 35, 1, TO_LEVEL_SELECTION + "25 tap " + button.x + " " + button.y + "; 32.5 show; 33 tap 480 320; 34.5 show");
+			List<string> lines = Play.Run(Play.NewSave(level), 35, TO_LEVEL_SELECTION + "25 tap " + button.x + " " + button.y + "; 32.5 show; 33 tap 480 320; 34.5 show", 1);
 			List<string> cards = Shown(lines, 32.5f);
 			cards.AddRange(Shown(lines, 34.5f));
 			Assert.True(cards.Exists(l => l.StartsWith("  SPRITE " + intro[1] + " ")), "level " + level + " shows no " + intro[1]);
@@ -214,20 +212,6 @@ public class QuestLevelTests
 
 	// ---- helpers ----
 
-	// a fresh save folder; levelsOpen > 0 makes it a returning player's save with that many levels open
-	static string NewSave(int levelsOpen)
-	{
-		string save = Path.Combine(Path.GetTempPath(), "quest-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(save);
-		if (levelsOpen > 0)
-		{
-			Host.SaveFolder = save;
-			PlayerPrefs.SetInt("RunningGameForFirstTime", 1);
-			PlayerPrefs.SetInt("QuestLevelsCompleted", levelsOpen);
-		}
-		return save;
-	}
-
 	// the level selection opens on the page of the last level open; nine buttons a page
 	static Vector2 LevelButton(int level)
 	{
@@ -236,22 +220,10 @@ public class QuestLevelTests
 		return buttons[(level - 1) % 9];
 	}
 
-	static List<string> Play(string save, float seconds, int seed, string script)
-	{
-		List<string> lines = PlayerRunner.Run(new[] { "--save", save, "--seconds", seconds.ToString(CultureInfo.InvariantCulture),
-			"--seed", seed.ToString(), "--do", script });
-		Assert.DoesNotContain(lines, l => l.StartsWith("ERROR"));
-		return lines;
-	}
-
 	// the lines of the "show" at that time
 	static List<string> Shown(List<string> lines, float time)
 	{
-		int start = lines.FindIndex(l => l.StartsWith("SHOW ") && l.EndsWith(" at " + time.ToString("F2", CultureInfo.InvariantCulture) + "s"));
-		Assert.True(start >= 0, "nothing shown at " + time);
-		List<string> shown = new List<string>();
-		for (int i = start + 1; i < lines.Count && lines[i].StartsWith("  "); i++) shown.Add(lines[i]);
-		return shown;
+		return Play.Shown(lines, time.ToString("F2", CultureInfo.InvariantCulture) + "s");
 	}
 
 	// where the first sprite of that name is

@@ -16,29 +16,6 @@ public class ServicesTests
 	const string TO_MENU = "12 tap 920 590; ";
 	const string TO_EXTRAS = TO_MENU + "19 tap 776 85; ";
 
-	static string NewSave()
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "services-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		return dir;
-	}
-
-	static List<string> Play(string save, int seconds, string input)
-	{
-		List<string> lines = PlayerRunner.Run(new[] { "--save", save, "--seconds", seconds.ToString(), "--do", input });
-		Assert.DoesNotContain(lines, l => l.StartsWith("ERROR"));
-		return lines;
-	}
-
-	// the lines of the "show" printed at the given time
-	static List<string> Shown(List<string> lines, string time)
-	{
-		int start = lines.FindIndex(l => l.StartsWith("SHOW ") && l.EndsWith(" at " + time + "s"));
-		Assert.True(start >= 0, "no show at " + time);
-		int end = lines.FindIndex(start + 1, l => !l.StartsWith("  "));
-		return lines.GetRange(start + 1, (end < 0 ? lines.Count : end) - start - 1);
-	}
-
 	static float Y(List<string> shown, string spriteOrText)
 	{
 		string line = shown.Find(l => l.StartsWith("  " + spriteOrText));
@@ -51,18 +28,18 @@ public class ServicesTests
 	[Fact]
 	public void SquishedSpiderSlidesInAsBannerAndStaysEarnedInTheNextRun()
 	{
-		string save = NewSave();
+		string save = Play.NewSave();
 		// the menu spider hangs at the top right of Extras by 26 s
-		List<string> first = Play(save, 27, TO_EXTRAS + "26 tap 873 424; 26.1 show; 26.5 show");
-		Assert.Contains("  TEXT \"Spider Smasher\" (113, 681)", Shown(first, "26.10"));
-		Assert.True(Y(Shown(first, "26.10"), "SPRITE notification_bg") > Y(Shown(first, "26.50"), "SPRITE notification_bg"));
-		Assert.Contains("  TEXT \"Spider Smasher\" (113, 628)", Shown(first, "26.50"));
+		List<string> first = Play.Run(save, 27, TO_EXTRAS + "26 tap 873 424; 26.1 show; 26.5 show");
+		Assert.Contains("  TEXT \"Spider Smasher\" (113, 681)", Play.Shown(first, "26.10"));
+		Assert.True(Y(Play.Shown(first, "26.10"), "SPRITE notification_bg") > Y(Play.Shown(first, "26.50"), "SPRITE notification_bg"));
+		Assert.Contains("  TEXT \"Spider Smasher\" (113, 628)", Play.Shown(first, "26.50"));
 
 		// Extras -> Achievements, six swipes up to the last page
 		string swipes = "";
 		for (int t = 25; t <= 30; t++) swipes += t + " swipe 480 200 480 500; ";
-		List<string> second = Play(save, 33, TO_EXTRAS + "23 tap 483 96; " + swipes + "32 show");
-		List<string> list = Shown(second, "32.00");
+		List<string> second = Play.Run(save, 33, TO_EXTRAS + "23 tap 483 96; " + swipes + "32 show");
+		List<string> list = Play.Shown(second, "32.00");
 		Assert.Contains("  TEXT \"1/35\" (753, 606)", list);
 		Assert.Contains("  TEXT \"You squished the spider.\" (186, 174)", list);
 		Assert.Contains("  TEXT \"Squish the spider 10 times.\" (186, 68)", list);
@@ -73,7 +50,7 @@ public class ServicesTests
 	[Fact]
 	public void EventCountersEarnEachTierOnceAtItsTarget()
 	{
-		Play(NewSave(), 2, "");
+		Play.Run(Play.NewSave(), 2, "");
 		AchievementsInfo info = AchievementsManager.CurrentAchievementsInfo;
 		for (int i = 1; i <= 9; i++) info.UpdateAchievementInfo(Achievement.CANDY_RUSH_POWERUP_COLLECTED);
 		Assert.True(info.IsAchievementMade(Achievement.COLLECTED_CANDY_RUSH_POWERUP_FIRST_TIME));
@@ -99,11 +76,11 @@ public class ServicesTests
 	[Fact]
 	public void RatingPromptAfterTenMinimizesAndExtrasRateAnswerThroughTheAlert()
 	{
-		string save = NewSave();
+		string save = Play.NewSave();
 		string minimizes = "";
 		for (int i = 1; i <= 10; i++) minimizes += i + " pause; " + i + ".5 resume; ";
 		// the prompt shows at the menu; a minimize while it is up is not counted, one after Cancel is
-		List<string> lines = Play(save, 29, minimizes + TO_MENU + "19.5 pause; 19.6 resume; 20 alert Cancel; "
+		List<string> lines = Play.Run(save, 29, minimizes + TO_MENU + "19.5 pause; 19.6 resume; 20 alert Cancel; "
 			+ "20.5 pause; 20.6 resume; 21 tap 776 85; 26 tap 617 112; 27 alert Rate; 28 show");
 		List<string> alerts = lines.FindAll(l => l.StartsWith("ALERT Rate "));
 		Assert.Equal(2, alerts.Count);
@@ -113,7 +90,7 @@ public class ServicesTests
 		Assert.StartsWith("OPEN URL market://details?id=", urls[0]);
 		Assert.True(lines.IndexOf(urls[0]) > lines.IndexOf(alerts[1]));
 		// RATED_GAME earned: its banner
-		Assert.Contains("  TEXT \"You rated the game.\" (109, 598)", Shown(lines, "28.00"));
+		Assert.Contains("  TEXT \"You rated the game.\" (109, 598)", Play.Shown(lines, "28.00"));
 		Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("GRM_MinimizedCount"));
 		Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("GRM_RatedGame"));
 		Assert.False(MarketingManager.ShowingAlertMessageNow);
@@ -122,16 +99,16 @@ public class ServicesTests
 	[Fact]
 	public void EachRunWritesItsSessionsWithTheLevelPlayedOnQuit()
 	{
-		string save = NewSave();
+		string save = Play.NewSave();
 		// Play -> Quest -> level 1; the run ends in the level, and the end of a run closes the app
-		Play(save, 36, TO_MENU + "19 tap 766 180; 25 tap 500 425; 29 tap 350 450");
+		Play.Run(save, 36, TO_MENU + "19 tap 766 180; 25 tap 500 425; 29 tap 350 450");
 		string file = Path.Combine(save, "game_tracking.csv");
 		string csv = File.ReadAllText(file, Encoding.UTF32);
 		Assert.StartsWith("Game Session;", csv);
 		Assert.Contains(";QUEST_GAME;1;", csv);
 
 		// a second run without a level appends its own numbered game session with no attempt
-		Play(save, 20, TO_MENU);
+		Play.Run(save, 20, TO_MENU);
 		csv = File.ReadAllText(file, Encoding.UTF32);
 		Assert.Equal(1, csv.Split("Game Session;").Length - 1);
 		Assert.Contains(Environment.NewLine + "2;\"Time Started: ", csv);

@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using Xunit;
 
 // Survival mode, from the mode selection that quest progress unlocks: rounds against the clock,
@@ -22,76 +20,50 @@ public class SurvivalTests
 		"80.2667 tap 560 555; 81.5667 tap 480 555; 84.1333 tap 400 435; 84.8333 tap 560 435; 86.1333 tap 640 420; " +
 		"111.1 tap 240 435; 122.3667 tap 480 320";
 
-	static string NewSave(int questLevelsCompleted)
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "survival-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.txt"),
-			"i\tRunningGameForFirstTime\t1\ni\tQuestLevelsCompleted\t" + questLevelsCompleted + "\n");
-		return dir;
-	}
-
-	static List<string> Shown(List<string> lines, string at)
-	{
-		int start = lines.FindIndex(l => l.StartsWith("SHOW") && l.Contains(" at " + at));
-		Assert.True(start >= 0, "no SHOW at " + at);
-		int end = lines.FindIndex(start + 1, l => !l.StartsWith("  "));
-		return lines.GetRange(start + 1, (end < 0 ? lines.Count : end) - start - 1);
-	}
-
-	static bool HasText(List<string> shown, string text)
-	{
-		return shown.Exists(l => l.StartsWith("  TEXT \"" + text + "\""));
-	}
-
 	[Fact]
 	public void TwoRoundsWithALostLifeEndOnTimeAndKeepTheBest()
 	{
-		string save = NewSave(GamePlayerInfo.SurvivalModeUnlockAfter + 1);
-		List<string> lines = PlayerRunner.Run(new[] { "--save", save, "--seed", "11", "--seconds", "165", "--do",
-			TO_SURVIVAL + "; 29.3 show; " + TO_FIRST_ROUND + "; 42 show; 44 show; 46 show; " + SEED_11_TAPS +
-			"; 115.3 show; 116.5 show; 120 show; 164 show" });
+		string save = Play.NewSave(GamePlayerInfo.SurvivalModeUnlockAfter + 1);
+		List<string> lines = Play.Run(save, 165, TO_SURVIVAL + "; 29.3 show; " + TO_FIRST_ROUND + "; 42 show; 44 show; 46 show; " + SEED_11_TAPS +
+			"; 115.3 show; 116.5 show; 120 show; 164 show", 11);
 
-		Assert.DoesNotContain(lines, l => l.StartsWith("ERROR"));
-		Assert.True(HasText(Shown(lines, "29.30"), "EXTRA LIVES"));
-		Assert.True(HasText(Shown(lines, "42.00"), "x1"));
+		Assert.True(Play.HasText(Play.Shown(lines, "29.30"), "EXTRA LIVES"));
+		Assert.True(Play.HasText(Play.Shown(lines, "42.00"), "x1"));
 		// caught: no lives left, and play goes on
-		List<string> afterCatch = Shown(lines, "44.00");
-		Assert.True(HasText(afterCatch, "x0"));
-		Assert.False(HasText(afterCatch, "GAME OVER"));
+		List<string> afterCatch = Play.Shown(lines, "44.00");
+		Assert.True(Play.HasText(afterCatch, "x0"));
+		Assert.False(Play.HasText(afterCatch, "GAME OVER"));
 		// once the lost life has flown to the HUD, the monster that caught him walks on
 		Assert.Contains(afterCatch, l => l.Contains("SPRITE Monster/Caught_Hero/"));
-		Assert.DoesNotContain(Shown(lines, "46.00"), l => l.Contains("SPRITE Monster/Caught_Hero/"));
+		Assert.DoesNotContain(Play.Shown(lines, "46.00"), l => l.Contains("SPRITE Monster/Caught_Hero/"));
 		// the round is won: the transition announces the bonus, the next round has it on the clock
-		Assert.True(HasText(Shown(lines, "115.30"), "0:25"));
-		Assert.True(HasText(Shown(lines, "116.50"), "Round Complete Bonus: +10 secs"));
-		Assert.True(HasText(Shown(lines, "120.00"), "0:35"));
+		Assert.True(Play.HasText(Play.Shown(lines, "115.30"), "0:25"));
+		Assert.True(Play.HasText(Play.Shown(lines, "116.50"), "Round Complete Bonus: +10 secs"));
+		Assert.True(Play.HasText(Play.Shown(lines, "120.00"), "0:35"));
 		Assert.Single(lines.FindAll(l => l == "SCENE Game"));
-		List<string> end = Shown(lines, "164.0");
-		Assert.True(HasText(end, "0:00"));
-		Assert.True(HasText(end, "NEW HIGH SCORE!"));
-		Assert.True(HasText(end, "SCORE 18"));
+		List<string> end = Play.Shown(lines, "164.0");
+		Assert.True(Play.HasText(end, "0:00"));
+		Assert.True(Play.HasText(end, "NEW HIGH SCORE!"));
+		Assert.True(Play.HasText(end, "SCORE 18"));
 		Assert.Equal(18, GamePlayerInfo.SurvivalScore);
 
 		// the best is shown under SURVIVAL on the next start
 		lines = PlayerRunner.Run(new[] { "--save", save, "--seconds", "23", "--do", "12 tap 920 590; 19 tap 766 180; 22.9 show" });
-		Assert.True(HasText(Shown(lines, "22.9"), "Best: 18"));
+		Assert.True(Play.HasText(Play.Shown(lines, "22.9"), "Best: 18"));
 	}
 
 	[Fact]
 	public void ACatchWithNoLivesLeftEndsTheGameBeforeTheClock()
 	{
 		// Seed 2: the hero stands still; the first catch leaves 0 lives and play goes on, the second ends it.
-		string save = NewSave(GamePlayerInfo.SurvivalModeUnlockAfter + 1);
-		List<string> lines = PlayerRunner.Run(new[] { "--save", save, "--seed", "2", "--seconds", "100", "--do",
-			TO_SURVIVAL + "; " + TO_FIRST_ROUND + "; 60 show; 99 show" });
+		string save = Play.NewSave(GamePlayerInfo.SurvivalModeUnlockAfter + 1);
+		List<string> lines = Play.Run(save, 100, TO_SURVIVAL + "; " + TO_FIRST_ROUND + "; 60 show; 99 show", 2);
 
-		Assert.DoesNotContain(lines, l => l.StartsWith("ERROR"));
-		Assert.True(HasText(Shown(lines, "60.00"), "x0"));
-		Assert.False(HasText(Shown(lines, "60.00"), "GAME OVER"));
-		List<string> end = Shown(lines, "99.00");
-		Assert.True(HasText(end, "GAME OVER"));
-		Assert.True(HasText(end, "0:28"));
+		Assert.True(Play.HasText(Play.Shown(lines, "60.00"), "x0"));
+		Assert.False(Play.HasText(Play.Shown(lines, "60.00"), "GAME OVER"));
+		List<string> end = Play.Shown(lines, "99.00");
+		Assert.True(Play.HasText(end, "GAME OVER"));
+		Assert.True(Play.HasText(end, "0:28"));
 		// the game played counts toward the rating alert, and the count is kept when the app closes
 		Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("GRM_SurvivalGamePlayedCount"));
 	}
