@@ -613,7 +613,24 @@ public partial class Game : MonoBehaviour
 			if(((null != m_dialogManager) && (null == m_dialogManager.DialogList || m_dialogManager.DialogList.Count == 0)))
 			{
 				//add a pause dialog on top of everything
-				ShowDialog(Dialog.Type.PAUSE);
+				int pauseDialogIndex = m_dialogManager.GetHiddenDialogIndex(Dialog.Type.PAUSE);
+				Dialog.Orientation dialogOrientation = Dialog.Orientation.NONE;
+				if(m_levelInfo.levelOrientation == LevelOrientation.HORIZONTAL)
+				{
+					dialogOrientation = Dialog.Orientation.HORIZONTAL;
+				}
+				else if(m_levelInfo.levelOrientation == LevelOrientation.VERTICAL)
+				{
+					dialogOrientation = Dialog.Orientation.VERTICAL;
+				}
+				if(pauseDialogIndex == -1)
+				{
+					m_dialogManager.AddDialog(Dialog.Type.PAUSE,dialogOrientation,this,120);
+				}
+				else
+				{
+					m_dialogManager.DisplayDialog(pauseDialogIndex,dialogOrientation);
+				}			
 			}
 		}
 	}
