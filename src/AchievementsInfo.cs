@@ -379,6 +379,7 @@ public class AchievementsInfo
     public void UpdateAchievementInfo(Achievement achievement, System.Object data)
     {
 		bool sendAchievementDoneNotification = true;
+		m_updatedAchievementInfo = true;
         switch (achievement)
         {
 			case Achievement.CANDY_RUSH_POWERUP_COLLECTED:

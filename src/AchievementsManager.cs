@@ -32,8 +32,8 @@ public class AchievementsManager : MonoBehaviour
 
     void OnApplicationQuit()
     {
-        // Saves on quit only if an unlock or shown-notification change happened; those paths also
-        // save immediately.
+        // Saves on quit if a counter, an unlock or a shown notification changed; unlocks and shown
+        // notifications are also saved at once.
         if (_instance.m_achievementsInfo.m_updatedAchievementInfo)
         {
             _instance.m_achievementsInfo.SaveInfoToFile();

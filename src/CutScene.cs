@@ -721,8 +721,8 @@ public class CutScene : MonoBehaviour {
     {
         if (null != m_skip)
         {
-            // The skip button is checked before touches. Returning here keeps the same tap from
-            // also advancing the story.
+            // The skip button is checked before touches; a tap held on it (pressed) does not also
+            // advance the story, and its click on release returns here.
             if (m_skip.Update())
             {
 				GamePlayerInfo.SceneToLoad = "ScreenManager";
@@ -739,7 +739,7 @@ public class CutScene : MonoBehaviour {
 			
             // Only the began phase counts, so holding a finger down advances the story once, not
             // every frame.
-            if (touch.phase == TouchPhase.Began)
+            if (touch.phase == TouchPhase.Began && (null == m_skip || m_skip.State != Button.ButtonState.PRESSED))
             {
                 NextFrameByClick();
             }

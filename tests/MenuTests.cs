@@ -41,15 +41,19 @@ public class MenuTests
 	[Fact]
 	public void CutSceneAdvancesOnATapAndSkipLeadsThroughLoadingToTheMainMenu()
 	{
-		List<string> lines = Play.Run(Play.NewSave(), 20, "9.5 show; 10.5 tap 480 320; 11.5 show; " + TO_MAIN_MENU + "19 show");
+		// five more taps show the other candies and reach page 2, where Skip is pressed
+		List<string> lines = Play.Run(Play.NewSave(), 20, "9.5 show; 9.6 tap 480 320; 9.9 show; 10 tap 480 320; 10.5 tap 480 320; 11 tap 480 320; "
+			+ "11.5 tap 480 320; 12 tap 480 320; 12.4 show; 12.5 tap 920 590; 19 show");
 
 		Assert.Equal(new[] { "SCENE boot", "SCENE Splash", "SCENE Loading", "SCENE Cutscene", "SCENE Loading", "SCENE ScreenManager" }, Scenes(lines));
 		List<string> shows = Shows(lines);
 		Assert.Contains("TEXT \"It is Halloween night and Harry\"", shows[0]);
 		Assert.DoesNotContain("Halloween", shows[1]);
 		Assert.Contains("SPRITE candies/candy1", shows[1]);
-		Assert.Contains("TEXT \"PLAY\"", shows[2]);
-		Assert.Contains("TEXT \"EXTRAS\"", shows[2]);
+		Assert.DoesNotContain("candies/", shows[2]);
+		Assert.Contains("SPRITE skip_normal", shows[2]);
+		Assert.Contains("TEXT \"PLAY\"", shows[3]);
+		Assert.Contains("TEXT \"EXTRAS\"", shows[3]);
 	}
 
 	// Play, Extras and Store each open their screen; Back (a button or the Android back key) returns.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using Xunit;
@@ -24,7 +25,13 @@ public class ServicesTests
 		return float.Parse(pos.TrimEnd(')'));
 	}
 
-	// The menu spider squishes when tapped (the main menu's job), which earns its achievement.
+	static int SquishCount()
+	{
+		return (int)typeof(AchievementsInfo).GetField("m_squishedSpiderCount", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(new AchievementsInfo());
+	}
+
+	// The menu spider squishes when tapped (the main menu's job), which earns its achievement; the
+	// squish count is kept from run to run.
 	[Fact]
 	public void SquishedSpiderSlidesInAsBannerAndStaysEarnedInTheNextRun()
 	{
@@ -34,12 +41,14 @@ public class ServicesTests
 		Assert.Contains("  TEXT \"Spider Smasher\" (113, 681)", Play.Shown(first, "26.10"));
 		Assert.True(Y(Play.Shown(first, "26.10"), "SPRITE notification_bg") > Y(Play.Shown(first, "26.50"), "SPRITE notification_bg"));
 		Assert.Contains("  TEXT \"Spider Smasher\" (113, 628)", Play.Shown(first, "26.50"));
+		Assert.Equal(1, SquishCount());
 
-		// Extras -> Achievements, six swipes up to the last page
+		// squished again, then Extras -> Achievements, six swipes up to the last page
 		string swipes = "";
-		for (int t = 25; t <= 30; t++) swipes += t + " swipe 480 200 480 500; ";
-		List<string> second = Play.Run(save, 33, TO_EXTRAS + "23 tap 483 96; " + swipes + "32 show");
-		List<string> list = Play.Shown(second, "32.00");
+		for (int t = 29; t <= 34; t++) swipes += t + " swipe 480 200 480 500; ";
+		List<string> second = Play.Run(save, 37, TO_EXTRAS + "26 tap 873 424; 27 tap 483 96; " + swipes + "36 show");
+		Assert.Equal(2, SquishCount());
+		List<string> list = Play.Shown(second, "36.00");
 		Assert.Contains("  TEXT \"1/35\" (753, 606)", list);
 		Assert.Contains("  TEXT \"You squished the spider.\" (186, 174)", list);
 		Assert.Contains("  TEXT \"Squish the spider 10 times.\" (186, 68)", list);
