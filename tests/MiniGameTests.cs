@@ -51,16 +51,9 @@ public class MiniGameTests
 		Assert.All(NightDarkness(), a => Assert.Equal(0f, a));
 	}
 
-	[Fact]
-	public void MatchLevelIsWonAndLeftForTheNextLevel()
+	// the taps, from time t on, that open the dealt board's doors pair by pair
+	static string PairTaps(ref float t)
 	{
-		// Level 7 leaves the Game scene for MatchingGame; the doors' pairs are read once the
-		// board is dealt, to choose the taps.
-		string save = Play.NewSave(8);
-		string input = TO_LEVELS + "; " + SEVENTH_BUTTON + "; 34 tap 480 320";
-		List<string> lines = Play.Run(save, 36f, input);
-		Assert.Contains("SCENE MatchingGame", lines);
-
 		List<MatchObject> objects = new List<MatchObject>();
 		foreach (GameObject go in Host.Objects())
 		{
@@ -68,7 +61,7 @@ public class MiniGameTests
 			if (o != null && go.active && !o.isHidden) objects.Add(o);
 		}
 		Assert.NotEmpty(objects);
-		float t = 36f;
+		string input = "";
 		HashSet<MatchObject> done = new HashSet<MatchObject>();
 		foreach (MatchObject o in objects)
 		{
@@ -89,17 +82,45 @@ public class MiniGameTests
 			}
 		}
 		Assert.Equal(objects.Count, done.Count);
+		return input;
+	}
 
-		string won = (t + 3f).ToString("0.0", CultureInfo.InvariantCulture);
-		string next = (t + 4f).ToString("0.0", CultureInfo.InvariantCulture);
-		string shownAfter = (t + 10f).ToString("0.0", CultureInfo.InvariantCulture);
-		lines = Play.Run(save, t + 11f, input + "; " + won + " show; " + next + " tap 670 190; " + shownAfter + " show");
-		List<string> wonDialog = Play.Shown(lines, won);
+	static string At(float t)
+	{
+		return t.ToString("0.0", CultureInfo.InvariantCulture);
+	}
+
+	[Fact]
+	public void MatchLevelsAreWonAndLeft()
+	{
+		// Level 7 leaves the Game scene for MatchingGame; the doors' pairs are read once the
+		// board is dealt, to choose the taps.
+		string save = Play.NewSave(8);
+		string input = TO_LEVELS + "; " + SEVENTH_BUTTON + "; 34 tap 480 320";
+		List<string> lines = Play.Run(save, 36f, input);
+		Assert.Contains("SCENE MatchingGame", lines);
+		float t = 36f;
+		input += PairTaps(ref t);
+
+		lines = Play.Run(save, t + 11f, input + "; " + At(t + 3f) + " show; " + At(t + 4f) + " tap 670 190; " + At(t + 10f) + " show");
+		List<string> wonDialog = Play.Shown(lines, At(t + 3f));
 		Assert.True(Play.HasText(wonDialog, "MOVES 8"));
 		Assert.True(Play.HasText(wonDialog, "NEXT"));
 		// NEXT goes back to the Game scene with the level after it
 		Assert.True(lines.LastIndexOf("SCENE Game") > lines.LastIndexOf("SCENE MatchingGame"));
-		Assert.True(Play.HasText(Play.Shown(lines, shownAfter), "Level 8"));
+		Assert.True(Play.HasText(Play.Shown(lines, At(t + 10f)), "Level 8"));
+
+		// Level 13 is vertical: the board is laid out for the portrait screen; Home leaves it.
+		save = Play.NewSave(14);
+		input = TO_LEVELS + "; 27.5 tap 365 322; 34 tap 480 320";
+		Play.Run(save, 36f, input);
+		t = 36f;
+		input += PairTaps(ref t);
+		lines = Play.Run(save, t + 11f, input + "; " + At(t + 3f) + " show; " + At(t + 4f) + " tap 70 366; " + At(t + 10f) + " show");
+		wonDialog = Play.Shown(lines, At(t + 3f));
+		Assert.True(Play.HasText(wonDialog, "MOVES 9"));
+		Assert.True(lines.LastIndexOf("SCENE ScreenManager") > lines.LastIndexOf("SCENE MatchingGame"));
+		Assert.True(Play.HasText(Play.Shown(lines, At(t + 10f)), "Page 2/5"));
 	}
 
 	[Fact]
