@@ -300,6 +300,8 @@ public partial class Game : MonoBehaviour
 
 		UpdateScreenOrientation();
 		UpdateGameScores();
+		// The attempt's level info is kept live, so one closed by Home or by quitting is written as it stands.
+		UpdateCurrentSessionInfo();
 
 		if (null != m_dialogManager.DialogList && m_dialogManager.DialogList.Count != 0)
 		{

@@ -192,6 +192,7 @@ public class GameTrackingManager : MonoBehaviour {
 		{
 			// Only a STARTED attempt is stopped, so one that has already ended keeps its recorded
 			// values.
+			m_currentSessionLevelInfo.m_resultTypeConsequence = SessionResultTypeConsequence.QUIT;
 			_instance.m_currentSession.StopSession( ref m_currentSessionLevelInfo );
 		}
 

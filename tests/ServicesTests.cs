@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -105,23 +106,34 @@ public class ServicesTests
 		Assert.False(MarketingManager.ShowingAlertMessageNow);
 	}
 
+	// Each attempt is written as it stood when it ended: left by Home, replayed after RESTART, quit
 	[Fact]
 	public void EachRunWritesItsSessionsWithTheLevelPlayedOnQuit()
 	{
 		string save = Play.NewSave();
-		// Play -> Quest -> level 1; the run ends in the level, and the end of a run closes the app
-		Play.Run(save, 36, TO_MENU + "19 tap 766 180; 25 tap 500 425; 29 tap 350 450");
+		// Play -> Quest -> level 1: a candy, pause, Home; level 1: pause, RESTART, a candy, pause, Home;
+		// level 1: a candy, and the end of the run closes the app in the level
+		Play.Run(save, 84, TO_MENU + "19 tap 766 180; 22 tap 520 430; 25 tap 350 450; 33 tap 720 60; 36 tap 936 620; 37 tap 230 190; "
+			+ "45 tap 350 450; 55 tap 936 620; 56 tap 430 190; 60 tap 720 60; 63 tap 936 620; 64 tap 230 190; 72 tap 350 450; 80 tap 720 60");
 		string file = Path.Combine(save, "game_tracking.csv");
 		string csv = File.ReadAllText(file, Encoding.UTF32);
 		Assert.StartsWith("Game Session;", csv);
-		Assert.Contains(";QUEST_GAME;1;", csv);
+		List<string[]> attempts = new List<string[]>();
+		foreach (string line in csv.Split(Environment.NewLine))
+		{
+			if (line.Contains(";QUEST_GAME;")) attempts.Add(line.Substring(line.IndexOf("QUEST_GAME;")).Split(';'));
+		}
+		Assert.Equal(new[] { "LEVEL_SELECTION", "RESTART", "LEVEL_SELECTION", "QUIT" }, attempts.ConvertAll(a => a[3]));
+		Assert.Equal(new[] { "1", "0", "1", "1" }, attempts.ConvertAll(a => a[4]));
+		Assert.All(attempts, a => Assert.Equal("1", a[1]));
+		Assert.All(attempts, a => Assert.InRange(float.Parse(a[5], CultureInfo.InvariantCulture), 3f, 7f));
 
 		// a second run without a level appends its own numbered game session with no attempt
 		Play.Run(save, 20, TO_MENU);
 		csv = File.ReadAllText(file, Encoding.UTF32);
 		Assert.Equal(1, csv.Split("Game Session;").Length - 1);
 		Assert.Contains(Environment.NewLine + "2;\"Time Started: ", csv);
-		Assert.Equal(2, csv.Split(";QUEST_GAME;").Length);
+		Assert.Equal(5, csv.Split(";QUEST_GAME;").Length);
 	}
 
 	[Fact]
