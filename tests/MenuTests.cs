@@ -71,6 +71,24 @@ public class MenuTests
 		Assert.Contains("TEXT \"PLAY\"", shows[5]);
 	}
 
+	// Nothing in the game sets the flag; the main menu reads it once it takes taps (a first run's boot
+	// clears it, so the save is a returning player's). The link is at the bottom, Close the top right X.
+	[Fact]
+	public void MoreGamesOpensItsLinksAndCloseReturnsToTheMenu()
+	{
+		GamePlayerInfo.ShowMoreGames = true;
+		List<string> lines = Play.Run(Play.NewSave(1), 28, TO_MAIN_MENU + "15 show; 16 show; 17 tap 340 85; 18 tap 850 600; 19 show; 20 " + PLAY + "; 26 show");
+
+		List<string> shows = Shows(lines);
+		Assert.Contains("TEXT \"PLAY\"", shows[0]);
+		Assert.DoesNotContain("more_games", shows[0]);
+		Assert.Contains("SPRITE more_games_bg", shows[1]);
+		Assert.Single(lines.FindAll(l => l.StartsWith("OPEN URL http://")));
+		Assert.DoesNotContain("more_games", shows[2]);
+		Assert.Contains("TEXT \"PLAY\"", shows[2]);
+		Assert.Contains("TEXT \"QUEST\"", shows[3]);
+	}
+
 	[Fact]
 	public void SoundTogglesAreKeptForTheNextRunAndEscapeAsksBeforeQuitting()
 	{
