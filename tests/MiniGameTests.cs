@@ -72,7 +72,7 @@ public class MiniGameTests
 				foreach (MatchObject door in new[] { o, p })
 				{
 					Vector2 pos = door.GetObjectSpritePosition();
-					input += "; " + t.ToString("0.0", CultureInfo.InvariantCulture) + " tap " + pos.x + " " + pos.y;
+					input += "; " + At(t) + " tap " + pos.x + " " + pos.y;
 					t += 0.5f;
 				}
 				done.Add(o);
