@@ -53,7 +53,7 @@ public class AchievementDisplayGO
 		}
 		else
 		{
-			m_separator.SetAlpha(0f);
+			m_separator.SetAlpha(alpha);
 			m_background.SetAlpha(alpha);
 		}
 		

@@ -52,6 +52,8 @@ public class ServicesTests
 		List<string> list = Play.Shown(second, "36.00");
 		Assert.Contains("  TEXT \"1/35\" (753, 606)", list);
 		Assert.Contains("  TEXT \"You squished the spider.\" (186, 174)", list);
+		// the earned row is drawn with its separator line under it
+		Assert.Contains("  SPRITE ui/Others/partition_line (480, 150)", list);
 		Assert.Contains("  TEXT \"Squish the spider 10 times.\" (186, 68)", list);
 	}
 
