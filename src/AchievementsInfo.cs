@@ -170,6 +170,8 @@ public class AchievementsInfo
                 BinaryReader reader = new BinaryReader(file);
                 if (reader != null)
                 {
+                    try
+                    {
                     // Must mirror the write order in SaveInfoToFile field for field.
                     m_survivalModeScoreWithoutUsingPowerups = reader.ReadInt32();
 					m_consecutiveMatchesMadeInMatchTwoGame = reader.ReadInt32();
@@ -191,7 +193,11 @@ public class AchievementsInfo
                         m_shownAchievementNotification[i] = reader.ReadBoolean();
                     }
 
-                    reader.Close();
+                    }
+                    finally
+                    {
+                        reader.Close();
+                    }
                 }
             }
             DisplaySavedInfo();
