@@ -256,6 +256,10 @@ public class Button
 		private void UpdateBoundingRect(float x, float y , float scaleX, float scaleY)
 		{	
 			//update our hitRegion
+			if(null == m_sprNormal)
+			{
+				return;
+			}
 			m_boundingRect.xMin  = x - (m_sprNormal.width*0.5f * scaleX);
 			m_boundingRect.xMax  = x + (m_sprNormal.width*0.5f * scaleX);
 			
@@ -647,8 +651,14 @@ public class Button
 		public void SetDepth(int depth)
 		{
 			//update our sprite layers as well as our text layers
-			m_sprNormal.SetLayer(depth);
-			m_sprPressed.SetLayer(depth);
+			if(null != m_sprNormal)
+			{
+				m_sprNormal.SetLayer(depth);
+			}
+			if(null != m_sprPressed)
+			{
+				m_sprPressed.SetLayer(depth);
+			}
 			
 			if(null != m_textSprites)
 			{
