@@ -29,8 +29,8 @@ public class CameraZoomInGame : MonoBehaviour
 	
 	void UpdateCamera ()
 	{
-		// Only landscape left resets the camera here; landscape right leaves the camera as it was.
-		if (Screen.orientation == ScreenOrientation.LandscapeLeft)
+		// Both landscape orientations reset the camera here.
+		if (Screen.orientation == ScreenOrientation.LandscapeLeft || Screen.orientation == ScreenOrientation.LandscapeRight)
 		{
 			Camera.main.transform.position = cameraPosLandscape;
 			Camera.main.orthographicSize = cameraLandscapeOrthographicSize;
