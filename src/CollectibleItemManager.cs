@@ -734,16 +734,17 @@ public class CollectibleItemManager : MonoBehaviour {
 			
 			int i = 0;
 			int j = 0;
+			List<int> floorCountsThisWave = new List<int>( m_candiesPresentInFloor );
 			// A rejected spot goes to the back of the list and i stays put. j caps the loop at
 			// twice the list length so it ends when no order fits.
 			while ( i < nAvailableListCount && nCandyCount < nMaxCandyPoints && j < 2 * nAvailableListCount ) {
 				int nAvailablePos 		= m_availablePositionsList[i];
 				int nFloorToCheck 		= (int)(nAvailablePos / m_totalSpawnPointsPerFloor);
-				int nSpotTakenPerFloor	= m_candiesPresentInFloor[nFloorToCheck];
+				int nSpotTakenPerFloor	= floorCountsThisWave[nFloorToCheck];
 				int nAvailableSpot 		= GetAvailableSlotsForCandySpawn( nFloorToCheck );
 				
 				if ( nAvailableSpot > 0 && nSpotTakenPerFloor < m_maxCandiesThatCanSpawnPerFloor ) { 
-					m_candiesPresentInFloor[nFloorToCheck] = nSpotTakenPerFloor + 1;
+					floorCountsThisWave[nFloorToCheck] = nSpotTakenPerFloor + 1;
 					i++;
 					nCandyCount++;
 				}
@@ -1063,7 +1064,7 @@ public class CollectibleItemManager : MonoBehaviour {
 					int candiesToSpawn = 0;
 					
 					if ( isSurvivalMode == true || isMiniGameMode == true ) {
-						candiesToSpawn = m_maxCandiesVisibleInThisLevel;
+						candiesToSpawn = Mathf.Min( m_maxCandiesVisibleInThisLevel, m_availablePositionsList.Count );
 					}
 					else {
 						candiesToSpawn = GetCandiesToSpawn();
@@ -1073,13 +1074,14 @@ public class CollectibleItemManager : MonoBehaviour {
 						string spriteFile		= GetRandomCandyFile();
 						CollectibleItem item	= AddCandyFromPool( spriteFile );
 						SetInfo( ref item );
+						m_candiesPresentInFloor[item.m_floor]++;
 					}
 				}
 				else if ( isSurvivalMode ) {
 					// In survival the round ends when a spawned wave is fully collected.
 					m_survivalRoundComplete = true;
 				}
-				else if ( m_candiesCollectedThisLevel == m_maxCandiesVisibleInThisLevel ) {
+				else {
 					m_candiesCollectedThisLevel 	= 0;
 				}
 			}
