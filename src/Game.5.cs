@@ -149,7 +149,7 @@ public partial class Game : MonoBehaviour
 
 				// The powerup item is read throughout and only removed at the end, because
 				// RemovePowerup may change the item and PowerupPosition.
-				if (m_collectibleItemManager.m_powerupItem.m_powerupType != PowerupType.FREEZE ||
+				if (m_collectibleItemManager.m_powerupItem.m_powerupType != PowerupType.FREEZE &&
 				    m_collectibleItemManager.m_powerupItem.m_powerupType != PowerupType.MAX)
 				{
 					m_scoredInSurvivalWithoutPowerups = 0;
