@@ -39,19 +39,23 @@ public class GameTrackingManager : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// The stored count is read and incremented here, but it is written back only in
-	/// OnApplicationQuit. If the app ends without that callback, the next run reuses the same
-	/// number.
+	/// The stored count is read, incremented and written back here, so the next run gets a new
+	/// number even if the app ends without OnApplicationQuit.
 	/// </summary>
 	void Init(){
 		_instance.m_currentSessionCount = CurrentSessionCount;
 		IncrementSessionCount();
+		CurrentSessionCount = _instance.m_currentSessionCount;
+		PlayerPrefs.Save();
 		_instance.m_gameSession = new GameSession(m_currentSessionCount);
 		_instance.m_currentSessionLevelInfo = new SessionLevelInfo();
 	}
 	
 	
 	void Start () {
+		if( this != _instance ){
+			return;
+		}
 		_instance.m_gameSession.Start();
 	}
 	
@@ -186,6 +190,10 @@ public class GameTrackingManager : MonoBehaviour {
 	/// and the game session is ended before formatting so its end time and duration are filled in.
 	/// </summary>
 	void OnApplicationQuit(){
+		
+		if( this != _instance ){
+			return;
+		}
 		
 		if( null != _instance.m_currentSession &&
 		    Session.State.STARTED == _instance.m_currentSession.CurrentSessionState )
