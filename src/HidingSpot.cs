@@ -503,7 +503,7 @@ public class HidingSpot : MonoBehaviour
 		{
 			currentSprite = m_spriteNormal;
 		}
-		else if (null != m_spriteNormal && !m_spriteNormal.hidden  && m_heroType != HeroType.NONE)
+		else if (null != m_spriteWithCharacter && m_heroType != HeroType.NONE)
 		{
 			currentSprite = m_spriteWithCharacter[(int)m_heroType];
 		}
