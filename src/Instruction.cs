@@ -197,11 +197,11 @@ public class Instruction
 			effectPos.y = -20;
 		}
 		
-		// MoveTo tweens toward this absolute position and ping-pongs back every 0.2 seconds; it is
-		// not an offset from the arrow.
-		iTween.MoveTo (effectGO.gameObject,
+		// MoveBy tweens by this offset from the arrow's position and ping-pongs back every 0.2 seconds.
+		iTween.MoveBy (effectGO.gameObject,
 		               iTween.Hash(
-			"position", effectPos,
+			"amount", effectPos,
+			"space", Space.World,
 			"time", 0.2f,
 			"loopType", iTween.LoopType.pingPong
 			));

@@ -127,6 +127,13 @@ namespace UnityEngine
 		}
 	}
 
+	// the space a tween's amount is given in
+	public enum Space
+	{
+		World,
+		Self
+	}
+
 	public sealed class Transform : Component
 	{
 		internal Transform m_parent;
