@@ -27,7 +27,7 @@ public class MarketingManager : MonoBehaviour
 
 	void Start()
 	{
-		// Keeps the first instance across scenes; later copies return before resetting any state.
+		// Keeps the first instance across scenes; later copies are destroyed before resetting any state.
 		if (_instance == null)
 		{
 			_instance = this;
@@ -39,6 +39,7 @@ public class MarketingManager : MonoBehaviour
 		}
 		else
 		{
+			Destroy (this.gameObject);
 			return;
 		}
 		
