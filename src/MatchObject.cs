@@ -333,8 +333,9 @@ public class MatchObject : MonoBehaviour
 		if(!show)
 		{
 			m_availableToClick = false;
-			// This does not check for null, so a hidden tile needs its DoorCloseOverlay set first.
-			m_objectDisabledPreviewSprite.hidden = true;
+			// The overlay is optional, so it is hidden only when DoorCloseOverlay has been set.
+			if(null != m_objectDisabledPreviewSprite)
+				m_objectDisabledPreviewSprite.hidden = true;
 		}
     }
 	
@@ -372,6 +373,7 @@ public class MatchObject : MonoBehaviour
 		m_row = -1;
 		m_col_InRow = -1;
 		m_pairs.Clear();
+		m_pairsCount = m_pairs.Count;
 		
         m_position = Vector2.zero;
         m_objectRect = new Rect(480.0f, 320.0f, 0.0f, 0.0f);
