@@ -164,8 +164,8 @@ public class MessageDialogBox
         m_btnCancel.SetHidden(true);
         m_btnCancel.ButtonGameObject.transform.parent = m_parentGO.transform;
 
-        // The start positions are replaced by Show(true), which places YES at x 380 and NO at x
-        // 580, both at y 190, for YESORNO.
+        // The start positions are replaced by Show(true), which places YES 100 left and NO 100
+        // right of the orientation's item position for YESORNO.
         m_btnOk = new Button("YES", "ui/Buttons/button_textured_rotated", SpriteSheet.ALPHA_1,
                                             580f, 0f,
                                             FontName.BUTTON_FONT, Color.white);
@@ -389,10 +389,10 @@ public class MessageDialogBox
             case DisplayBtn.YESORNO:
                 m_btnOk.SetHidden(false, true);
                 m_btnCancel.SetHidden(false, true);
-                // YESORNO places the two buttons side by side and overrides the shared itemPos set
+                // YESORNO places the two buttons side by side around the shared itemPos set
                 // just above.
-                m_btnOk.SetPosition(380f, 190f);
-                m_btnCancel.SetPosition(580f, 190f);
+                m_btnOk.SetPosition(itemPos.x - 100f, itemPos.y);
+                m_btnCancel.SetPosition(itemPos.x + 100f, itemPos.y);
                 break;
 			}
 		}
