@@ -48,8 +48,8 @@ public class SubMenu
 			{
 				buttonTemp = m_buttonList[buttonIndex];
 			}
-			// If an existing entry's assets are gone, it is released and a new button is appended
-			// rather than put back in its slot, so indices after it shift.
+			// If an existing entry's assets are gone, it is released and a new button is put back
+			// in its slot, so indices after it stay the same.
 			if(buttonTemp != null && buttonTemp.AreAssetsNull())
 			{
 				buttonTemp.ReleaseAll();
@@ -62,7 +62,14 @@ public class SubMenu
 				buttonTemp.SetDepth(111);
 				buttonTemp.ButtonGameObject.transform.parent = m_subMenuGO.transform;
 				buttonTemp.SetClickSound(SfxFile.BUTTON_CLICK);
-				m_buttonList.Add(buttonTemp);
+				if(buttonIndex < m_buttonList.Count)
+				{
+					m_buttonList[buttonIndex] = buttonTemp;
+				}
+				else
+				{
+					m_buttonList.Add(buttonTemp);
+				}
 			}
 		}
 
