@@ -110,6 +110,11 @@ public class TimeIndependentSpriteAnim
 		m_frameTimeElapsed = 0.0f;
 		m_currentLoopCount = 0;
 		
+		if(m_totalFrames > 0)
+		{
+			UpdateCurrentFrame();
+		}
+		
 		if(resetDelay)
 		{
 			m_delayFrame = -1;
