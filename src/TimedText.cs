@@ -84,7 +84,7 @@ public class TimedText : UnityEngine.MonoBehaviour
 
 			case MovementDirection.DOWN:
 			{
-				iTween.MoveUpdate(gameObject, new UnityEngine.Vector3(0, -35, 0), m_timeToDisplay);
+				iTween.MoveAdd(gameObject, new UnityEngine.Vector3(0, -35, 0), m_timeToDisplay);
 			}
 			break;
 		}

@@ -69,14 +69,6 @@ public class iTween : MonoBehaviour
 		Launch(target, Hash("amount", amount, "time", time), TweenKind.MoveBy);
 	}
 
-	// The per-frame API: each call moves the object one frame's share of the way toward position.
-	public static void MoveUpdate(GameObject target, Vector3 position, float time)
-	{
-		Vector3 current = target.transform.position;
-		float share = (time > 0f) ? Math.Min(Time.deltaTime / time, 1f) : 1f;
-		target.transform.position = current + (position - current) * share;
-	}
-
 	public static void ShakePosition(GameObject target, Vector3 amount, float time)
 	{
 		Launch(target, Hash("amount", amount, "time", time), TweenKind.Shake);
