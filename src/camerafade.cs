@@ -70,7 +70,14 @@ public class CameraFade : MonoBehaviour
 		
 		// A zero or negative duration applies the colour at once, avoiding a division by zero.
 		if(fadeDuration <= 0)
+		{
+			m_TargetScreenOverlayColor = newScreenOverlayColor;
 			SetScreenOverlayColor(newScreenOverlayColor);
+			m_DeltaColor = new Color(0, 0, 0, 0);
+			isFading = FadeState.FadeNone;
+			if(nextLevel >= 0)
+				Application.LoadLevel(nextLevel);
+		}
 		else
 		{
 			m_TargetScreenOverlayColor = newScreenOverlayColor;
