@@ -37,6 +37,8 @@ public class gtAnimatedSprite : gtSprite {
 		pausedAnim = false;
 		stoppedAnim = false;
 		playOnceAndStop = false;
+		playOnce = false;
+		playOnceInReverse = false;
 	}
 	
 	/// <summary>
@@ -106,7 +108,7 @@ public class gtAnimatedSprite : gtSprite {
 					curFrame += stepDir;
 				}
 				else {
-					curFrame = 0;
+					curFrame = stepDir > 0 ? 0 : frames.Length - 1;
 				}
 				UpdateFrame();
 			}
@@ -219,8 +221,8 @@ public class gtAnimatedSprite : gtSprite {
 		
 		// play in forward
 		playOnceInReverse = false;
-		playOnce = true;
 		PlayAnim();
+		playOnce = true;
 	}
 	
 	public void PlayOnceInReverse() {
@@ -228,8 +230,8 @@ public class gtAnimatedSprite : gtSprite {
 		
 		// play in reverse
 		playOnce = false;
-		playOnceInReverse = true;
 		PlayInReverse();
+		playOnceInReverse = true;
 	}
 	
 	public void PlayOnceAndStop() {
