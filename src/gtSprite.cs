@@ -298,7 +298,7 @@ public class gtSprite : MonoBehaviour {
 	public void Mirror(bool vertical, bool bMirror) {
 		if (bMirror) {
 			if (vertical) {
-				gameObject.transform.forward = new Vector3(0f, 0f, 0f);
+				gameObject.transform.rotation = Quaternion.Euler(180f, 0f, 0f);
 				return;
 			}
 			else {
@@ -307,7 +307,7 @@ public class gtSprite : MonoBehaviour {
 			}
 		}
 		if (vertical) {
-			gameObject.transform.forward = new Vector3(0f, 0f, 0f);
+			gameObject.transform.rotation = Quaternion.identity;
 		}
 		else { 
 			gameObject.transform.right = new Vector3(1f, 0f, 0f);

@@ -197,11 +197,6 @@ namespace UnityEngine
 			set { m_localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
 		}
 
-		public Vector3 forward
-		{
-			set { rotation = Quaternion.LookRotation(value); }
-		}
-
 		public Vector3 right
 		{
 			set { rotation = Quaternion.FromToRotation(Vector3.right, value); }

@@ -98,12 +98,6 @@ namespace UnityEngine
 
 		internal static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
-		internal static Quaternion LookRotation(Vector3 forward)
-		{
-			if (forward.sqrMagnitude < 1E-10f) return identity;
-			return FromToRotation(Vector3.forward, forward);
-		}
-
 		internal static Quaternion FromToRotation(Vector3 from, Vector3 to)
 		{
 			Vector3 f = from.normalized, t = to.normalized;
