@@ -69,10 +69,16 @@ public class StoreManager : MonoBehaviour {
 				// after them.
 				if(null != br)
 				{
+					try
+					{
 					for(int i = 0; i < previous_ui.m_powerupLevel.Length; i++) {
 						previous_ui.m_powerupLevel[i] = br.ReadInt32();
 					}
-					br.Close();
+					}
+					finally
+					{
+						br.Close();
+					}
 				}
 			}		
 		}		
@@ -89,13 +95,19 @@ public class StoreManager : MonoBehaviour {
 				System.IO.BinaryReader br = new System.IO.BinaryReader(fs);
 				if(null != br)
 				{
+					try
+					{
 					// Read order must match SaveDataFile: every power-up level in array order,
 					// then the lives level.
 					for(int i = 0; i < m_upgradeInfo.m_powerupLevel.Length; i++) {
 						m_upgradeInfo.m_powerupLevel[i] = br.ReadInt32();
 					}
 					m_upgradeInfo.m_livesLevel = br.ReadInt32();
-					br.Close();
+					}
+					finally
+					{
+						br.Close();
+					}
 				}
 			}
 		}
