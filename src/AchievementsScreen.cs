@@ -98,7 +98,7 @@ public class AchievementsScreen : BaseScreen
         float achievementNameTextWidth = gtBitmapFontManager.GetTextWidth(achievementName, FontName.HUD_FONT);
 
         // Row within the page counted from the bottom: positions 0, 1, 2 on a page give 2, 1, 0.
-        int weirdIndex = (MAX_ACHIEVEMENTS_PER_PAGE - posIndex % MAX_ACHIEVEMENTS_PER_PAGE - 1);
+        int rowFromBottom = (MAX_ACHIEVEMENTS_PER_PAGE - posIndex % MAX_ACHIEVEMENTS_PER_PAGE - 1);
 
         Vector2 iconLocation = Vector2.zero;
         Vector2 headingLocation = Vector2.zero;
@@ -110,11 +110,11 @@ public class AchievementsScreen : BaseScreen
 
         // The heading is centred on its text width and each lower row is shifted 12 units right,
         // for a slanted layout; rows are 130 units apart starting at y 220.
-        headingLocation.x = 480f - weirdIndex * 12f - (achievementNameTextWidth * 0.5f) + shiftBackFromCenter;
+        headingLocation.x = 480f - rowFromBottom * 12f - (achievementNameTextWidth * 0.5f) + shiftBackFromCenter;
         iconLocation.x = headingLocation.x - distBetweenIconAndHeading;
-        iconLocation.y = starty + (weirdIndex * 130);
+        iconLocation.y = starty + (rowFromBottom * 130);
         headingLocation.y = iconLocation.y;
-        infoLocation.x = 480f + infoShiftBackBy - weirdIndex * 12f;
+        infoLocation.x = 480f + infoShiftBackBy - rowFromBottom * 12f;
         infoLocation.y = iconLocation.y - 32f;
 
         float ratio = 1 / 255.0f;

@@ -67,11 +67,11 @@ public abstract class BaseScreen
     /// </summary>
     protected void RotateSprite(gtSprite spr, float theta, float x, float y)
     {
-        float sprTheta = 200.0f;
+        float radiusX = 200.0f;
         float cosVal = Mathf.Cos(theta);
         float scaleX = 0.75f + 0.25f * cosVal;
         spr.SetScale(scaleX);
         spr.SetLayer(20f + (10f * cosVal));
-        spr.SetPos(x + (sprTheta * Mathf.Sin(theta)), y - (25f * cosVal));
+        spr.SetPos(x + (radiusX * Mathf.Sin(theta)), y - (25f * cosVal));
     }
 }

@@ -17,11 +17,11 @@ public class BatAnimation {
 	}
 	
 	private State m_state;
-	private Vector2 m_frontInitalPos;
+	private Vector2 m_frontInitialPos;
 	private float m_frontBoundX;
-	private Vector2 m_leftInitalPos;
+	private Vector2 m_leftInitialPos;
 	private float m_leftBoundX;
-	private Vector2 m_rightInitalPos;
+	private Vector2 m_rightInitialPos;
 	private float m_rightBoundX;
 	
 	public BatAnimation(){
@@ -70,8 +70,8 @@ public class BatAnimation {
 	}
 	
 	public Vector2 FrontInitialPos{
-		get {return m_frontInitalPos;}
-		set {m_frontInitalPos = value;}
+		get {return m_frontInitialPos;}
+		set {m_frontInitialPos = value;}
 	}
 	public float LeftBoundX{
 		get {return m_leftBoundX;}
@@ -79,8 +79,8 @@ public class BatAnimation {
 	}
 	
 	public Vector2 LeftInitialPos{
-		get {return m_leftInitalPos;}
-		set {m_leftInitalPos = value;}
+		get {return m_leftInitialPos;}
+		set {m_leftInitialPos = value;}
 	}
 	public float RightBoundX{
 		get {return m_rightBoundX;}
@@ -88,7 +88,7 @@ public class BatAnimation {
 	}
 	
 	public Vector2 RightInitialPos{
-		get {return m_rightInitalPos;}
-		set {m_rightInitalPos = value;}
+		get {return m_rightInitialPos;}
+		set {m_rightInitialPos = value;}
 	}
 }

@@ -6,7 +6,7 @@ public class CutScene : MonoBehaviour {
     // # of screens
     private const int			m_nofScreens				= 5;
 
-    private const float			CANDY_TRANSISTION_TIME		= 1.0f;
+    private const float			CANDY_TRANSITION_TIME		= 1.0f;
     private const float			INITIAL_DELAY_BEFORE_CANDY	= 4.4f;
     private const float			FADE_IN_TIME				= 1f;
 	
@@ -207,12 +207,12 @@ public class CutScene : MonoBehaviour {
         // This gives Harry's face 0.2 secs to appear
         if(m_timeElapsed > 0.2f)
         {
-            // With CANDY_TRANSISTION_TIME at 1, the candy index is whole seconds past 4.4 s. At
+            // With CANDY_TRANSITION_TIME at 1, the candy index is whole seconds past 4.4 s. At
             // 4.3 s it is -0.1, which truncates to 0, so candy 0 appears at about 3.4 s. At 5.4 s
             // it gives 1, and so on.
-            m_candyIndex				= (int)(m_timeElapsed * CANDY_TRANSISTION_TIME - INITIAL_DELAY_BEFORE_CANDY);
+            m_candyIndex				= (int)(m_timeElapsed * CANDY_TRANSITION_TIME - INITIAL_DELAY_BEFORE_CANDY);
             // Faces trail the candies by 0.2 s: frame 0 at about 3.6 s, and frame 4 near 7.6 s.
-            int faceIndex = (int) ( m_timeElapsed * CANDY_TRANSISTION_TIME - 4.6f);
+            int faceIndex = (int) ( m_timeElapsed * CANDY_TRANSITION_TIME - 4.6f);
 				
             // m_messageIndex == 0 makes sure the opening line is shown only once, before any candy
             // appears.
@@ -593,17 +593,17 @@ public class CutScene : MonoBehaviour {
 	
     private void UpdateCutScene()
     {
-        // m_currentScreen is 1-based and outputIndex is 0-based. They index m_screenEndTimes and
+        // m_currentScreen is 1-based and screenIndex is 0-based. They index m_screenEndTimes and
         // m_cutSceneBgGOs, and both must have m_nofScreens entries.
-        int outputIndex	= m_currentScreen - 1;
+        int screenIndex	= m_currentScreen - 1;
 		
         // At most one screen advances per frame. If time jumps past several end times at once (a
         // tap), the later screens each need a frame of their own.
-        if (m_screenEndTimes[outputIndex] < m_timeElapsed)
+        if (m_screenEndTimes[screenIndex] < m_timeElapsed)
         {
-            m_cutSceneBgGOs[outputIndex].SetActiveRecursively(false);
+            m_cutSceneBgGOs[screenIndex].SetActiveRecursively(false);
             ++m_currentScreen;
-            ++outputIndex;
+            ++screenIndex;
 			
             // Past the last end time (55 s), the cutscene hands off to the loader with the main
             // menu as the target. The return skips the screen updates, because the index is now
@@ -651,25 +651,25 @@ public class CutScene : MonoBehaviour {
             }
             // The new screen's background is turned on only after the per-screen setup has run.
             // Screen 5 has an empty GameObject, so it shows nothing but the black screen text.
-            m_cutSceneBgGOs[outputIndex].SetActiveRecursively(true);
+            m_cutSceneBgGOs[screenIndex].SetActiveRecursively(true);
         }
-        else if (outputIndex > 0 && m_screenEndTimes[outputIndex - 1] + m_transitionTime >= m_timeElapsed)
+        else if (screenIndex > 0 && m_screenEndTimes[screenIndex - 1] + m_transitionTime >= m_timeElapsed)
         {
             // Fade out last sentence of a screen and first sentence of the next screen
-            float alpha = 1.0f - (m_timeElapsed - m_screenEndTimes[outputIndex - 1]);
+            float alpha = 1.0f - (m_timeElapsed - m_screenEndTimes[screenIndex - 1]);
             if (m_transOverlay.hidden)
             {
                 m_transOverlay.hidden = false;
             }
             m_transOverlay.SetColor(new Color(0,0,0,alpha));
         }
-        else if (m_screenEndTimes[outputIndex] - m_transitionTime <= m_timeElapsed)
+        else if (m_screenEndTimes[screenIndex] - m_transitionTime <= m_timeElapsed)
         {
             RemoveMessage();
             // Closing fade: alpha goes from 1 - m_transitionTime up to 1 at the screen end. With
             // 0.2 s and an end time of 16, it runs from 0.8 at 15.8 s to 1.0 at 16 s. Because the
             // overlay starts at 0.8 rather than 0, the screen darkens almost at once.
-            float alpha = 1.0f - (m_screenEndTimes[outputIndex] - m_timeElapsed);
+            float alpha = 1.0f - (m_screenEndTimes[screenIndex] - m_timeElapsed);
             if (m_transOverlay.hidden)
             {
                 m_transOverlay.hidden = false;

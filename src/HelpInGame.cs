@@ -33,8 +33,8 @@ public class HelpInGame
 	//This one is based on other level KEY ITEMS!!!
 	//index same as m_helpText index
 	int[] m_Other_Intro_Levels = new int[] {3, 7, 8, 10, 19, 39};
-	readonly int POWERUP_LEVEL_INDEX = 3;
-	readonly int POWERUP2_LEVEL_INDEX = 8;
+	readonly int POWERUP_LEVEL = 3;
+	readonly int POWERUP2_LEVEL = 8;
 	bool m_monsterIntro;
 	DynamicText m_helpTitleText;
 	int m_helpInfoCountToShow;
@@ -194,43 +194,43 @@ public class HelpInGame
 	string GetMonsterName(MonsterType monster)
 	{
 		string monsterText = string.Empty;
-		string tempStr = string.Empty;
+		string nameKey = string.Empty;
 
 		switch(monster)
 		{
 		case MonsterType.GRIM_REAPER : 
-			tempStr = "grimreaper_name"; 
+			nameKey = "grimreaper_name"; 
 			break;
 		case MonsterType.MUMMY :
-			tempStr = "mummy_name";
+			nameKey = "mummy_name";
 			break;
 		case MonsterType.SCARECROW :
-			tempStr = "scarecrow_name";
+			nameKey = "scarecrow_name";
 			break;
 		case MonsterType.VAMPIRE : 
-			tempStr = "vampire_name";
+			nameKey = "vampire_name";
 			break;
 		case MonsterType.GHOST:
-			tempStr = "ghost_name";
+			nameKey = "ghost_name";
 			break;
 		case MonsterType.FRANKENSTEIN:
-			tempStr = "abomination_name";
+			nameKey = "abomination_name";
 			break;
 		case MonsterType.JACK_O_LANTERN:
-			tempStr = "jol_name";
+			nameKey = "jol_name";
 			break;
 		case MonsterType.WEREWOLF:
-			tempStr = "werewolf_name";
+			nameKey = "werewolf_name";
 			break;
 		case MonsterType.WITCH:
-			tempStr = "witch_name";
+			nameKey = "witch_name";
 			break;
 		case MonsterType.ZOMBIE:
-			tempStr = "zombie_name";
+			nameKey = "zombie_name";
 			break;
 		}
 
-		monsterText = GameTextManager.GetLocalizedString(tempStr);
+		monsterText = GameTextManager.GetLocalizedString(nameKey);
 		return monsterText;
 	}
 
@@ -462,7 +462,7 @@ public class HelpInGame
 			// m_Other_Intro_Levels holds level numbers, so this compares the card's level number
 			// with 3 and 8, not an index. Level 3 gets the candy rush and mask images (slots 10
 			// and 11).
-			if(POWERUP_LEVEL_INDEX == m_Other_Intro_Levels[index - monsterCount])
+			if(POWERUP_LEVEL == m_Other_Intro_Levels[index - monsterCount])
 			{
 				m_helpImgList.Add(m_imageList[monsterCount]);
 				m_helpImgList.Add(m_imageList[monsterCount+1]);
@@ -477,7 +477,7 @@ public class HelpInGame
 
 				m_powerUpTutorial = true;
 
-			}else if(POWERUP2_LEVEL_INDEX == m_Other_Intro_Levels[index - monsterCount]){
+			}else if(POWERUP2_LEVEL == m_Other_Intro_Levels[index - monsterCount]){
 
 				// Level 8 uses freeze, timer and teleport hat (slots 12 to 14).
 				m_helpImgList.Add(m_imageList[monsterCount+2]);
