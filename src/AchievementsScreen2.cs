@@ -217,8 +217,7 @@ public class AchievementsScreen2 : BaseScreen
 		m_scrollIndicator.SetPos(860f, SCROLL_INITIAL);
 		
 		// initialsing no of achievements done text
-		string temp = string.Empty + m_totalCompletedAchievements + "/" + m_maxAchievements;
-		m_textAchievementsDone.UpdateText(temp);
+		m_textAchievementsDone.UpdateText(string.Empty + m_totalCompletedAchievements + "/" + m_maxAchievements);
 		m_swipe.ResetExistenceTime();
 	}
 

@@ -831,9 +831,7 @@ public class CutScene : MonoBehaviour {
     private string GetMessageToDisplay(string messageKey)
     {
 		
-        string message = GameTextManager.GetLocalizedString(messageKey);
-		
-        return message;
+        return GameTextManager.GetLocalizedString(messageKey);
     } 
 	
 	

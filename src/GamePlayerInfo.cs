@@ -387,8 +387,7 @@ public class GamePlayerInfo : MonoBehaviour
 			// levels leave it unchanged.
 			if(level == currentLevelProgress)
 			{
-				int levelProgress = level + 1;
-				QuestLevelsCompleted = levelProgress;
+				QuestLevelsCompleted = level + 1;
 				// Prompts for a rating on levels 5, 10, 15 and so on, when they are first won.
 				if(0 == level % 5)
 				{

@@ -174,8 +174,7 @@ public class GameTrackingManager : MonoBehaviour {
 			string currentSessionCount = PlayerPrefs.GetString( GAME_SESSIONS_COUNT, string.Empty + 0);
 			return long.Parse( currentSessionCount );
 		}set{
-			string temp = string.Empty + value;
-			PlayerPrefs.SetString( GAME_SESSIONS_COUNT, temp );
+			PlayerPrefs.SetString( GAME_SESSIONS_COUNT, string.Empty + value );
 		}
 	}
 

@@ -706,8 +706,7 @@ public class HelpInGame
 
 	string GetInfoText()
 	{
-		string info = "Help Info";
-		return info;
+		return "Help Info";
 	}
 
 	public void ShowHelp(bool show)

@@ -153,8 +153,7 @@ public class gtSpriteManager : MonoBehaviour
             offset.x = -(frameWidth-w)/2 - offsetX;
             offset.y = (frameHeight-h)/2 + offsetY;
         }
-        gtSprite temp = _AddSprite(sheetIndex, spriteName, layer, w, h, x, y+h, w, h, offset);
-        return temp;
+        return _AddSprite(sheetIndex, spriteName, layer, w, h, x, y+h, w, h, offset);
     }
     
     // SpriteManager.GetSpriteOrigin returns the origin pixel of a sprite in its sheet, adjusted by its trim offset.
