@@ -320,7 +320,7 @@ public class AchievementsInfo
 				ratingLimits = GamePlayerInfo.GetQuestModeRating(i);
 				if(ratingLimits.CompareTo(string.Empty) == 0)
 				{
-					ratingLimits = "75;150";
+					ratingLimits = GameConstants.DEFAULT_RATING_TIMES;
 				}
 				string[] arr = ratingLimits.Split(';');
 				minTimeLimit = int.Parse(arr[0]);

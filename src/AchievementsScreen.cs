@@ -40,7 +40,7 @@ public class AchievementsScreen : BaseScreen
         m_butBack.SetClickSound(SfxFile.BUTTON_STONE_CLICK_SMALL);
         m_butMainMenu.SetClickSound(SfxFile.BUTTON_STONE_CLICK_SMALL);
 
-        float ratio = 1 / 255.0f;
+        float ratio = GameConstants.COLOR_MULTIPLIER;
         Color textColor = new Color(76 * ratio, 236 * ratio, 255 * ratio);
 
         // m_currentPage is still 0 here, so the label starts as page 1; UpdateAchievements
@@ -117,7 +117,7 @@ public class AchievementsScreen : BaseScreen
         infoLocation.x = 480f + infoShiftBackBy - rowFromBottom * 12f;
         infoLocation.y = iconLocation.y - 32f;
 
-        float ratio = 1 / 255.0f;
+        float ratio = GameConstants.COLOR_MULTIPLIER;
         Color textColor = new Color(241 * ratio, 155 * ratio, 0 * ratio);
         achievementGO.Heading = new Text(achievementName, FontName.HUD_FONT, headingLocation.x, headingLocation.y, 81, textColor, gtTextAlignment.Left);
         achievementGO.Info = new DynamicText(FontName.HUD_SMALL_FONT, Color.white);

@@ -89,7 +89,7 @@ public class AchievementsScreen2 : BaseScreen
 		m_scrollBarInner = gtSpriteManager.AddSprite((int)SpriteSheet.LEVEL_MENU, "scroll_groove", (int)DepthLayerOrdering.DepthLayer19);
 		m_scrollBarInner.SetPos(860f, 300f);
 				
-		float conv = (1f / 255f);
+		float conv = GameConstants.COLOR_MULTIPLIER;
 		Color titleTextColor = new Color(255f * conv, 235f * conv, 54f * conv);
 		m_textTitle =  new Text("ACHIEVEMENTS", FontName.HELP_FONT, SCROLL_INITIAL, 606f, 85, titleTextColor);
 		m_textAchievementsDone =  new Text(string.Empty, FontName.HELP_FONT, 480f + 300f, 606f, 85, titleTextColor);
@@ -174,7 +174,7 @@ public class AchievementsScreen2 : BaseScreen
 		descPos.x = titlePos.x;
 		descPos.y = iconPos.y - 40f;
 		
-		float conv = (1f / 255f);
+		float conv = GameConstants.COLOR_MULTIPLIER;
 		Color titleTextColor = new Color(255f * conv, 235f * conv, 54f * conv);
 		achievementGO.Heading = new Text(title, FontName.HUD_FONT, titlePos.x, titlePos.y, 81, titleTextColor, gtTextAlignment.Left);
 		achievementGO.Info = new DynamicText(FontName.HUD_SMALL_FONT, Color.white);

@@ -17,7 +17,7 @@ public class Extras : BaseScreen
 
 	public override void Init(ScreenManager scrMgr)
 	{
-		float colVal = 1.0f/255.0f;
+		float colVal = GameConstants.COLOR_MULTIPLIER;
 		// Text colour from 0–255 components: 76 * (1/255) ≈ 0.298, 236 → ≈ 0.925, 255 → 1.0,
 		// giving a light cyan.
 		m_fontColor = new Color(76 * colVal, 236 * colVal, 255 * colVal);

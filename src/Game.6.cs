@@ -1294,7 +1294,7 @@ public partial class Game : MonoBehaviour
 	{
 		m_frozenMonstersInLevel = freeze;
 		//unity color values are float, helps visual appearance display
-		float val_to_float = 1f / 255f;	//dividing by 255 to get uniform color values between (0 - 1.0)
+		float val_to_float = GameConstants.COLOR_MULTIPLIER;	//dividing by 255 to get uniform color values between (0 - 1.0)
 		//color code --- 153, 255, 255, for frozen monsters
 		//color code --- (153/255), (255/255), (255/255), for frozen monsters
 		foreach(MonsterAsset ma in m_monsterAssetList)

@@ -925,7 +925,7 @@ public partial class Game : MonoBehaviour
 		m_bestTrophyIcon.SetScale(0.86f);
 
 		//text
-		float scaleToConvert255 = 1.0f / 255.0f;
+		float scaleToConvert255 = GameConstants.COLOR_MULTIPLIER;
 		Color textColour = new Color( 98 * scaleToConvert255, 188 * scaleToConvert255, 230 * scaleToConvert255 );
 		Color textColourBestInfo = new Color( 93 * scaleToConvert255, 143 * scaleToConvert255, 166 * scaleToConvert255);
 

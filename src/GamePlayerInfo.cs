@@ -304,7 +304,7 @@ public class GamePlayerInfo : MonoBehaviour
 			{
 				// TryParse sets value to 0 on failure, so this default is never used; failed
 				// pieces simply leave the existing entry unchanged.
-				int value = 999999;
+				int value = DEFAULT_TIME_VALUE;
 				if(int.TryParse(time, out value))
 				{
 					_instance.m_questModeTimes[index] = value;

@@ -45,7 +45,7 @@ public class HelpInGame
 	public HelpInGame()
 	{
 		// Converts 0-255 channel values to Unity's 0-1 range. For example, 98 becomes about 0.384.
-		float oneOverMax = (1f/255f);
+		float oneOverMax = GameConstants.COLOR_MULTIPLIER;
 		Color txtColor = new Color(98f * oneOverMax, 188f * oneOverMax, 230f * oneOverMax);
 
 		m_helpText = new DynamicText(FontName.HELP_FONT, Color.white);

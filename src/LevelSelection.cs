@@ -38,7 +38,7 @@ public class LevelSelection : BaseScreen
 	
 	public override void Init(ScreenManager scrMgr)
 	{
-		float colVal = 1.0f/255.0f;
+		float colVal = GameConstants.COLOR_MULTIPLIER;
 		m_fontColor = new Color(76 * colVal, 236 * colVal, 255 * colVal);
 		
 		// Initialize member variables

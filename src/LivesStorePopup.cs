@@ -44,7 +44,7 @@ public class LivesStorePopup
 		m_title = new DynamicText(FontName.HUD_FONT, Color.green);
 		m_message = new DynamicText(FontName.HELP_FONT, Color.white);
 
-		float invColor = 1 / 255f;
+		float invColor = GameConstants.COLOR_MULTIPLIER;
 		Color fontColorToUse = new Color(76f * invColor, 236f * invColor, 255f * invColor);
 		m_butBuy = new Button("BUY", "ui/Buttons/button_textured_rotated", SpriteSheet.ALPHA_1,
 		                      380f, 190f,

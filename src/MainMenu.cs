@@ -248,7 +248,7 @@ public class MainMenu : BaseScreen
 		
 		ResetScreenParameters();
 		
-		float fConst = 1f/255f;
+		float fConst = GameConstants.COLOR_MULTIPLIER;
 		this.m_fontColor = new Color(76*fConst, 236*fConst, 255*fConst);
 		
 		m_background = gtSpriteManager.AddSprite((int)SpriteSheet.MAINMENU_1, "mainmenu_background", -20);

@@ -284,7 +284,7 @@ public class MatchGame : MonoBehaviour
         m_bestTrophyIcon = gtSpriteManager.AddSprite(2, "Hud/trophy", 78);
         m_bestTrophyIcon.SetScale(0.86f);
 
-        float colorMultiplier = 1.0f / 255.0f;
+        float colorMultiplier = GameConstants.COLOR_MULTIPLIER;
         Color hudTextColor = new Color((98.0f * colorMultiplier), (188.0f * colorMultiplier), (230.0f * colorMultiplier));
 
         m_dynTxtGameTime = new DynamicText(FontName.HUD_FONT, hudTextColor);

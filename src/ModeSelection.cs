@@ -20,7 +20,7 @@ public class ModeSelection : BaseScreen {
     public override void Init(ScreenManager scrMgr)
     {
 		// Converts 0-255 channel values to Unity's 0-1 range, e.g. 236 * (1/255) is about 0.925.
-		float scale = 1.0f/255.0f;
+		float scale = GameConstants.COLOR_MULTIPLIER;
 
 		m_fontColor = new Color(76.0f*scale, 236.0f*scale, 255f*scale);
 		

@@ -15,7 +15,7 @@ public class ModeSubSelection : BaseScreen {
     public override void Init(ScreenManager scrMgr)
     {
 		// Same 0-255 to 0-1 conversion and button color as the mode screen.
-		float scale = 1.0f/255.0f;		
+		float scale = GameConstants.COLOR_MULTIPLIER;		
 
 		m_fontColor = new Color(76.0f*scale, 236.0f*scale, 255f*scale);
 		

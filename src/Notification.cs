@@ -99,7 +99,7 @@ public class Notification : MonoBehaviour {
 		
 		m_textHeading 	= textHeading;
 		m_textInfo		= textInfo;
-		float division	= 1/255.0f;
+		float division	= GameConstants.COLOR_MULTIPLIER;
 		// RGB values 246, 220, 0 are scaled to Unity's 0-1 range, giving a yellow heading.
 		Color colorText = new Color(246 * division, 220 * division, 0 * division);
 		SetText(m_textHeading, m_textInfo, colorText, Color.white);

@@ -14,7 +14,7 @@ public class OrientationSelection : BaseScreen {
     public override void Init(ScreenManager scrMgr)
     {
 		// Same 0-255 to 0-1 color conversion as the other menu screens.
-		float scale = 1.0f/255.0f;		
+		float scale = GameConstants.COLOR_MULTIPLIER;		
 
 		m_fontColor = new Color(76.0f*scale, 236.0f*scale, 255f*scale);
 		

@@ -74,7 +74,7 @@ public class UpgradeConfirmationAlert
 
         // 1/255 converts 0-255 channel values to Unity's 0-1 range; for example 236 * (1/255) is
         // about 0.925.
-        float invColor = 1 / 255f;
+        float invColor = GameConstants.COLOR_MULTIPLIER;
         Color fontColorToUse = new Color(76f*invColor, 236f*invColor, 255f*invColor);
         m_butYes = new Button(GameTextManager.GetLocalizedString("yes"), "ui/Buttons/button_textured_rotated", SpriteSheet.ALPHA_1,
                               355f, 184f,
