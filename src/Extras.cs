@@ -54,7 +54,7 @@ public class Extras : BaseScreen
 
 	public override void Appear()
 	{
-		Camera.mainCamera.orthographicSize = 320;
+		Camera.mainCamera.orthographicSize = SceneManager.ORTHO_SIZE;
 		Camera.mainCamera.transform.position = new Vector3(480f, 320.0f, Camera.mainCamera.transform.position.z);
 		
 		//// The order in which these buttons are added is important

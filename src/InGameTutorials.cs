@@ -48,8 +48,7 @@ public class InGameTutorials
 	{
 		m_gamePtr = game;
 		
-		GameObject CameraGO = (GameObject)GameObject.FindGameObjectWithTag("MainCamera");
-		m_camera = CameraGO.camera;
+		m_camera = GameObject.FindGameObjectWithTag("MainCamera").camera;
 		
 		m_currentTutorialLevel = 0;
 		
@@ -287,8 +286,7 @@ public class InGameTutorials
 		}
 		else
 		{
-			InstructionInfo temInfo = m_tutorialInfo.InstructionsList[m_currentInstructionIndex];
-			m_currentInstruction = new Instruction(temInfo);
+			m_currentInstruction = new Instruction(m_tutorialInfo.InstructionsList[m_currentInstructionIndex]);
 
 			m_currentInstruction.SetEffect(ref m_gamePtr);   
 			m_currentInstruction.state = Instruction.State.STARTED;

@@ -239,8 +239,7 @@ public class LevelParser
                         strMode = strMode.ToLower();
                         // Only "true" in any letter case turns night mode on. Any other content,
                         // including "1" or "yes", gives false.
-                        bool bMode = ("true" == strMode) ? true : false;
-                        levelInfo.nightMode = bMode;
+                        levelInfo.nightMode = ("true" == strMode);
                     } 
                     else if(LEVEL_FLOORS == childNode.getName())
                     {
@@ -290,10 +289,8 @@ public class LevelParser
     /// </summary>
     int GetIntegerValue(XMLElement element)
     {
-        int iValue = 0;       
         //Convert the value string into int
-        iValue = int.Parse(element.getContent());
-        return iValue;
+        return int.Parse(element.getContent());
     }
 
     /// <summary>

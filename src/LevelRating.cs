@@ -12,8 +12,8 @@ public class LevelRating
     {
         m_ratingGO = new GameObject("Rating");
         // Three star sprites at depths 80–82, parented to one GameObject so they move together.
-        m_sprRatings = new gtSprite[3];
-        for (int i = 0; i < 3; i++)
+        m_sprRatings = new gtSprite[MAX_RATING];
+        for (int i = 0; i < MAX_RATING; i++)
         {
             m_sprRatings[i] = gtSpriteManager.AddSprite(SpriteSheet.ALPHA_1, "candy_win", 80 + i);
             m_sprRatings[i].SetScale(0.28f);
@@ -29,7 +29,7 @@ public class LevelRating
         m_position.x = x - 25;
         m_position.y = y - 45;
 
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < MAX_RATING; i++)
         {
             float currentPosX = m_position.x + i * 30;
             float currentPosY = m_position.y + i * 3;

@@ -46,7 +46,7 @@ public class ModeSubSelection : BaseScreen {
 
     public override void Appear()
     {
-		Camera.mainCamera.orthographicSize = 320;
+		Camera.mainCamera.orthographicSize = SceneManager.ORTHO_SIZE;
 		Camera.mainCamera.transform.position = new Vector3(480f, 320f, Camera.mainCamera.transform.position.z);
 	
 		m_butDayMode.SetHidden(false, true);

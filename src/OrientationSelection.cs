@@ -44,7 +44,7 @@ public class OrientationSelection : BaseScreen {
 
     public override void Appear()
     {
-		Camera.mainCamera.orthographicSize = 320;
+		Camera.mainCamera.orthographicSize = SceneManager.ORTHO_SIZE;
 		Camera.mainCamera.transform.position = new Vector3(480f, 320f, Camera.mainCamera.transform.position.z);
 	
 		m_butHorizontal.SetHidden(false, true);

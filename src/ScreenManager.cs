@@ -227,7 +227,7 @@ public class ScreenManager : MonoBehaviour
 
 			// Scales touch coordinates to a 960x640 reference, e.g. x 1024 on a 2048-wide screen
 			// becomes 480.
-			Vector2 ts = new Vector2( touch.position.x * 960 / Screen.width, touch.position.y * 640 / Screen.height );
+			Vector2 ts = new Vector2( touch.position.x * SceneManager.GAME_WIDTH / Screen.width, touch.position.y * SceneManager.GAME_HEIGHT / Screen.height );
 			switch(touch.phase) {
 			case TouchPhase.Began:
 				// Start of a swipe

@@ -14,8 +14,7 @@ public class SparrowToHashtable
 	public Hashtable convertSparrowXMLToHashtable( string xmlString)
 	{
 		XMLElement root = new XMLElement();
-		StringReader r = new StringReader (xmlString);
-    	root.parseFromReader(r);
+    	root.parseFromReader(new StringReader (xmlString));
 		
 		Hashtable atlases = null;
 		

@@ -105,8 +105,8 @@ public class SubMenu
 			
 			// m_bg must already be set before any button is added, or this throws. Example: widest
 			// button 200 and a 100-wide background give (200+50)/100, a scale of 2.5.
-			float widthScale = (float)bgTotalWidth/m_bg.width;
-			float heightScale = (float)bgTotalHeight/m_bg.height;
+			float widthScale = bgTotalWidth/m_bg.width;
+			float heightScale = bgTotalHeight/m_bg.height;
 			
 			switch(m_orientation)
 			{

@@ -137,8 +137,8 @@ public class Swipe
 	/// </summary>
 	private UnityEngine.Rect GetActualBoundary(UnityEngine.Rect boundary)
 	{
-		float xFactor	= (float)UnityEngine.Screen.width/960f;
-		float yFactor	= (float)UnityEngine.Screen.height/640f;
+		float xFactor	= (float)UnityEngine.Screen.width/SceneManager.GAME_WIDTH;
+		float yFactor	= (float)UnityEngine.Screen.height/SceneManager.GAME_HEIGHT;
 		
 		return new UnityEngine.Rect()
 		{

@@ -144,9 +144,7 @@ public class TimeSession {
 		DateTime t1 = DateTime.ParseExact( startTime, DATE_TIME_FORMAT, CultureInfo.InvariantCulture );
 		DateTime t2 = DateTime.ParseExact( endTime, DATE_TIME_FORMAT, CultureInfo.InvariantCulture );
 		
-		TimeSpan ts = t2.Subtract( t1 );
-		
-		return ts;
+		return t2.Subtract( t1 );
 	}
 
 	public string StartDateTime{
