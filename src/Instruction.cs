@@ -91,11 +91,11 @@ public class Instruction
 		{
 			for(int i=0 ; i <effectCount ; i++)
 			{
-				EffectInfo tempinfo = m_info.EffectsList[i];    
+				EffectInfo effectInfo = m_info.EffectsList[i];    
 				
-				Vector2 pos = tempinfo.EffectPosition;
+				Vector2 pos = effectInfo.EffectPosition;
 				// Each effect overwrites this, so the last effect in the list sets AutoStart.
-				m_autoStart = tempinfo.IsAutoStart;
+				m_autoStart = effectInfo.IsAutoStart;
 
 				// zero or negative values
 				if (0.0f >=  pos.x || 0.0f >= pos.y)
@@ -111,32 +111,32 @@ public class Instruction
 					
 					Effect effect = m_effects[m_effects.Count -1];
 					
-					effect.Setup(tempinfo.EffectType, pos, true, false); // playonce
+					effect.Setup(effectInfo.EffectType, pos, true, false); // playonce
 					effect.Play();
 					
 					// The default layer is 80; correct and wrong indicators go to 84 so they draw
 					// above other effects.
 					effect.SetLayer(80);
 					
-					if (EffectType.ARROW_INDICATOR == tempinfo.EffectType && false == tempinfo.IsStatic)
+					if (EffectType.ARROW_INDICATOR == effectInfo.EffectType && false == effectInfo.IsStatic)
 					{
-						EffectMoveAnimation(effectGo, tempinfo.Angle);
+						EffectMoveAnimation(effectGo, effectInfo.Angle);
 					}
-					else if(EffectType.CORRECT_INDICATOR == tempinfo.EffectType ||
-					        EffectType.WRONG_INDICATOR == tempinfo.EffectType ||
-					        EffectType.WRONG_STATIC_INDICATOR == tempinfo.EffectType ||
-					        EffectType.CORRECT_STATIC_INDICATOR == tempinfo.EffectType)
+					else if(EffectType.CORRECT_INDICATOR == effectInfo.EffectType ||
+					        EffectType.WRONG_INDICATOR == effectInfo.EffectType ||
+					        EffectType.WRONG_STATIC_INDICATOR == effectInfo.EffectType ||
+					        EffectType.CORRECT_STATIC_INDICATOR == effectInfo.EffectType)
 					{
 						effect.SetLayer(84);
 					}
 
-					effect.SetRotation(tempinfo.Angle);
+					effect.SetRotation(effectInfo.Angle);
 					effect.SetParent();
 				}
 
 				//When an instruction contains TOUCH effect, Each Instruction contains a touch rect in which on touch, 
 				//next Instructions will be executed.	
-				if (EffectType.TOUCH_INDICATOR == tempinfo.EffectType)
+				if (EffectType.TOUCH_INDICATOR == effectInfo.EffectType)
 				{
 					SetTapRect(pos);
 				}

@@ -28,7 +28,7 @@ public class LevelSelection : BaseScreen
 	private int m_currentModeLevelsUnlockedTill = 1;
 	private int m_currentPage = 0;
 	private int m_maxPages = 0;
-	private int m_levelsThisPageHave = 9;
+	private int m_levelsThisPageHave = TOTAL_LEVELS_PER_PAGE;
 	private int m_levelsThisPageUnlocked = 0;
 	private Color m_fontColor;
 
@@ -76,31 +76,31 @@ public class LevelSelection : BaseScreen
 			x = xpos+rowcount*15;
 			for (int colcount = 0; colcount < LEVEL_COLS; colcount++)
 			{
-				int reposcount = colcount + rowcount * LEVEL_COLS;
-				m_butLevels[reposcount] = new LevelButton(""+(reposcount+1), "ui/Buttons/button_small_rotated", SpriteSheet.ALPHA_1, x, y, FontName.BUTTON_FONT, m_fontColor);
-				m_levelRatings[reposcount] = new LevelRating();
+				int slot = colcount + rowcount * LEVEL_COLS;
+				m_butLevels[slot] = new LevelButton(""+(slot+1), "ui/Buttons/button_small_rotated", SpriteSheet.ALPHA_1, x, y, FontName.BUTTON_FONT, m_fontColor);
+				m_levelRatings[slot] = new LevelRating();
 				
 				// Stars sit 20 below the button centre. LevelRating applies its own further
 				// offset.
-				m_levelRatings[reposcount].SetPosition(x, y-20);
+				m_levelRatings[slot].SetPosition(x, y-20);
 				
 				// Lock icon depth 83 draws above the locked-button face at 82.
-				m_lockIcons[reposcount] = gtSpriteManager.AddSprite(SpriteSheet.ALPHA_1, "locked", 83);
-				m_lockIcons[reposcount].SetPos(x, y);
-				m_lockIcons[reposcount].hidden = true;
+				m_lockIcons[slot] = gtSpriteManager.AddSprite(SpriteSheet.ALPHA_1, "locked", 83);
+				m_lockIcons[slot].SetPos(x, y);
+				m_lockIcons[slot].hidden = true;
 
-				m_lockedButtons[reposcount] = gtSpriteManager.AddSprite(0, "ui/Buttons/button_small_rotated_normal", 82);
-				m_lockedButtons[reposcount].SetPos(x, y);
-				m_lockedButtons[reposcount].hidden = true;
+				m_lockedButtons[slot] = gtSpriteManager.AddSprite(0, "ui/Buttons/button_small_rotated_normal", 82);
+				m_lockedButtons[slot].SetPos(x, y);
+				m_lockedButtons[slot].hidden = true;
 
 				x+=155;
 				y+=14;
 				
 				// Rating, lock and locked face are parented to the button so they slide with it
 				// during page swipes.
-				m_butLevels[reposcount].AddChild(m_levelRatings[reposcount].m_ratingGO);
-				m_butLevels[reposcount].AddChild(m_lockIcons[reposcount].gameObject);
-				m_butLevels[reposcount].AddChild(m_lockedButtons[reposcount].gameObject);
+				m_butLevels[slot].AddChild(m_levelRatings[slot].m_ratingGO);
+				m_butLevels[slot].AddChild(m_lockIcons[slot].gameObject);
+				m_butLevels[slot].AddChild(m_lockedButtons[slot].gameObject);
 				_levelsThisPageHave++;
 			}
 			y-=170;
@@ -212,19 +212,19 @@ public class LevelSelection : BaseScreen
 		}
 		
 		// Set our max pages
-		if (GamePlayerInfo.TotalQuestLevels % 9 == 0)
+		if (GamePlayerInfo.TotalQuestLevels % TOTAL_LEVELS_PER_PAGE == 0)
 		{
-			m_maxPages = GamePlayerInfo.TotalQuestLevels / 9;
+			m_maxPages = GamePlayerInfo.TotalQuestLevels / TOTAL_LEVELS_PER_PAGE;
 		}
 		else
 		{
-			m_maxPages = GamePlayerInfo.TotalQuestLevels / 9 + 1;
+			m_maxPages = GamePlayerInfo.TotalQuestLevels / TOTAL_LEVELS_PER_PAGE + 1;
 		}
 	}
 	
 	public override void Appear()
 	{
-		Camera.mainCamera.orthographicSize = 320;
+		Camera.mainCamera.orthographicSize = SceneManager.ORTHO_SIZE;
 		Camera.mainCamera.transform.position = new Vector3(480f, 320.0f, Camera.mainCamera.transform.position.z);
 		
 		// The order in which these buttons are added is important
@@ -254,9 +254,9 @@ public class LevelSelection : BaseScreen
 		}
 		else
 		{
-			m_currentPage = GamePlayerInfo.QuestLevelsCompleted / 9 ;
+			m_currentPage = GamePlayerInfo.QuestLevelsCompleted / TOTAL_LEVELS_PER_PAGE ;
 			
-			if (m_currentPage != 0 && GamePlayerInfo.QuestLevelsCompleted % 9 == 0)
+			if (m_currentPage != 0 && GamePlayerInfo.QuestLevelsCompleted % TOTAL_LEVELS_PER_PAGE == 0)
 				m_currentPage--;
 		}
 		

@@ -17,9 +17,9 @@ public class MainMenu : BaseScreen
 	private gtSprite m_bottomWindowOverlay;
 	private gtSprite m_topWindowOverlay;
 	private gtSprite m_lineFillerStrip;
-	private gtSprite m_lighteningOverlay;
-	private float m_lighteningTimer;
-	private gtSprite[] m_otherLighteningOverlays;
+	private gtSprite m_lightningOverlay;
+	private float m_lightningTimer;
+	private gtSprite[] m_otherLightningOverlays;
 	private gtSprite[] m_shadowMonster;
     private AnimatingSpritebyAngle m_bottomMonsterShadow;
     private AnimatingSpritebyAngle m_topMonsterShadow; 
@@ -58,7 +58,7 @@ public class MainMenu : BaseScreen
 	/// </summary>
 	void ResetScreenParameters()
 	{
-		Camera.mainCamera.orthographicSize = 320f;
+		Camera.mainCamera.orthographicSize = SceneManager.ORTHO_SIZE;
 		Camera.mainCamera.transform.position = new Vector3(480f, 320f, Camera.mainCamera.transform.position.z);
 		m_zoomCameraIn = false;
 		m_zoomCameraTimeElapsed = 0f;
@@ -93,10 +93,10 @@ public class MainMenu : BaseScreen
 		m_lineFillerStrip.hidden=false;
 		m_bottomWindowOverlay.hidden=false;
 		m_topWindowOverlay.hidden=false;
-		m_lighteningOverlay.hidden=true;
-		for(int i=0;i<m_otherLighteningOverlays.Length;i++)
+		m_lightningOverlay.hidden=true;
+		for(int i=0;i<m_otherLightningOverlays.Length;i++)
 		{
-			m_otherLighteningOverlays[i].hidden=true;
+			m_otherLightningOverlays[i].hidden=true;
 		}		
         m_topLight.hidden = true;
         m_downLeftLight.hidden = true;
@@ -176,16 +176,16 @@ public class MainMenu : BaseScreen
 		m_topMonsterShadow.Sprite.hidden=true;
 		m_bottomWindowOverlay.hidden=true;
 		m_topWindowOverlay.hidden=true;
-		m_lighteningOverlay.hidden=true;
+		m_lightningOverlay.hidden=true;
         m_topLight.hidden = true;
         m_downLeftLight.hidden = true;
         for (int i = 0; i < m_downRightLights.Length; i++)
         {
             m_downRightLights[i].hidden = true;
         }
-		for(int i=0;i<m_otherLighteningOverlays.Length;i++)
+		for(int i=0;i<m_otherLightningOverlays.Length;i++)
 		{
-			m_otherLighteningOverlays[i].hidden=true;
+			m_otherLightningOverlays[i].hidden=true;
 		}
 		
 		m_logoBright.hidden = true;
@@ -271,14 +271,14 @@ public class MainMenu : BaseScreen
 		m_topWindowOverlay = gtSpriteManager.AddSprite((int)SpriteSheet.ANIMATIONS, "top_windows", -13);
 		
 		//Lightening   
-		m_lighteningOverlay = gtSpriteManager.AddSprite((int)SpriteSheet.ANIMATIONS, "lightening_mask", -11);
-		m_otherLighteningOverlays = new gtSprite[6];
-		m_otherLighteningOverlays[0] = gtSpriteManager.AddSprite((int)SpriteSheet.ANIMATIONS, "lightening_skull", -10);
-		m_otherLighteningOverlays[1] = gtSpriteManager.AddSprite((int)SpriteSheet.ANIMATIONS, "light_on_stone1", -12);
-		m_otherLighteningOverlays[2] = gtSpriteManager.AddSprite((int)SpriteSheet.ANIMATIONS, "light_on_stone2", -12);
-		m_otherLighteningOverlays[3] = gtSpriteManager.AddSprite((int)SpriteSheet.ANIMATIONS, "lightening_wood1", -10);
-		m_otherLighteningOverlays[4] = gtSpriteManager.AddSprite((int)SpriteSheet.ANIMATIONS, "lightening_wood2", -12);
-		m_otherLighteningOverlays[5] = gtSpriteManager.AddSprite((int)SpriteSheet.ANIMATIONS, "lightening_wood3", -12);
+		m_lightningOverlay = gtSpriteManager.AddSprite((int)SpriteSheet.ANIMATIONS, "lightening_mask", -11);
+		m_otherLightningOverlays = new gtSprite[6];
+		m_otherLightningOverlays[0] = gtSpriteManager.AddSprite((int)SpriteSheet.ANIMATIONS, "lightening_skull", -10);
+		m_otherLightningOverlays[1] = gtSpriteManager.AddSprite((int)SpriteSheet.ANIMATIONS, "light_on_stone1", -12);
+		m_otherLightningOverlays[2] = gtSpriteManager.AddSprite((int)SpriteSheet.ANIMATIONS, "light_on_stone2", -12);
+		m_otherLightningOverlays[3] = gtSpriteManager.AddSprite((int)SpriteSheet.ANIMATIONS, "lightening_wood1", -10);
+		m_otherLightningOverlays[4] = gtSpriteManager.AddSprite((int)SpriteSheet.ANIMATIONS, "lightening_wood2", -12);
+		m_otherLightningOverlays[5] = gtSpriteManager.AddSprite((int)SpriteSheet.ANIMATIONS, "lightening_wood3", -12);
 		
 		//lights
 		m_topLight = gtSpriteManager.AddSprite((int)SpriteSheet.ANIMATIONS, "lights_menu/light_topmost", -12);
@@ -305,21 +305,21 @@ public class MainMenu : BaseScreen
         temp.x = 248f;
         // The lightning mask is placed so its top edge sits on the 640-unit top of the reference
         // view.
-        temp.y  = 640f - (m_lighteningOverlay.height
+        temp.y  = 640f - (m_lightningOverlay.height
                     * 0.5f);           
 
-		m_lighteningOverlay.SetPos(temp);
+		m_lightningOverlay.SetPos(temp);
 		
 		//lights
         m_topLight.SetPos(176.5f, 573.5f);
         m_downLeftLight.SetPos(97.5f, 380.5f);
 
-		m_otherLighteningOverlays[0].SetPos(683, 416); 
-		m_otherLighteningOverlays[1].SetPos(455.5f, 193); 
-		m_otherLighteningOverlays[2].SetPos(606.5f, 208.5f); 
-		m_otherLighteningOverlays[3].SetPos(711f, 606f); 
-		m_otherLighteningOverlays[4].SetPos(551.5f, 598.5f); 
-		m_otherLighteningOverlays[5].SetPos(830, 481); 
+		m_otherLightningOverlays[0].SetPos(683, 416); 
+		m_otherLightningOverlays[1].SetPos(455.5f, 193); 
+		m_otherLightningOverlays[2].SetPos(606.5f, 208.5f); 
+		m_otherLightningOverlays[3].SetPos(711f, 606f); 
+		m_otherLightningOverlays[4].SetPos(551.5f, 598.5f); 
+		m_otherLightningOverlays[5].SetPos(830, 481); 
 		
 		m_downRightLights[0].SetPos(298f, 422.5f);
         m_downRightLights[1].SetPos(330f, 424f);
@@ -376,23 +376,23 @@ public class MainMenu : BaseScreen
 		
 		m_butPlay.SetTextRotation(7.0f);
 		m_butExtras.SetTextRotation(7.0f);
-        float commanXoffset = 0;
+        float commonXoffset = 0;
 
         // The side buttons are shifted left for the IPHONE_5 reference layout: by 80 when the
         // actual device is WXGA, otherwise by 88.
         if (DeviceManager.Instance.CurrentReferenceDevice == Device.IPHONE_5 && DeviceManager.Instance.ActualDevice == Device.WXGA)
         {
-            commanXoffset = -80;
+            commonXoffset = -80;
         }
         else if ( DeviceManager.Instance.CurrentReferenceDevice == Device.IPHONE_5  ||
                     DeviceManager.Instance.CurrentReferenceDevice == Device.IOS_UNKNOWN_OR_NEW  )
         {
-            commanXoffset = -88;
+            commonXoffset = -88;
         }
 		
-		m_butMusicMuteStatus = new Button(string.Empty, "ui/Buttons/music", SpriteSheet.ALPHA_1, (90f + commanXoffset), 50f, 
+		m_butMusicMuteStatus = new Button(string.Empty, "ui/Buttons/music", SpriteSheet.ALPHA_1, (90f + commonXoffset), 50f, 
                 FontName.BUTTON_FONT, Color.clear);
-        m_butSfxMuteStatus = new Button(string.Empty, "ui/Buttons/fx", SpriteSheet.ALPHA_1, (90f + commanXoffset), 150f, 
+        m_butSfxMuteStatus = new Button(string.Empty, "ui/Buttons/fx", SpriteSheet.ALPHA_1, (90f + commonXoffset), 150f, 
                 FontName.BUTTON_FONT, Color.clear);
 		
 		m_butMusicMuteStatus.SetToggleButton(true);
@@ -401,7 +401,7 @@ public class MainMenu : BaseScreen
 		m_butSfxMuteStatus.SetScale(0.72f, 0.72f);
 	    m_butMusicMuteStatus.SetScale(0.72f, 0.72f);
 		
-		m_butStore = new Button(string.Empty, "ui/Buttons/cart_button", SpriteSheet.ALPHA_1, (90f + commanXoffset), 250f, 
+		m_butStore = new Button(string.Empty, "ui/Buttons/cart_button", SpriteSheet.ALPHA_1, (90f + commonXoffset), 250f, 
                 FontName.BUTTON_FONT, Color.clear);
 		
 		m_butStore.SetScale(0.72f, 0.72f);
@@ -593,10 +593,10 @@ public class MainMenu : BaseScreen
 				m_zoomCameraIn = false;
 				
 				//Reset all sprites
-				m_lighteningOverlay.hidden = true;
-				for(int i=0;i<m_otherLighteningOverlays.Length;i++)
+				m_lightningOverlay.hidden = true;
+				for(int i=0;i<m_otherLightningOverlays.Length;i++)
 				{
-					m_otherLighteningOverlays[i].hidden=true;
+					m_otherLightningOverlays[i].hidden=true;
 				}
 				
 				//lights
@@ -829,29 +829,29 @@ public class MainMenu : BaseScreen
     /// to 1.6, so a flash lasts up to 0.6 s. When the new value is below 1, the flash shows for a
     /// single frame.
     /// </summary>
-    void LighteningEffect()
+    void LightningEffect()
 	{
-		if(m_lighteningOverlay.hidden == false && m_lighteningTimer < 1)
+		if(m_lightningOverlay.hidden == false && m_lightningTimer < 1)
 		{
-			for(int i=0;i<m_otherLighteningOverlays.Length;i++)
+			for(int i=0;i<m_otherLightningOverlays.Length;i++)
 			{
-				m_otherLighteningOverlays[i].hidden=true;
+				m_otherLightningOverlays[i].hidden=true;
 			}
 			
-			m_lighteningOverlay.hidden = true;
+			m_lightningOverlay.hidden = true;
 		}
 
-		m_lighteningTimer -= Time.deltaTime;
-        if (this.m_lighteningTimer <= 0f)
+		m_lightningTimer -= Time.deltaTime;
+        if (this.m_lightningTimer <= 0f)
         {
 			
-            this.m_lighteningTimer = UnityEngine.Random.Range(0.2f, 1.6f);
+            this.m_lightningTimer = UnityEngine.Random.Range(0.2f, 1.6f);
 			
 			
-			m_lighteningOverlay.hidden = false;
-			for(int i=0;i<m_otherLighteningOverlays.Length;i++)
+			m_lightningOverlay.hidden = false;
+			for(int i=0;i<m_otherLightningOverlays.Length;i++)
 			{
-				m_otherLighteningOverlays[i].hidden=false;
+				m_otherLightningOverlays[i].hidden=false;
 			}
         }
     }
@@ -1069,7 +1069,7 @@ public class MainMenu : BaseScreen
         MonsterAnimationMovement(m_bottomMonsterShadow, 250f, 450f, 34f, -0.2f, ref m_bottomShadowDirLeft);
         MonsterAnimationMovement(m_topMonsterShadow, 62f, 250f, 34f, 0.04f, ref m_topShadowDirLeft);
         
-        LighteningEffect();
+        LightningEffect();
         LightsBlinkAnimation();
         
         BatAnim();

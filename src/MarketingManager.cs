@@ -90,21 +90,21 @@ public class MarketingManager : MonoBehaviour
 	public static void ShowMoreGames(bool show, LevelOrientation orientation)
 	{
 		// The screen flag changes only when a MoreGames exists to show or hide.
-		bool bLevel = true;
+		bool hasMoreGames = true;
 		if (_instance.m_moreGames != null)
 		{
 			_instance.m_moreGames.Show(show, orientation);
 		}
 		else
 		{
-			bLevel = false;
+			hasMoreGames = false;
 		}
 		
-		if ((show) && (bLevel))
+		if ((show) && (hasMoreGames))
 		{
 			_instance.m_isShowingSomeScreen = true;
 		}
-		else if ((!show) && (bLevel))
+		else if ((!show) && (hasMoreGames))
 		{
 			_instance.m_isShowingSomeScreen = false;	
 		}

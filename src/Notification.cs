@@ -156,16 +156,16 @@ public class Notification : MonoBehaviour {
 	}
 	
 	//Gets the default position based on the orientation
-	public void SetDefaultPositionByOrientation(LevelOrientation m_currentScreenOrientation) {
+	public void SetDefaultPositionByOrientation(LevelOrientation orientation) {
 		Vector2 defaultPos 	= Vector2.zero;
-		if(LevelOrientation.HORIZONTAL == m_currentScreenOrientation) {
+		if(LevelOrientation.HORIZONTAL == orientation) {
 			defaultPos.x	= 480;
 			// The y position puts the banner half its height above the top edge (640 or 960), so
 			// it starts off screen. Entry moves it down by its full height.
 			defaultPos.y	= 640 + m_notification_BG_Height * 0.5f;
 
 		}
-		else if(m_currentScreenOrientation == LevelOrientation.VERTICAL) {
+		else if(orientation == LevelOrientation.VERTICAL) {
 			defaultPos.x	= 320;
 			defaultPos.y	= 960 + m_notification_BG_Height * 0.5f;
 			

@@ -200,22 +200,22 @@ public class SplashScreen : MonoBehaviour
     void SpiderWalkAnimation1()
     {
 
-        Vector3[] pathCam = new Vector3[11];
-        pathCam[0] = new Vector3(620f, 640f, 1.3f);
-        pathCam[1] = new Vector3(687.5f, 575f, 1.3f);	
-        pathCam[2] = new Vector3(720.5f, 496, 1.3f);
-        pathCam[3] = new Vector3(727, 410.5f, 1.3f);
-        pathCam[4] = new Vector3(704f, 322.5f, 1.3f);
-        pathCam[5] = new Vector3(625, 282, 1.3f);
-        pathCam[6] = new Vector3(519.5f, 303.5f, 1.3f);
-        pathCam[7] = new Vector3(434f, 350.5f, 1.3f);
-        pathCam[8] = new Vector3(337, 384.0f, 1.1f);
-        pathCam[9] = new Vector3(279.5f, 328.5f, 1.1f);
-        pathCam[10] = new Vector3(268.5f, 300.5f, 1.1f);
+        Vector3[] spiderPath = new Vector3[11];
+        spiderPath[0] = new Vector3(620f, 640f, 1.3f);
+        spiderPath[1] = new Vector3(687.5f, 575f, 1.3f);	
+        spiderPath[2] = new Vector3(720.5f, 496, 1.3f);
+        spiderPath[3] = new Vector3(727, 410.5f, 1.3f);
+        spiderPath[4] = new Vector3(704f, 322.5f, 1.3f);
+        spiderPath[5] = new Vector3(625, 282, 1.3f);
+        spiderPath[6] = new Vector3(519.5f, 303.5f, 1.3f);
+        spiderPath[7] = new Vector3(434f, 350.5f, 1.3f);
+        spiderPath[8] = new Vector3(337, 384.0f, 1.1f);
+        spiderPath[9] = new Vector3(279.5f, 328.5f, 1.1f);
+        spiderPath[10] = new Vector3(268.5f, 300.5f, 1.1f);
 
         // A linear 4-second tween along the path; ChangeDirection runs every tween update and
         // OnFinishedAnimation runs at the end.
-        iTween.MoveTo(m_spider.Sprite.gameObject, iTween.Hash("path", pathCam, "time", 4.0f, "easetype", iTween.EaseType.linear,
+        iTween.MoveTo(m_spider.Sprite.gameObject, iTween.Hash("path", spiderPath, "time", 4.0f, "easetype", iTween.EaseType.linear,
         "onupdate", "ChangeDirection", "onupdatetarget", gameObject, "oncomplete", "OnFinishedAnimation", "oncompletetarget", this.gameObject));
 
         // Sets the starting facing to match the first leg of the path.

@@ -261,7 +261,7 @@ public class SurvivalTransition
 				// The hero walks at 160 units a second and stops at 70% of the screen width when
 				// horizontal, or 85% when vertical.
 				m_offset.x += Time.deltaTime * 160.0f;
-				Vector2 screenRect = m_harryStartPosition + m_offset;
+				Vector2 harryPosition = m_harryStartPosition + m_offset;
 			
 				float maxOffsetX = m_screenBounds.width * 0.5f;
 				if(m_levelOrientation == LevelOrientation.HORIZONTAL)
@@ -273,9 +273,9 @@ public class SurvivalTransition
 					maxOffsetX = m_screenBounds.width * 0.85f;
 				}
 				
-				if(screenRect.x > maxOffsetX)
+				if(harryPosition.x > maxOffsetX)
 				{
-					screenRect.x = maxOffsetX;
+					harryPosition.x = maxOffsetX;
 					SetState(State.FADE_OUT);
 					// The walk stops on its current frame, so the hero stays standing while it
 					// fades out.
@@ -284,7 +284,7 @@ public class SurvivalTransition
 				
 				if(null != m_animHarryWalking)
 				{
-					m_animHarryWalking.SetPos(screenRect);
+					m_animHarryWalking.SetPos(harryPosition);
 				}
 			
 			}break;

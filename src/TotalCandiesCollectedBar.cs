@@ -80,14 +80,14 @@ public class TotalCandiesCollectedBar
 		// When hidden, an empty string is written, which clears the number.
 		if (m_showing)
 		{
-			int powerUpsPointsHolder = AchievementsManager.CurrentAchievementsInfo.m_totalCandyCollected;
+			int candiesToShow = AchievementsManager.CurrentAchievementsInfo.m_totalCandyCollected;
 			
 			// With showThisValue set, valueToShow replaces the stored total, so a caller can show
 			// a figure that is not yet saved.
 			if (showThisValue)
-				powerUpsPointsHolder = valueToShow;
+				candiesToShow = valueToShow;
 			
-			showText = string.Empty + powerUpsPointsHolder;
+			showText = string.Empty + candiesToShow;
 		}
 		
 		m_candiesText.Write(showText,

@@ -29,7 +29,7 @@ public class TutorialParser {
 	private const string TUTORIAL_STATIC = "static";
 	private const string TUTORIAL_HERO_MOVE = "DisableHeroMovement";
 	private const string TUTORIAL_MESSAGE_BEHAVIOR = "showUntilNextInstruction";
-	private const string TURORIAL_START_BEHAVIOR_AUTO = "autoStart";
+	private const string TUTORIAL_START_BEHAVIOR_AUTO = "autoStart";
 	
 	private XMLElement m_XmlInfo;
 	public TutorialParser() {}
@@ -167,7 +167,7 @@ public class TutorialParser {
 				var individualInstructions = (children[i] as XMLElement);
 				if(TUTORIAL_INSTRUCTION == individualInstructions.getName()) {
 					InstructionInfo instruction = new InstructionInfo();
-					GetInstructionDetials(individualInstructions, ref instruction);
+					GetInstructionDetails(individualInstructions, ref instruction);
 					tutorialInfo.InstructionsList.Add(instruction);
 				}
 			}
@@ -178,10 +178,10 @@ public class TutorialParser {
 	/// Children named Type become effects, Text sets the message, and DisableHeroMovement sets the
 	/// hero lock. Any other child is ignored.
 	/// </summary>
-	private void GetInstructionDetials(XMLElement detialsElement, ref InstructionInfo instruction) {
-		int totalChildren = detialsElement.countChildren();
+	private void GetInstructionDetails(XMLElement detailsElement, ref InstructionInfo instruction) {
+		int totalChildren = detailsElement.countChildren();
 		if(totalChildren > 0) {
-			ArrayList children = detialsElement.getChildren();
+			ArrayList children = detailsElement.getChildren();
 			instruction.EffectsList = null;
 			instruction.EffectsList = new List<EffectInfo>();
 			for(int i = 0; i < totalChildren; i++) {
@@ -200,12 +200,11 @@ public class TutorialParser {
 					effectName = effectName.TrimStart();
 					effectInfo.SetEffect(effectName);
 					// The angle is stored as a float even though it is read as a double.
-					float angle 	= (float)childElement.getDoubleAttribute(TUTORIAL_ANGLE);
-					effectInfo.Angle= angle;	
+					effectInfo.Angle= (float)childElement.getDoubleAttribute(TUTORIAL_ANGLE);
 					// Only the value 1 marks an effect as static. Any other number means not
 					// static.
 					effectInfo.IsStatic = GetEffectMode(GetIntegerAttribute(childElement, TUTORIAL_STATIC));
-					string isAutoStart = childElement.getStringAttribute(TURORIAL_START_BEHAVIOR_AUTO);
+					string isAutoStart = childElement.getStringAttribute(TUTORIAL_START_BEHAVIOR_AUTO);
 					// A missing attribute leaves IsAutoStart false. The comparison ignores case,
 					// so "TRUE" also counts.
 					if(null != isAutoStart) {
@@ -301,9 +300,7 @@ public class TutorialParser {
 	}
 
 	private int GetIntegerValue(XMLElement element) {
-		int val = 0;
-		val = int.Parse(element.getContent());
-		return val;
+		return int.Parse(element.getContent());
 	}
 	
 	private int GetIntegerAttribute(XMLElement element, string strAttribute) {

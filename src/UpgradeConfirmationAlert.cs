@@ -129,17 +129,17 @@ public class UpgradeConfirmationAlert
         bool returnVal = false;
 
         // update the info we want to show
-        string titleKeyToUse = string.Empty;
-        string msgKeyToUse = string.Empty;
+        string titleText = string.Empty;
+        string messageText = string.Empty;
 
         // if we are active, and we have some valid item type
         if (m_shown && m_itemType != UpgradeItemType.NONE)
         {
             // for our title and info, we need to know what is actually being upgraded
-            titleKeyToUse = m_upgradeItemTitleList[(int)m_itemType - 1];
+            titleText = m_upgradeItemTitleList[(int)m_itemType - 1];
 
             // we now get our message based on what was passed in
-            msgKeyToUse = GameTextManager.GetLocalizedString(m_msgKeyToUse) + m_economyToDisplay;
+            messageText = GameTextManager.GetLocalizedString(m_msgKeyToUse) + m_economyToDisplay;
 
             // see if yes was pressed
             if (m_butYes.Update())
@@ -147,8 +147,8 @@ public class UpgradeConfirmationAlert
                 // Hiding clears the text through Show, and the empty keys below stop the Write
                 // calls after this branch from drawing the message again.
                 this.Display = false;
-                titleKeyToUse = string.Empty;
-                msgKeyToUse = string.Empty;
+                titleText = string.Empty;
+                messageText = string.Empty;
                 m_buttonClickedType = ButtonType.YES;
 
                 returnVal = true;
@@ -158,8 +158,8 @@ public class UpgradeConfirmationAlert
                      Input.GetKeyUp(KeyCode.Escape))
             {
                 this.Display = false;
-                titleKeyToUse = string.Empty;
-                msgKeyToUse = string.Empty;
+                titleText = string.Empty;
+                messageText = string.Empty;
                 m_buttonClickedType = ButtonType.NO;
 
                 returnVal = true;
@@ -168,9 +168,9 @@ public class UpgradeConfirmationAlert
 
 
         // update both of our texts
-        m_confirmationTitleText.Write(titleKeyToUse, 480f, 410f,
+        m_confirmationTitleText.Write(titleText, 480f, 410f,
                                       m_depth + 1, gtTextAlignment.Center, 1.0f);
-        m_confirmationInfoDynamicText.Write(msgKeyToUse, 480f, 320f,
+        m_confirmationInfoDynamicText.Write(messageText, 480f, 320f,
                                             m_depth + 1, gtTextAlignment.Center, 1.0f);
 
         return returnVal;
@@ -245,8 +245,8 @@ public class UpgradeConfirmationAlert
     private string GetUpgradeItemInfo(UpgradeItemType itemType, bool getIconFile, bool getTitleText)
     {
         string iconFile = "ui/Store/";
-        string titleTextToUse = string.Empty;
-        string infoTextToUse = string.Empty;
+        string titleKey = string.Empty;
+        string infoKey = string.Empty;
         // A type outside the switch falls back to default_item_icon and its _title key.
         string iconFileName = "default_item_icon";
         string iconOrTextToReturn = string.Empty;
@@ -316,15 +316,15 @@ public class UpgradeConfirmationAlert
         }
 
         // get our titel and info key
-        titleTextToUse = infoTextToUse = iconFileName;
+        titleKey = infoKey = iconFileName;
 
         // add more
         iconFile += iconFileName;
-        titleTextToUse += "_title";
-        infoTextToUse += "_info";
+        titleKey += "_title";
+        infoKey += "_info";
 
         // get our text
-        string titleText = GameTextManager.GetLocalizedString(titleTextToUse);
+        string titleText = GameTextManager.GetLocalizedString(titleKey);
 
         // see what we are looking for
         if (getIconFile)
