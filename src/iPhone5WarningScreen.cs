@@ -31,11 +31,11 @@ public class iPhone5WarningScreen : MonoBehaviour
 
 	private gtSprite m_lineFillerStrip;
 
-	private gtSprite m_lighteningOverlay;
+	private gtSprite m_lightningOverlay;
 
-	private float m_lighteningTimer;
+	private float m_lightningTimer;
 
-	private gtSprite[] m_otherLighteningOverlays;
+	private gtSprite[] m_otherLightningOverlays;
 
 	private gtSprite[] m_shadowMonster;
 
@@ -84,7 +84,7 @@ public class iPhone5WarningScreen : MonoBehaviour
 
 	private void ResetScreenParameters()
 	{
-		Camera.mainCamera.orthographicSize = 320f;
+		Camera.mainCamera.orthographicSize = SceneManager.ORTHO_SIZE;
 		Camera.mainCamera.transform.position = new Vector3(480f, 320f, Camera.mainCamera.transform.position.z);
 		// A pending quest or survival selection is consumed here and keeps the current mode; with
 		// neither pending, the mode and sub-mode are cleared.
@@ -112,10 +112,10 @@ public class iPhone5WarningScreen : MonoBehaviour
 		this.m_lineFillerStrip.hidden = false;
 		this.m_bottomWindowOverlay.hidden = false;
 		this.m_topWindowOverlay.hidden = false;
-		this.m_lighteningOverlay.hidden = true;
-		for (int i = 0; i < this.m_otherLighteningOverlays.Length; i++)
+		this.m_lightningOverlay.hidden = true;
+		for (int i = 0; i < this.m_otherLightningOverlays.Length; i++)
 		{
-			this.m_otherLighteningOverlays[i].hidden = true;
+			this.m_otherLightningOverlays[i].hidden = true;
 		}
 		this.m_topLight.hidden = true;
 		this.m_downLeftLight.hidden = true;
@@ -168,10 +168,10 @@ public class iPhone5WarningScreen : MonoBehaviour
 		this.m_topMonsterShadow.Sprite.hidden = true;
 		this.m_bottomWindowOverlay.hidden = true;
 		this.m_topWindowOverlay.hidden = true;
-		this.m_lighteningOverlay.hidden = true;
-		for (int k = 0; k < this.m_otherLighteningOverlays.Length; k++)
+		this.m_lightningOverlay.hidden = true;
+		for (int k = 0; k < this.m_otherLightningOverlays.Length; k++)
 		{
-			this.m_otherLighteningOverlays[k].hidden = true;
+			this.m_otherLightningOverlays[k].hidden = true;
 		}
 		this.m_topLight.hidden = true;
 		this.m_downLeftLight.hidden = true;
@@ -222,8 +222,8 @@ public class iPhone5WarningScreen : MonoBehaviour
 	{
 		this.ResetScreenParameters();
 		// 1/255, for turning 0-255 channel values into Unity's 0-1 colour range.
-		float num = 0.003921569f;
-		this.m_fontColor = new Color(76f * num, 236f * num, 255f * num);
+		float invColor = 0.003921569f;
+		this.m_fontColor = new Color(76f * invColor, 236f * invColor, 255f * invColor);
 		this.m_background = gtSpriteManager.AddSprite(1, "mainmenu_background", -20);
 		this.m_midground = gtSpriteManager.AddSprite(1, "mainmenu_midground", -18);
 		this.m_lineFillerStrip = gtSpriteManager.AddSprite(5, "line_overlay", -17);
@@ -241,14 +241,14 @@ public class iPhone5WarningScreen : MonoBehaviour
 		}
 		this.m_bottomWindowOverlay = gtSpriteManager.AddSprite(5, "bottom_windows", -13);
 		this.m_topWindowOverlay = gtSpriteManager.AddSprite(5, "top_windows", -13);
-		this.m_lighteningOverlay = gtSpriteManager.AddSprite(5, "lightening_mask", -11);
-		this.m_otherLighteningOverlays = new gtSprite[6];
-		this.m_otherLighteningOverlays[0] = gtSpriteManager.AddSprite(5, "lightening_skull", -10);
-		this.m_otherLighteningOverlays[1] = gtSpriteManager.AddSprite(5, "light_on_stone1", -12);
-		this.m_otherLighteningOverlays[2] = gtSpriteManager.AddSprite(5, "light_on_stone2", -12);
-		this.m_otherLighteningOverlays[3] = gtSpriteManager.AddSprite(5, "lightening_wood1", -10);
-		this.m_otherLighteningOverlays[4] = gtSpriteManager.AddSprite(5, "lightening_wood2", -12);
-		this.m_otherLighteningOverlays[5] = gtSpriteManager.AddSprite(5, "lightening_wood3", -12);
+		this.m_lightningOverlay = gtSpriteManager.AddSprite(5, "lightening_mask", -11);
+		this.m_otherLightningOverlays = new gtSprite[6];
+		this.m_otherLightningOverlays[0] = gtSpriteManager.AddSprite(5, "lightening_skull", -10);
+		this.m_otherLightningOverlays[1] = gtSpriteManager.AddSprite(5, "light_on_stone1", -12);
+		this.m_otherLightningOverlays[2] = gtSpriteManager.AddSprite(5, "light_on_stone2", -12);
+		this.m_otherLightningOverlays[3] = gtSpriteManager.AddSprite(5, "lightening_wood1", -10);
+		this.m_otherLightningOverlays[4] = gtSpriteManager.AddSprite(5, "lightening_wood2", -12);
+		this.m_otherLightningOverlays[5] = gtSpriteManager.AddSprite(5, "lightening_wood3", -12);
 		this.m_topLight = gtSpriteManager.AddSprite(5, "lights_menu/light_topmost", -12);
 		this.m_downLeftLight = gtSpriteManager.AddSprite(5, "lights_menu/light_down_left", -12);
 		this.m_downRightLights = new gtSprite[4];
@@ -267,16 +267,16 @@ public class iPhone5WarningScreen : MonoBehaviour
 		pos.x = 248f;
 		// Aligns the top of the lightning mask with y 640, the top of the screen, for a 640-high
 		// view centred at y 320.
-		pos.y = 640f - this.m_lighteningOverlay.height * 0.5f;
-		this.m_lighteningOverlay.SetPos(pos);
+		pos.y = 640f - this.m_lightningOverlay.height * 0.5f;
+		this.m_lightningOverlay.SetPos(pos);
 		this.m_topLight.SetPos(176.5f, 573.5f);
 		this.m_downLeftLight.SetPos(97.5f, 380.5f);
-		this.m_otherLighteningOverlays[0].SetPos(683f, 416f);
-		this.m_otherLighteningOverlays[1].SetPos(455.5f, 193f);
-		this.m_otherLighteningOverlays[2].SetPos(606.5f, 208.5f);
-		this.m_otherLighteningOverlays[3].SetPos(711f, 606f);
-		this.m_otherLighteningOverlays[4].SetPos(551.5f, 598.5f);
-		this.m_otherLighteningOverlays[5].SetPos(830f, 481f);
+		this.m_otherLightningOverlays[0].SetPos(683f, 416f);
+		this.m_otherLightningOverlays[1].SetPos(455.5f, 193f);
+		this.m_otherLightningOverlays[2].SetPos(606.5f, 208.5f);
+		this.m_otherLightningOverlays[3].SetPos(711f, 606f);
+		this.m_otherLightningOverlays[4].SetPos(551.5f, 598.5f);
+		this.m_otherLightningOverlays[5].SetPos(830f, 481f);
 		this.m_downRightLights[0].SetPos(298f, 422.5f);
 		this.m_downRightLights[1].SetPos(330f, 424f);
 		this.m_downRightLights[2].SetPos(362f, 426.5f);
@@ -328,16 +328,16 @@ public class iPhone5WarningScreen : MonoBehaviour
 		{
 			this.m_batAnim[i] = new BatAnimation();
 			this.m_batAnim[i].state = BatAnimation.State.LEFT;
-			float num = (float)(i * 24);
+			float currentYoffset = (float)(i * 24);
 			float x = (float)(i * 50);
-			this.m_batAnim[i].SideView.SetPos(450f + x, 530f + num);
-			this.m_batAnim[i].FrontView.SetPos(503f, 548f + num);
+			this.m_batAnim[i].SideView.SetPos(450f + x, 530f + currentYoffset);
+			this.m_batAnim[i].FrontView.SetPos(503f, 548f + currentYoffset);
 			this.m_batAnim[i].FrontBoundX = 440f;
-			this.m_batAnim[i].FrontInitialPos = new Vector2(503f, 548f + num);
+			this.m_batAnim[i].FrontInitialPos = new Vector2(503f, 548f + currentYoffset);
 			this.m_batAnim[i].LeftBoundX = -120f;
-			this.m_batAnim[i].LeftInitialPos = new Vector2(438f, 556f + num);
+			this.m_batAnim[i].LeftInitialPos = new Vector2(438f, 556f + currentYoffset);
 			this.m_batAnim[i].RightBoundX = 500f;
-			this.m_batAnim[i].RightInitialPos = new Vector2(452f, 530f + num);
+			this.m_batAnim[i].RightInitialPos = new Vector2(452f, 530f + currentYoffset);
 		}
 		this.m_randomlyFlyBat = new BatAnimation();
 		this.m_randomlyFlyBat.state = BatAnimation.State.RIGHT;
@@ -366,22 +366,22 @@ public class iPhone5WarningScreen : MonoBehaviour
 		}
 		// Degrees to radians. The sine term makes the walk sway sideways while x also advances at
 		// a steady 32 units per second.
-		float f = this.m_harryWalkAngle * 0.017453292f;
-		float num = 15f * Time.deltaTime * Mathf.Sin(f) + Time.deltaTime * 32f;
-		float num2 = 120f;
+		float angleToRad = this.m_harryWalkAngle * Mathf.Deg2Rad;
+		float xOffset = 15f * Time.deltaTime * Mathf.Sin(angleToRad) + Time.deltaTime * 32f;
+		float yOffset = 120f;
 		// While the stair-walk clip is active the hero climbs slower and only sways in place;
 		// before that he moves diagonally at 100 units per second upward.
 		if (this.m_harryStairWalkAnim.gameObject.active)
 		{
-			position.x += 5f * Time.deltaTime * Mathf.Sin(f);
-			num2 = 60f;
+			position.x += 5f * Time.deltaTime * Mathf.Sin(angleToRad);
+			yOffset = 60f;
 		}
 		else
 		{
-			position.x += num;
-			num2 = 100f;
+			position.x += xOffset;
+			yOffset = 100f;
 		}
-		position.y += Time.deltaTime * num2;
+		position.y += Time.deltaTime * yOffset;
 		this.m_harryShadowAnim.transform.position = position;
 		this.m_harryStairWalkAnim.transform.position = position;
 		// Both clips are paused rather than hidden, so the hero stays visible until Update sees
@@ -446,34 +446,34 @@ public class iPhone5WarningScreen : MonoBehaviour
 
 	private void FogAnimation()
 	{
-		float num = Time.deltaTime * 80f;
+		float offset = Time.deltaTime * 80f;
 		for (int i = 0; i < this.m_fog_foreground.Length; i++)
 		{
-			Vector3 vector = this.m_fog_foreground[i].transform.position;
-			this.m_fog_foreground[i].transform.position = vector + Vector3.left * num;
-			if (vector.x < -160f)
+			Vector3 position = this.m_fog_foreground[i].transform.position;
+			this.m_fog_foreground[i].transform.position = position + Vector3.left * offset;
+			if (position.x < -160f)
 			{
-				int num2 = UnityEngine.Random.Range(0, 200);
+				int randRangeX = UnityEngine.Random.Range(0, 200);
 				// Shift by the span of all five fog sprites, (300 + m_offset) * 5, which is 1300
 				// with the default offset of -40, plus up to 199 extra so the sprites don't
 				// realign into a visible pattern. The shift is added to the pre-move position, so
 				// this frame's leftward step is dropped.
-				this.m_fog_foreground[i].transform.position = vector + Vector3.right * ((300f + this.m_offset) * 5f + (float)num2);
+				this.m_fog_foreground[i].transform.position = position + Vector3.right * ((300f + this.m_offset) * 5f + (float)randRangeX);
 				this.m_fog_foreground[i].transform.localEulerAngles = new Vector3(0f, 0f, (float)UnityEngine.Random.Range(0, 361));
 			}
 		}
-		num = Time.deltaTime * 30f;
+		offset = Time.deltaTime * 30f;
 		for (int j = 0; j < this.m_fog_background.Length; j++)
 		{
-			Vector3 vector2 = this.m_fog_background[j].transform.position;
-			this.m_fog_background[j].transform.position = vector2 + Vector3.left * num;
-			if (vector2.x < -160f)
+			Vector3 position = this.m_fog_background[j].transform.position;
+			this.m_fog_background[j].transform.position = position + Vector3.left * offset;
+			if (position.x < -160f)
 			{
-				int num3 = UnityEngine.Random.Range(0, 120);
+				int randRangeX = UnityEngine.Random.Range(0, 120);
 				// Same wrap as the foreground fog but with less random spread; the span uses
 				// m_offset although the background sprites were laid out 300 apart, so with a
 				// nonzero offset the background spacing drifts after the first wrap.
-				this.m_fog_background[j].transform.position = vector2 + Vector3.right * ((300f + this.m_offset) * 5f + (float)num3);
+				this.m_fog_background[j].transform.position = position + Vector3.right * ((300f + this.m_offset) * 5f + (float)randRangeX);
 				this.m_fog_background[j].transform.localEulerAngles = new Vector3(0f, 0f, (float)UnityEngine.Random.Range(0, 361));
 			}
 		}
@@ -484,45 +484,45 @@ public class iPhone5WarningScreen : MonoBehaviour
 		// Only a monster whose sprite is hidden is taken, which excludes the other shadow and the
 		// current one; if the roll hits a visible one, the current monster is kept until the next
 		// turn.
-		int num = UnityEngine.Random.Range(0, 6);
-		if (this.m_shadowMonster[num].hidden)
+		int newRandIdx = UnityEngine.Random.Range(0, 6);
+		if (this.m_shadowMonster[newRandIdx].hidden)
 		{
 			monster.Sprite.hidden = true;
-			monster.Sprite = this.m_shadowMonster[num];
+			monster.Sprite = this.m_shadowMonster[newRandIdx];
 			monster.Sprite.hidden = false;
 		}
 	}
 
 	private void MonsterAnimationMovement(AnimatingSpritebyAngle monster, float leftBound, float rightBound, float speedConst, float yMoveFactor, ref bool isLeftDir)
 	{
-		float num = 0f;
-		Vector3 vector = monster.Sprite.transform.position;
+		float offset = 0f;
+		Vector3 position = monster.Sprite.transform.position;
 		// Crossing the left bound turns the shadow to face right by a 180-degree turn about y;
 		// crossing the right bound swaps in a random monster and restores the facing.
-		if (vector.x < leftBound)
+		if (position.x < leftBound)
 		{
 			isLeftDir = false;
 			monster.Sprite.gameObject.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
 		}
-		else if (vector.x > rightBound)
+		else if (position.x > rightBound)
 		{
 			isLeftDir = true;
 			this.ChangeMonster(monster);
-			monster.Sprite.SetPos(vector);
+			monster.Sprite.SetPos(position);
 			monster.Sprite.gameObject.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
 		}
 		// The movement vector is (-1, yMoveFactor), so a positive step moves left and a negative
 		// step moves right.
 		if (isLeftDir)
 		{
-			num = Time.deltaTime * speedConst;
+			offset = Time.deltaTime * speedConst;
 		}
 		else
 		{
-			num = -Time.deltaTime * speedConst;
+			offset = -Time.deltaTime * speedConst;
 		}
-		vector += new Vector3(-1f, yMoveFactor, 0f) * num;
-		monster.Sprite.transform.position = vector;
+		position += new Vector3(-1f, yMoveFactor, 0f) * offset;
+		monster.Sprite.transform.position = position;
 		monster.Angle += 6f;
 		Vector2 movementOffset = monster.MovementOffset;
 		// The bob angle goes up 6 degrees per frame, so one bob cycle is 60 frames.
@@ -531,37 +531,37 @@ public class iPhone5WarningScreen : MonoBehaviour
 			movementOffset.y = 0f;
 			monster.Angle = 0f;
 		}
-		float f = monster.Angle * 0.017453292f;
+		float angleToRad = monster.Angle * Mathf.Deg2Rad;
 		// The bob uses fixedDeltaTime, not deltaTime, so its height doesn't vary with frame rate;
 		// it is applied on top of the stored position each frame.
-		movementOffset.y = 12f * Time.fixedDeltaTime * Mathf.Sin(f);
+		movementOffset.y = 12f * Time.fixedDeltaTime * Mathf.Sin(angleToRad);
 		if (null != monster.Sprite)
 		{
-			vector = new Vector3(vector.x + movementOffset.x, vector.y + movementOffset.y, vector.z);
-			monster.Sprite.transform.position = vector;
+			position = new Vector3(position.x + movementOffset.x, position.y + movementOffset.y, position.z);
+			monster.Sprite.transform.position = position;
 		}
 	}
 
-	private void LighteningEffect()
+	private void LightningEffect()
 	{
 		// The flash stays on only while the new timer, drawn from 0.2-1.6 seconds, is still at or
 		// above 1 second; draws below 1 give a one-frame flash.
-		if (!this.m_lighteningOverlay.hidden && this.m_lighteningTimer < 1f)
+		if (!this.m_lightningOverlay.hidden && this.m_lightningTimer < 1f)
 		{
-			for (int i = 0; i < this.m_otherLighteningOverlays.Length; i++)
+			for (int i = 0; i < this.m_otherLightningOverlays.Length; i++)
 			{
-				this.m_otherLighteningOverlays[i].hidden = true;
+				this.m_otherLightningOverlays[i].hidden = true;
 			}
-			this.m_lighteningOverlay.hidden = true;
+			this.m_lightningOverlay.hidden = true;
 		}
-		this.m_lighteningTimer -= Time.deltaTime;
-		if (this.m_lighteningTimer <= 0f)
+		this.m_lightningTimer -= Time.deltaTime;
+		if (this.m_lightningTimer <= 0f)
 		{
-			this.m_lighteningTimer = UnityEngine.Random.Range(0.2f, 1.6f);
-			this.m_lighteningOverlay.hidden = false;
-			for (int j = 0; j < this.m_otherLighteningOverlays.Length; j++)
+			this.m_lightningTimer = UnityEngine.Random.Range(0.2f, 1.6f);
+			this.m_lightningOverlay.hidden = false;
+			for (int j = 0; j < this.m_otherLightningOverlays.Length; j++)
 			{
-				this.m_otherLighteningOverlays[j].hidden = false;
+				this.m_otherLightningOverlays[j].hidden = false;
 			}
 		}
 	}
@@ -575,22 +575,22 @@ public class iPhone5WarningScreen : MonoBehaviour
 
 	private void BlinkEffect(gtSprite blinkingSprite, ref float timer, bool isLight)
 	{
-		float num = 0f;
+		float checkTimerMax = 0f;
 		if (isLight)
 		{
-			num = 1.4f;
+			checkTimerMax = 1.4f;
 		}
 		// For the two single lights, isLight adds 1.4 to both the off threshold and the random
 		// range, so a light stays lit for its timer minus 1.4 seconds, or not at all for short
 		// draws.
-		if (!blinkingSprite.hidden && timer < num)
+		if (!blinkingSprite.hidden && timer < checkTimerMax)
 		{
 			blinkingSprite.hidden = true;
 		}
 		timer -= Time.deltaTime;
 		if (timer <= 0f)
 		{
-			timer = UnityEngine.Random.Range(0.2f, 3.6f + num);
+			timer = UnityEngine.Random.Range(0.2f, 3.6f + checkTimerMax);
 			blinkingSprite.hidden = false;
 		}
 	}
@@ -610,10 +610,10 @@ public class iPhone5WarningScreen : MonoBehaviour
 		if (timer <= 0f)
 		{
 			timer = 2.6f;
-			int num = UnityEngine.Random.Range(0, 4);
+			int chooseRandBlink = UnityEngine.Random.Range(0, 4);
 			for (int j = 0; j < this.m_downRightLights.Length; j++)
 			{
-				if (num == j)
+				if (chooseRandBlink == j)
 				{
 					this.m_downRightLights[j].hidden = true;
 				}
@@ -623,137 +623,137 @@ public class iPhone5WarningScreen : MonoBehaviour
 
 	private void BatAnim()
 	{
-		float num = 200f;
+		float speedOffset = 200f;
 		for (int i = 0; i < this.m_batAnim.Length; i++)
 		{
 			// The speed grows with each bat: 200 for the first and 220 for the second; the random
 			// bat then uses the last value.
-			num += (float)(i * 20);
+			speedOffset += (float)(i * 20);
 			if (this.m_batAnim[i].state == BatAnimation.State.LEFT)
 			{
 				this.m_batAnim[i].SideView.Hide(false);
 				this.m_batAnim[i].FrontView.Hide(true);
-				this.BatLeftMovement(this.m_batAnim[i], num);
+				this.BatLeftMovement(this.m_batAnim[i], speedOffset);
 			}
 			else if (this.m_batAnim[i].state == BatAnimation.State.RIGHT)
 			{
 				this.m_batAnim[i].SideView.Hide(false);
 				this.m_batAnim[i].FrontView.Hide(true);
-				this.BatRightMovement(this.m_batAnim[i], num);
+				this.BatRightMovement(this.m_batAnim[i], speedOffset);
 			}
 			else if (this.m_batAnim[i].state == BatAnimation.State.FRONT)
 			{
 				this.m_batAnim[i].SideView.Hide(true);
 				this.m_batAnim[i].FrontView.Hide(false);
-				this.BatFrontMovement(this.m_batAnim[i], num);
+				this.BatFrontMovement(this.m_batAnim[i], speedOffset);
 			}
 		}
-		this.BatRandomMovement(this.m_randomlyFlyBat, num);
+		this.BatRandomMovement(this.m_randomlyFlyBat, speedOffset);
 	}
 
 	private void BatRandomMovement(BatAnimation batAnimation, float speedConst)
 	{
 		gtAnimatedSprite sideView = batAnimation.SideView;
-		float num = Time.deltaTime * speedConst;
-		Vector3 vector = sideView.transform.position;
+		float offset = Time.deltaTime * speedConst;
+		Vector3 position = sideView.transform.position;
 		float rightBoundX = batAnimation.RightBoundX;
 		// Once past x 500 the bat is pushed back in depth, and only once, because z is then above
 		// 1.1; the wrap below resets z to 0 so the next pass repeats this.
-		if (vector.x > 500f && vector.z <= 1.1f)
+		if (position.x > 500f && position.z <= 1.1f)
 		{
-			vector.z = 1.9f;
+			position.z = 1.9f;
 		}
 		// Wrap to just off the left edge at a new random height; Random.Range with ints excludes
 		// the upper bound, so y stays in 300-459.
-		if (vector.x > rightBoundX)
+		if (position.x > rightBoundX)
 		{
-			vector.x = -60f;
-			vector.y = (float)UnityEngine.Random.Range(300, 460);
-			vector.z = 0f;
+			position.x = -60f;
+			position.y = (float)UnityEngine.Random.Range(300, 460);
+			position.z = 0f;
 		}
 		// Integer cast truncates toward zero, so the band index flips every 40 units of x: 0-39
 		// gives 0, 40-79 gives 1, 160-199 gives 0 again. Bands 0 and 3 tilt one way and bands 1
 		// and 2 the other, giving a zigzag flight path.
-		int num2 = (int)vector.x / 40 % 4;
+		int index = (int)position.x / 40 % 4;
 		float y = -0.2f;
-		if (num2 == 0 || num2 == 3)
+		if (index == 0 || index == 3)
 		{
 			y = 0.2f;
 		}
-		vector += new Vector3(1f, y, 0f) * num;
-		sideView.transform.position = vector;
+		position += new Vector3(1f, y, 0f) * offset;
+		sideView.transform.position = position;
 	}
 
 	private void BatFrontMovement(BatAnimation batAnimation, float speedConst)
 	{
 		gtAnimatedSprite frontView = batAnimation.FrontView;
-		float num = Time.deltaTime * speedConst;
-		Vector3 vector = frontView.transform.position;
+		float offset = Time.deltaTime * speedConst;
+		Vector3 position = frontView.transform.position;
 		float frontBoundX = batAnimation.FrontBoundX;
 		// Past the front bound the bat resets to its front start and goes back to flying left,
 		// which closes the left, right, front cycle.
-		if (vector.x < frontBoundX)
+		if (position.x < frontBoundX)
 		{
 			batAnimation.state = BatAnimation.State.LEFT;
 			batAnimation.Hide(true);
-			vector = batAnimation.FrontInitialPos;
+			position = batAnimation.FrontInitialPos;
 		}
-		int num2 = (int)vector.x / 40 % 4;
+		int index = (int)position.x / 40 % 4;
 		float y = -0.2f;
-		if (num2 == 0 || num2 == 3)
+		if (index == 0 || index == 3)
 		{
 			y = 0.2f;
 		}
-		vector += new Vector3(-1f, y, 0f) * num;
-		frontView.transform.position = vector;
+		position += new Vector3(-1f, y, 0f) * offset;
+		frontView.transform.position = position;
 	}
 
 	private void BatRightMovement(BatAnimation batAnimation, float speedConst)
 	{
 		gtAnimatedSprite sideView = batAnimation.SideView;
-		float num = Time.deltaTime * speedConst;
-		Vector3 vector = sideView.transform.position;
+		float offset = Time.deltaTime * speedConst;
+		Vector3 position = sideView.transform.position;
 		float rightBoundX = batAnimation.RightBoundX;
-		if (vector.x > rightBoundX)
+		if (position.x > rightBoundX)
 		{
 			batAnimation.state = BatAnimation.State.FRONT;
 			batAnimation.Hide(true);
 			// Going to front state resets the side view to the left start, so the side view is
 			// already in place when the cycle comes back to left.
-			vector = batAnimation.LeftInitialPos;
+			position = batAnimation.LeftInitialPos;
 		}
-		int num2 = (int)vector.x / 40 % 4;
+		int index = (int)position.x / 40 % 4;
 		float y = -0.2f;
-		if (num2 == 0 || num2 == 3)
+		if (index == 0 || index == 3)
 		{
 			y = 0.2f;
 		}
-		vector += new Vector3(1f, y, 0f) * num;
-		sideView.transform.position = vector;
+		position += new Vector3(1f, y, 0f) * offset;
+		sideView.transform.position = position;
 	}
 
 	private void BatLeftMovement(BatAnimation batAnimation, float speedConst)
 	{
 		gtAnimatedSprite sideView = batAnimation.SideView;
-		float num = Time.deltaTime * speedConst;
-		Vector3 vector = sideView.transform.position;
+		float offset = Time.deltaTime * speedConst;
+		Vector3 position = sideView.transform.position;
 		float leftBoundX = batAnimation.LeftBoundX;
-		if (vector.x < leftBoundX)
+		if (position.x < leftBoundX)
 		{
 			batAnimation.state = BatAnimation.State.RIGHT;
 			batAnimation.Hide(true);
-			vector = batAnimation.RightInitialPos;
+			position = batAnimation.RightInitialPos;
 		}
 		// The tilt signs here are the reverse of the rightward movers, so a bat flying left over a
 		// band rises where a bat flying right over the same band falls.
-		int num2 = (int)vector.x / 40 % 4;
+		int index = (int)position.x / 40 % 4;
 		float y = 0.2f;
-		if (num2 == 0 || num2 == 3)
+		if (index == 0 || index == 3)
 		{
 			y = -0.2f;
 		}
-		vector += new Vector3(-1f, y, 0f) * num;
-		sideView.transform.position = vector;
+		position += new Vector3(-1f, y, 0f) * offset;
+		sideView.transform.position = position;
 	}
 
 	private void PlayAnimations()
@@ -761,7 +761,7 @@ public class iPhone5WarningScreen : MonoBehaviour
 		this.FogAnimation();
 		this.MonsterAnimationMovement(this.m_bottomMonsterShadow, 250f, 450f, 34f, -0.2f, ref this.m_bottomShadowDirLeft);
 		this.MonsterAnimationMovement(this.m_topMonsterShadow, 62f, 250f, 34f, 0.04f, ref this.m_topShadowDirLeft);
-		this.LighteningEffect();
+		this.LightningEffect();
 		this.LightsBlinkAnimation();
 		this.BatAnim();
 	}
