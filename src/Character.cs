@@ -899,20 +899,20 @@ public class Character : MonoBehaviour
                             int floorsInLevel = m_levelInfo.floorsInLevel;
 							
 							// previous floor
-							int floorIndex1 = m_currentFloor - 1;
+							int previousFloor = m_currentFloor - 1;
 							
 							// next floor
-							int floorIndex2 = m_currentFloor + 1;
+							int nextFloor = m_currentFloor + 1;
 															
 							// add prev and next indices to temporary list
-							if(floorIndex1 > 0)
+							if(previousFloor > 0)
 							{
-								floorIndexList.Add(floorIndex1);
+								floorIndexList.Add(previousFloor);
 							}
 							
-							if(floorIndex2 <= floorsInLevel)
+							if(nextFloor <= floorsInLevel)
 							{
-								floorIndexList.Add(floorIndex2);
+								floorIndexList.Add(nextFloor);
 							}
 							
 							// Use a random index from the list of indexes.
@@ -2908,8 +2908,8 @@ public class Character : MonoBehaviour
 		float currentPosY = m_position.y;
 
 		// 1. compute new pos on screen
-		float screenLeftPosMinusTwentyFive = m_screenBounds.xMin + (m_dimensionAnimToUse.x * 0.5f);
-		float screenRightPosMinusTwentyFive = m_screenBounds.xMax - (m_dimensionAnimToUse.x * 0.5f);
+		float screenLeftLimitX = m_screenBounds.xMin + (m_dimensionAnimToUse.x * 0.5f);
+		float screenRightLimitX = m_screenBounds.xMax - (m_dimensionAnimToUse.x * 0.5f);
 	
 		// this is the key movement ccd, all movement is based off this value
 		float speed = m_speedToMove * Time.deltaTime;
@@ -2931,9 +2931,9 @@ public class Character : MonoBehaviour
 				else
 				{
 					// Close movement when about to reach left extreme in the screen.
-					if(currentPosX <= screenLeftPosMinusTwentyFive)
+					if(currentPosX <= screenLeftLimitX)
 					{	
-						currentPosX = screenLeftPosMinusTwentyFive;
+						currentPosX = screenLeftLimitX;
 						
 						// Close the movement for some time
 						m_turnAroundTimeElapsed += Time.deltaTime;
@@ -2962,9 +2962,9 @@ public class Character : MonoBehaviour
 				else				
 				{
 					// Close movement when about to reach right extreme in the screen.
-					if(currentPosX >= screenRightPosMinusTwentyFive)
+					if(currentPosX >= screenRightLimitX)
 					{
-						currentPosX = screenRightPosMinusTwentyFive;
+						currentPosX = screenRightLimitX;
 						
 						// Close the movement for some time
 						m_turnAroundTimeElapsed += Time.deltaTime;
@@ -3047,7 +3047,7 @@ public class Character : MonoBehaviour
 				{
 					currentPosX = m_position.x - speed;
 					
-					if(currentPosX <= screenLeftPosMinusTwentyFive)
+					if(currentPosX <= screenLeftLimitX)
 					{
 						// Close the movement for some time
 						m_turnAroundTimeElapsed += Time.deltaTime;
@@ -3057,7 +3057,7 @@ public class Character : MonoBehaviour
 							m_turnAroundTimeElapsed = 0.0f;
 
 							// Reset the position back to the original dimension (for the scenery with scrolling)
-							currentPosX = screenRightPosMinusTwentyFive + (m_dimensionAnimToUse.x * 0.5f);
+							currentPosX = screenRightLimitX + (m_dimensionAnimToUse.x * 0.5f);
 						}
 					}
 				}
@@ -3065,7 +3065,7 @@ public class Character : MonoBehaviour
 				{
 					currentPosX = m_position.x + speed;
 					
-					if(currentPosX >= screenRightPosMinusTwentyFive)
+					if(currentPosX >= screenRightLimitX)
 					{
 						// Close the movement for some time
 						m_turnAroundTimeElapsed += Time.deltaTime;
@@ -3075,7 +3075,7 @@ public class Character : MonoBehaviour
 							m_turnAroundTimeElapsed = 0.0f;
 
 							// Reset the position back to the original dimension (for the scenery with scrolling)
-							currentPosX = screenLeftPosMinusTwentyFive;
+							currentPosX = screenLeftLimitX;
 						}
 					}
 				}

@@ -278,7 +278,7 @@ public class MatchGame : MonoBehaviour
         m_butPause = new Button(string.Empty, "Hud/pause", SpriteSheet.GAME_ASSETS, 0.0f, 0.0f, FontName.BUTTON_FONT, Color.white);
 
         m_spriteHudBg = gtSpriteManager.AddSprite(5, "hud_bg", 76);
-        m_spriteHudBg.SetScale(1280.0f / m_spriteHudBg.width, 1.0f);
+        m_spriteHudBg.SetScale(GameConstants.SCREEN_SCALE_REFERENCE / m_spriteHudBg.width, 1.0f);
 
         m_spriteHudTimeIcon = gtSpriteManager.AddSprite(2, "Hud/clock", 78);
         m_bestTrophyIcon = gtSpriteManager.AddSprite(2, "Hud/trophy", 78);
@@ -304,7 +304,7 @@ public class MatchGame : MonoBehaviour
 
         m_transOverlay = gtSpriteManager.AddSprite(5, "flat", 74);
 
-        float scaleX = 1280.0f / m_transOverlay.width;
+        float scaleX = GameConstants.SCREEN_SCALE_REFERENCE / m_transOverlay.width;
         m_transOverlay.SetScale(scaleX);
         m_transOverlay.SetColor(Color.black);
         m_transOverlay.SetPos(480.0f, 320.0f);
@@ -312,7 +312,7 @@ public class MatchGame : MonoBehaviour
 
 		// Rotate devide alert sprites
 		m_rotateAlertBG = gtSpriteManager.AddSprite( 5, "sub_menu_bg", 81 );
-		m_rotateAlertBG.SetScale( 1280.0f / m_rotateAlertBG.width, 1280.0f / m_rotateAlertBG.height );
+		m_rotateAlertBG.SetScale( GameConstants.SCREEN_SCALE_REFERENCE / m_rotateAlertBG.width, GameConstants.SCREEN_SCALE_REFERENCE / m_rotateAlertBG.height );
 		m_rotateAlertBG.SetPos(480.0f, 480.0f);
 		m_rotateAlertBG.hidden = true;
 
@@ -615,7 +615,7 @@ public class MatchGame : MonoBehaviour
             // rebuilds it.
             LoadNewGame();
             m_dialogManager.LevelRestart = false;
-            AudioManager.SetMusicVolume(1.0f);
+            AudioManager.SetMusicVolume(MUSIC_VOLUME_NORMAL);
             return;
         }
         else
@@ -626,12 +626,12 @@ public class MatchGame : MonoBehaviour
                 m_currentSessionLevelInfo.m_resultTypeConsequence = SessionResultTypeConsequence.NEXT;
                 UpdateCurrentSessionInfo();
                 GameTrackingManager.CurrentSession.StopSession(ref m_currentSessionLevelInfo);
-                AudioManager.SetMusicVolume(1.0f);
+                AudioManager.SetMusicVolume(MUSIC_VOLUME_NORMAL);
                 m_dialogManager.LoadNextLevel = false;
 
                 // A black overlay at depth 120 covers the board while the scene reloads.
                 gtSprite transOverlay = gtSpriteManager.AddSprite(5, "flat", 120);
-                float scaleX = 1280.0f / transOverlay.width;
+                float scaleX = GameConstants.SCREEN_SCALE_REFERENCE / transOverlay.width;
                 transOverlay.SetScale(scaleX);
                 transOverlay.SetPos(480.0f, 320.0f);
                 transOverlay.SetColor(Color.black);
@@ -667,7 +667,7 @@ public class MatchGame : MonoBehaviour
                 }
                 // Music drops to 0.3 while paused. The restart and next-level paths set it back to
                 // 1.0.
-                AudioManager.SetMusicVolume(MUSIC_VOLUME_1);
+                AudioManager.SetMusicVolume(MUSIC_VOLUME_PAUSED);
                 return;
             }
         }
@@ -855,8 +855,7 @@ public class MatchGame : MonoBehaviour
                     }
 
                     // Update the moves and state.
-                    int index = GamePlayerInfo.CurrentLevelSelected;
-                    GamePlayerInfo.UpdateQuestModeLevelWon(index, m_moves, false, false);
+                    GamePlayerInfo.UpdateQuestModeLevelWon(GamePlayerInfo.CurrentLevelSelected, m_moves, false, false);
 
                     m_gameState = State.WON;
 
@@ -1154,7 +1153,7 @@ public class MatchGame : MonoBehaviour
         int minutes = (int)(timeElapsed / 60);
         int sec = (int)timeElapsed % 60;
         // Seconds below 10 get a leading zero, so 65.7 gives 1:05.
-        if (sec < MAX_NO_OF_MATCH_OBJECTS)
+        if (sec < 10)
         {
             seconds = "0";
         }
@@ -1193,7 +1192,7 @@ public class MatchGame : MonoBehaviour
         m_openObjIndices.Clear();
         // -1 equals DOESNOT_EXIST, so AddHeroCharacter places no hero unless SetGamePattern sets a
         // floor.
-        m_characterFloor = -1;
+        m_characterFloor = DOESNOT_EXIST;
         m_isMatch = false;
         m_gameTimeElapsed = 0.0f;
         m_transitionTime = 1.0f;
@@ -1809,8 +1808,7 @@ public class MatchGame : MonoBehaviour
     {
         if (null != m_cameraMain)
         {
-            int row = m_rows - 1 - (int)(actualPos.y / m_rowHeight);
-            return row;
+            return m_rows - 1 - (int)(actualPos.y / m_rowHeight);
         }
         return -1;
     }
@@ -2077,7 +2075,7 @@ public class MatchGame : MonoBehaviour
         // An empty stored rating falls back to "75;150". With "13;15", 14 moves give two stars.
         if (minigameRating.CompareTo(string.Empty) == 0)
         {
-            minigameRating = "75;150";
+            minigameRating = GameConstants.DEFAULT_RATING_TIMES;
         }
         string[] ratings = minigameRating.Split(';');
         int maxThreeStarRating = int.Parse(ratings[0]);
@@ -2203,5 +2201,5 @@ public class MatchGame : MonoBehaviour
     private const float WAITING_TIME = 0.4f;
 	private const float ROTATE_ALERT_TIME = 2.5f;
     private const float MUSIC_VOLUME_NORMAL = 1.0f;
-    private const float MUSIC_VOLUME_1 = 0.3f;
+    private const float MUSIC_VOLUME_PAUSED = 0.3f;
 }
