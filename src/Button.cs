@@ -399,8 +399,7 @@ public class Button
 			// Only the first touch is read; any other fingers are ignored.
 			if(numTouches > 0)
 			{
-				Touch inputA = Input.touches[0];
-				pointerPos = inputA.position;
+				pointerPos = Input.touches[0].position;
 	
 				m_lastTouchPos = pointerPos;
 	

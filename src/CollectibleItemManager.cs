@@ -632,7 +632,7 @@ public class CollectibleItemManager : MonoBehaviour {
 			if ( item.m_spawnPointIndex != -1 ) {
 				// Example: horizontal has 4 spots per floor, so index 6 is floor 1, slot 2, x =
 				// 560.
-				item.m_floor 				= (int)(item.m_spawnPointIndex / m_totalSpawnPointsPerFloor);
+				item.m_floor 				= item.m_spawnPointIndex / m_totalSpawnPointsPerFloor;
 			}
 			
 			item.m_sprite.SetPos( item.m_position );
@@ -666,7 +666,7 @@ public class CollectibleItemManager : MonoBehaviour {
 		if ( m_availablePositionsList.Count > 0 ) {
 			int itemIndex				= m_availablePositionsList[0];
 			int nTotalPointsPerFloor 	= GetSpawnSpotsPerFloorCount();
-			int nFloor					= (int)(itemIndex / nTotalPointsPerFloor);
+			int nFloor					= itemIndex / nTotalPointsPerFloor;
 			int indexAtFloor			= itemIndex % nTotalPointsPerFloor;
 			
 			switch ( m_levelOrientation ) {
@@ -739,7 +739,7 @@ public class CollectibleItemManager : MonoBehaviour {
 			// twice the list length so it ends when no order fits.
 			while ( i < nAvailableListCount && nCandyCount < nMaxCandyPoints && j < 2 * nAvailableListCount ) {
 				int nAvailablePos 		= m_availablePositionsList[i];
-				int nFloorToCheck 		= (int)(nAvailablePos / m_totalSpawnPointsPerFloor);
+				int nFloorToCheck 		= nAvailablePos / m_totalSpawnPointsPerFloor;
 				int nSpotTakenPerFloor	= floorCountsThisWave[nFloorToCheck];
 				int nAvailableSpot 		= GetAvailableSlotsForCandySpawn( nFloorToCheck );
 				
@@ -768,9 +768,7 @@ public class CollectibleItemManager : MonoBehaviour {
 		// creates a fresh one.
 		if ( null == m_powerupItem ) {
 			GameObject goPowerup 		= (GameObject)Instantiate( collectibleItemPrefab );
-			CollectibleItem item		= (CollectibleItem)goPowerup.GetComponent( "CollectibleItem" );
-			
-			m_powerupItem 				= item;
+			m_powerupItem 				= (CollectibleItem)goPowerup.GetComponent( "CollectibleItem" );
 		}
 		
 		if ( null != m_powerupItem ) {
@@ -784,7 +782,7 @@ public class CollectibleItemManager : MonoBehaviour {
 			}
 			
 			if ( m_powerupItem.m_spawnPointIndex != -1 ) {
-				m_powerupItem.m_floor = (int) (m_powerupItem.m_spawnPointIndex / m_totalSpawnPointsPerFloor);
+				m_powerupItem.m_floor = m_powerupItem.m_spawnPointIndex / m_totalSpawnPointsPerFloor;
 				// The power-up counts toward its floor's total. GetAvailableSlotsForCandySpawn
 				// subtracts it back out.
 				m_candiesPresentInFloor[m_powerupItem.m_floor]++;
@@ -1164,7 +1162,6 @@ public class CollectibleItemManager : MonoBehaviour {
 	public void AddBonus() {
 		int upgradeLevel			= m_storeManager.GetCurrentUpgradeLevel( PowerupType.CANDY_BASKET );
 		// The upgrade level must be 0 to 2 to index BONUS_CANDIES_TO_ADD.
-		int bonusCandies			= BONUS_CANDIES_TO_ADD[upgradeLevel];
-		m_bonusCandiesCollected		+= bonusCandies;
+		m_bonusCandiesCollected		+= BONUS_CANDIES_TO_ADD[upgradeLevel];
 	}
 }

@@ -160,22 +160,18 @@ public class HidingSpot : MonoBehaviour
 		// create sprite with character
 		if (null == m_spriteWithCharacter)
 		{
-			string spriteNameTmp = string.Empty;
-			
 			m_spriteWithCharacter = new gtSprite [MAX_CHARACTERS];
 			
 			for (int i = 0; i < MAX_CHARACTERS; i++)
 			{	
-				spriteNameTmp = spriteName + "_hidden";
-				m_spriteWithCharacter[i] = gtSpriteManager.AddSprite((int)TextureAtlasIndex.GAME, spriteNameTmp, 0);
+				m_spriteWithCharacter[i] = gtSpriteManager.AddSprite((int)TextureAtlasIndex.GAME, spriteName + "_hidden", 0);
 			}
 		}
 
 		// create glow overlay sprite
 		if (null == m_spriteGlowOverlay)
 		{
-			string spriteNameTmp = spriteName + "_glow";
-			m_spriteGlowOverlay = gtSpriteManager.AddSprite((int)TextureAtlasIndex.GAME, spriteNameTmp, -1);
+			m_spriteGlowOverlay = gtSpriteManager.AddSprite((int)TextureAtlasIndex.GAME, spriteName + "_glow", -1);
 		}
 
 		// The offset must be set before SetPosition, which adds it to every sprite position.
