@@ -128,7 +128,7 @@ public partial class Game : MonoBehaviour
 				float[] monsterPositions = new float[1];
 				
 				// Width of the floor collision rects
-				float floorDividerY = 0.0f;
+				float floorRectWidth = 0.0f;
 				
 				// String to store door status info
 				m_doorsInFloorInfo = string.Empty;
@@ -217,18 +217,18 @@ public partial class Game : MonoBehaviour
 						if ((Device.IPAD == DeviceManager.Instance.CurrentReferenceDevice) ||
 						    (Device.IPAD_RETINA == DeviceManager.Instance.CurrentReferenceDevice))
 						{
-							floorDividerY = 912.0f;
+							floorRectWidth = 912.0f;
 						}
 						else
 						{
-							floorDividerY = 960.0f;
+							floorRectWidth = 960.0f;
 						}
 					}
 					else 
 					{
 						dx = 320.0f;
 						monsterPositions = MONSTER_POSITIONS_VERTICAL;
-						floorDividerY = 640.0f;
+						floorRectWidth = 640.0f;
 					}
 
 					// Update night mode information
@@ -263,8 +263,8 @@ public partial class Game : MonoBehaviour
 					// Y-Position of QFloor for floorIndex = zero
 					float floorY = hFloor * m_levelInfo.floorsInLevel - hFloor * 0.5f - verticalOffset;
 
-					// Bottom vertical wall top-y position
-					float fillerBgY = 480.0f;
+					// Background filler x position
+					float fillerBgX = 480.0f;
 
 					// Set filler horizontal -> invisible
 					m_fillerRoofHorizontal.hidden = true;
@@ -278,15 +278,15 @@ public partial class Game : MonoBehaviour
 
 					if (LevelOrientation.HORIZONTAL == m_levelInfo.levelOrientation)
 					{
-						// Despite its name, this value is used as the x of the background filler:
-						// the horizontal centre for each orientation.
-						fillerBgY = 480.0f;
+						// This value is the x of the background filler: the horizontal centre for
+						// each orientation.
+						fillerBgX = 480.0f;
 						gtSpriteRoofToUse = m_fillerRoofHorizontal;
 						gtSpriteBgToUse = m_fillerBgHorizontal;
 					}
 					else 
 					{
-						fillerBgY = 320.0f;
+						fillerBgX = 320.0f;
 						gtSpriteRoofToUse = m_fillerRoofVertical;
 						gtSpriteBgToUse = m_fillerBgVertical;
 					}
@@ -300,33 +300,33 @@ public partial class Game : MonoBehaviour
 
 						// This is the roof filler's x, starting at half the screen width before
 						// the per-device nudges.
-						float top = m_screenBounds.width * 0.5f;
+						float roofX = m_screenBounds.width * 0.5f;
 						// Fine tune sizes
 						if (m_levelInfo.levelOrientation == LevelOrientation.VERTICAL)
 						{
 							if ((Device.IPAD == DeviceManager.Instance.CurrentReferenceDevice) ||
 							    (Device.IPAD_RETINA == DeviceManager.Instance.CurrentReferenceDevice))
 							{
-								top += 24.0f;
+								roofX += 24.0f;
 							}
 							else if((Device.IPHONE_5 == DeviceManager.Instance.CurrentReferenceDevice) &&
 							        (Device.WXGA == DeviceManager.Instance.ActualDevice))
 							{
-								top -= 22.0f;
+								roofX -= 22.0f;
 							}
 							else if((Device.IPHONE_5 == DeviceManager.Instance.CurrentReferenceDevice) &&
 							        (Device.WSVGA == DeviceManager.Instance.ActualDevice))
 							{
-								top -= 22.0f;
+								roofX -= 22.0f;
 							}
 							else if((Device.IPHONE_5 == DeviceManager.Instance.CurrentReferenceDevice) &&
 							        (Device.WVGA == DeviceManager.Instance.ActualDevice))
 							{
-								top += 40.0f;
+								roofX += 40.0f;
 							}
 							else
 							{
-								top += 30.0f;
+								roofX += 30.0f;
 							}
 						}
 
@@ -335,18 +335,18 @@ public partial class Game : MonoBehaviour
 							if ((DeviceManager.Instance.CurrentReferenceDevice == Device.IPAD) ||
 							    (DeviceManager.Instance.CurrentReferenceDevice == Device.IPAD_RETINA))
 							{
-								top += 186.0f;
+								roofX += 186.0f;
 							}
 							else if ((DeviceManager.Instance.CurrentReferenceDevice != Device.IPHONE_5) && 
 							         (DeviceManager.Instance.CurrentReferenceDevice != Device.IOS_UNKNOWN_OR_NEW))
 							{
-								top += 88.0f;
+								roofX += 88.0f;
 							}
 						}
 
 						// The roof is placed from floorY before the floor loop changes it, so it
 						// sits above the topmost floor.
-						gtSpriteRoofToUse.SetPos(top, floorY + 108.0f);
+						gtSpriteRoofToUse.SetPos(roofX, floorY + 108.0f);
 					}
 					
 					if (null != gtSpriteBgToUse)
@@ -355,7 +355,7 @@ public partial class Game : MonoBehaviour
 						gtSpriteBgToUse.hidden = false;
 						// The bottom of the background filler is aligned with the screen bottom:
 						// its centre is half its height up from the bottom.
-						gtSpriteBgToUse.SetPos(fillerBgY, m_screenBounds.height - gtSpriteBgToUse.height * 0.5f + verticalOffset);
+						gtSpriteBgToUse.SetPos(fillerBgX, m_screenBounds.height - gtSpriteBgToUse.height * 0.5f + verticalOffset);
 					}
 					
 					// Make floors & floor divider visible
@@ -450,8 +450,8 @@ public partial class Game : MonoBehaviour
 							if (null != floorRect)
 							{
 								// The rect starts at x 0 and at the bottom edge of the floor,
-								// spanning floorDividerY wide and one floor high.
-								floorRect.Set(0.0f, floorY - hFloor * 0.5f, floorDividerY, hFloor);
+								// spanning floorRectWidth wide and one floor high.
+								floorRect.Set(0.0f, floorY - hFloor * 0.5f, floorRectWidth, hFloor);
 								// Enable
 								floorRect.Enabled = true;
 							}
@@ -493,8 +493,7 @@ public partial class Game : MonoBehaviour
 											for (int tutorialMonstersIndex = 0; tutorialMonstersIndex < tutorialMonsterInfoList.Count; tutorialMonstersIndex++)
 											{
 												TutorialMonsterInfo tid = tutorialMonsterInfoList[tutorialMonstersIndex];
-												MonsterType mtp = tid.Type;
-												if (mtp == monsterInfo.monsterList[monsterIndex])
+												if (tid.Type == monsterInfo.monsterList[monsterIndex])
 												{
 													index = tid.PositionIndex;
 													movementDirection = tid.Direction;

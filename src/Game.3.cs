@@ -7,7 +7,6 @@ public partial class Game : MonoBehaviour
 {	
 	bool LoadSurvivalLevelInfo()
 	{
-		bool retVal = false;
 		// Initialize attributes.
 		m_levelInfo.candiesToCollect = -1;
 		m_levelInfo.currentLevel = -1;
@@ -239,8 +238,7 @@ public partial class Game : MonoBehaviour
 			}
 		}
 		// Always returns true, even when no floors were built.
-		retVal = true;
-		return (retVal);
+		return true;
 	}
 	
 	private void UpdateScreenOrientation()
@@ -423,8 +421,7 @@ public partial class Game : MonoBehaviour
 			}
 		}
 
-		var tcount = Input.touchCount;
-		if (tcount > 0)
+		if (Input.touchCount > 0)
 		{
 			Touch firstTouch = Input.touches[0];
 			touchPosition = firstTouch.position;
@@ -464,7 +461,7 @@ public partial class Game : MonoBehaviour
 
 		// Cleared when this move started from a hiding spot, so the hiding spot check on arrival
 		// is skipped.
-		bool heroEnteredDoor = true;
+		bool checkHidingSpotOnArrival = true;
 		if (m_bMovingCharacter)
 		{
 			if (m_heroCharacter.m_hidingSpotState == HidingSpotState.HAS_CHARACTER)
@@ -474,7 +471,7 @@ public partial class Game : MonoBehaviour
 				m_currentHidingSpot = null;
 				m_timeInHidingSpot = 0f;
 				ShowTeleportationHatForCharacter(true);
-				heroEnteredDoor = false;
+				checkHidingSpotOnArrival = false;
 			}
 
 			if (true == m_heroCharacter.HasReachedTarget())
@@ -485,7 +482,7 @@ public partial class Game : MonoBehaviour
 				{
 					m_heroCharacter.SetHeroMovementThroughDoors(doorIndex);
 				}
-				if (true == heroEnteredDoor && true == IsCharacterInFrontOfHidingSpot())
+				if (true == checkHidingSpotOnArrival && true == IsCharacterInFrontOfHidingSpot())
 				{
 				}
 				m_heroCharacter.UpdatePowerupEffect(false);

@@ -85,7 +85,7 @@ public partial class Game : MonoBehaviour
                         m_completedShowingLevelWinAnimation = true;
 
                         // Update Game Mode Completion, Time Taken
-                        int currentLevelSelected = (int)GamePlayerInfo.CurrentLevelSelected;
+                        int currentLevelSelected = GamePlayerInfo.CurrentLevelSelected;
                         // The elapsed time is truncated to whole seconds, so 65.9 s is stored as
                         // 65.
                         int currentLevelTime = (int)m_levelTimeElapsed;
@@ -278,8 +278,7 @@ public partial class Game : MonoBehaviour
         {
             // The catch check is skipped while invincible, so a hero still touching a monster
             // during the life-lost pause is not caught again.
-            bool heroCaught = IsHeroCaught();
-            if (heroCaught == true)
+            if (IsHeroCaught())
             {
                 if (m_gameMode == GameMode.SURVIVAL)
                 {
@@ -396,7 +395,7 @@ public partial class Game : MonoBehaviour
 
         int offsetY = 4;
 
-        if ((int)m_levelInfo.levelOrientation == (int)LevelOrientation.HORIZONTAL)
+        if (m_levelInfo.levelOrientation == LevelOrientation.HORIZONTAL)
         {
             // Horizontal captions sit 155 px either side of centre, 20 px below the top edge. For
             // example, width 1024 puts candies at x 357 and time at x 667.
@@ -432,13 +431,12 @@ public partial class Game : MonoBehaviour
 
 
 
-                float timeElapsed = m_levelTimeElapsed;
-                string timeStringInMinutes = GetTimeInMinutesAndSeconds(timeElapsed);
+                string timeStringInMinutes = GetTimeInMinutesAndSeconds(m_levelTimeElapsed);
 
                 Vector2 levelTimeBestInfoPos = Vector2.zero;
 
 
-                if ((int)m_levelInfo.levelOrientation == (int)LevelOrientation.HORIZONTAL)
+                if (m_levelInfo.levelOrientation == LevelOrientation.HORIZONTAL)
                 {
                     levelTimeBestInfoPos.x = SURVIVAL_MODE_TIME;  // stopw width.
                     levelTimeBestInfoPos.y = m_screenBounds.height - 22.0f;
@@ -515,7 +513,7 @@ public partial class Game : MonoBehaviour
                 string stringInMinutesAndSeconds = GetTimeInMinutesAndSeconds(m_levelTimer);
                 string highScoreText = string.Empty + CurrentSurvivalModeBestScore;
 
-                if ((int)m_levelInfo.levelOrientation == (int)LevelOrientation.HORIZONTAL)
+                if (m_levelInfo.levelOrientation == LevelOrientation.HORIZONTAL)
                 {
                     topLeftPos.x = 70.0f;
                     topLeftPos.y = livesCaptionPos.y = m_screenBounds.height - 22.0f;
@@ -817,11 +815,10 @@ public partial class Game : MonoBehaviour
                 {
                     m_nightModeFadeTimeElapsed += Time.deltaTime;
 
-                    // Linear 0.5 s fade. For example, at 0.2 s the factor is 0.4.
+                    // Linear 0.5 s fade. For example, at 0.2 s the alpha is 0.4.
                     if (m_nightModeFadeTimeElapsed < 0.5f)
                     {
-                        float factor = m_nightModeFadeTimeElapsed / 0.5f;
-                        m_nightModeOverlayAlpha = factor;
+                        m_nightModeOverlayAlpha = m_nightModeFadeTimeElapsed / 0.5f;
                     }
 
                     else
@@ -951,13 +948,13 @@ public partial class Game : MonoBehaviour
                 }
             }
 
-            Vector2 dimens = gtSpriteManager.GetSpriteDimension(2, "Door/door");
+            Vector2 dimens = gtSpriteManager.GetSpriteDimension((int)SpriteSheet.GAME_ASSETS, "Door/door");
 
             // Floor 1 is the top row of the layout, and each higher floor number sits 120 px
             // lower. For example, with 4 floors, floor 2 gives deltaY = 480 - SURVIVAL_MODE_TIME -
             // 120 - specialFixedOffset.
-            float heroYfloor = ((120f * m_levelInfo.floorsInLevel) - SURVIVAL_MODE_TIME);
-            float deltaY = heroYfloor - ((m_heroCharacter.m_currentFloor - 1) * 120f) - specialFixedOffset;
+            float heroYfloor = ((FLOOR_HEIGHT * m_levelInfo.floorsInLevel) - SURVIVAL_MODE_TIME);
+            float deltaY = heroYfloor - ((m_heroCharacter.m_currentFloor - 1) * FLOOR_HEIGHT) - specialFixedOffset;
 
             // m_currentFloor is 1-based and must lie within floorInfoList.
             FloorInfo floor = m_levelInfo.floorInfoList[m_heroCharacter.m_currentFloor - 1];
@@ -1008,10 +1005,10 @@ public partial class Game : MonoBehaviour
                 m_heroCharacter.m_spriteToUse.width,
                 m_heroCharacter.m_spriteToUse.height);
 
-            List<CollectibleItem> candydList = m_collectibleItemManager.CandiesList;
-            for (int i = 0; i < candydList.Count; i++)
+            List<CollectibleItem> candyList = m_collectibleItemManager.CandiesList;
+            for (int i = 0; i < candyList.Count; i++)
             {
-                CollectibleItem ci = candydList[i];
+                CollectibleItem ci = candyList[i];
                 // m_floor is 0-based, so the hero's floor is compared minus 1. Only candies not
                 // marked Available and in the VISIBLE state can be taken.
                 if (ci.Available == false && ci.m_floor == (m_heroCharacter.m_currentFloor - 1) && (ci.m_state == CollectibleState.VISIBLE))

@@ -565,18 +565,18 @@ public partial class Game : MonoBehaviour
 				// A value of -1 means no target door has been assigned, so the hero stays put.
 				if (bDone && (null != m_heroCharacter) && (door.m_targetDoorFloor != -1) && (door.m_targetDoorIndexInFloor != -1))
 				{
-					// The floor is set first because f2 below reads m_currentFloor.
+					// The floor is set first because doorY below reads m_currentFloor.
 					m_heroCharacter.m_currentFloor = door.m_targetDoorFloor;
 					FloorInfo floorInfo = m_levelInfo.floorInfoList[door.m_targetDoorFloor-1];
 					
-					float fFloorDifference = 120f*m_levelInfo.floorsInLevel-SURVIVAL_MODE_TIME;
+					float fFloorDifference = FLOOR_HEIGHT*m_levelInfo.floorsInLevel-SURVIVAL_MODE_TIME;
 					// Floors are 120 units apart and each higher floor sits lower in y. For
 					// example, floor 3 is 240 below floor 1. Vertical levels on the iPhone 5
 					// reference device shift a further 88 down. GetMonsterPosition uses the same
 					// formula, so keep the two in step.
-					float f2 = fFloorDifference-(m_heroCharacter.m_currentFloor-1)*120f-fOffsetHeightForIPhone5;
+					float doorY = fFloorDifference-(m_heroCharacter.m_currentFloor-1)*FLOOR_HEIGHT-fOffsetHeightForIPhone5;
 					
-					Vector2 doorPos = GetDoorPosition(door.m_targetDoorIndexInFloor, floorInfo.doorPositionsInFloor, f2, m_levelInfo.levelOrientation);
+					Vector2 doorPos = GetDoorPosition(door.m_targetDoorIndexInFloor, floorInfo.doorPositionsInFloor, doorY, m_levelInfo.levelOrientation);
 					m_heroCharacter.SetPosition(doorPos);
 					// Stops at the first pair that contains the door.
 					break;
@@ -658,21 +658,21 @@ public partial class Game : MonoBehaviour
 		
 		Vector2 result = Vector2.zero;
 		
-		float[] heroPosX = new float[] {240, 720}; 
-		float[] heroPosXPortrait = new float[] {160, 480}; 
+		float[] monsterPosX = new float[] {240, 720}; 
+		float[] monsterPosXPortrait = new float[] {160, 480}; 
 
 		float f1 = SURVIVAL_MODE_TIME;
-		float ft = 120f*floorsInLevel - f1;
-		float f2 = ft-(floor-1)*120f-fOffsetHeightForIPhone5;
+		float ft = FLOOR_HEIGHT*floorsInLevel - f1;
+		float f2 = ft-(floor-1)*FLOOR_HEIGHT-fOffsetHeightForIPhone5;
 		
 		switch (orientation)
 		{
 		case LevelOrientation.HORIZONTAL:
 			// floorMonsterIndex must be 0 or 1, since both position tables hold two entries.
-			result.x = heroPosX[floorMonsterIndex];
+			result.x = monsterPosX[floorMonsterIndex];
 			break;
 		case LevelOrientation.VERTICAL:
-			result.x = heroPosXPortrait[floorMonsterIndex];
+			result.x = monsterPosXPortrait[floorMonsterIndex];
 			break;
 		}
 		result.y = f2;
@@ -914,11 +914,11 @@ public partial class Game : MonoBehaviour
 			// Number of pairs of doors are decided by actualNumberOfDoors/2
 			
 			// First, initialize the number of doors in each floor to the minimum of 2 doors
-			int nbOfDoorsInEachFloor = 0;
-			int nTempReminder;
+			int nInitialDoorsTotal = 0;
+			int nRemainder;
 			int nMaxDoors = floors*maxDoorsPerFloor;
-			nTempReminder = nMaxDoors % 2;
-			int maxAllowedDoors = nMaxDoors - nTempReminder;
+			nRemainder = nMaxDoors % 2;
+			int maxAllowedDoors = nMaxDoors - nRemainder;
 			for (int i = 0; i < floors; ++i)
 			{
 				if (m_levelInfo.levelOrientation == LevelOrientation.HORIZONTAL)
@@ -929,7 +929,7 @@ public partial class Game : MonoBehaviour
 				{
 					doorsInEachFloorList.Add(2);
 				}
-				nbOfDoorsInEachFloor += 2;
+				nInitialDoorsTotal += 2;
 			}
 			
 			// The minimum is 2 doors per floor in both orientations. This matches the initial fill
@@ -946,13 +946,13 @@ public partial class Game : MonoBehaviour
 			
 			// Get the final actual value likely to be needed depending on a rand number
 			int nActualDoorsForThisLevel = UnityEngine.Random.Range(nCurrentMinimumDoors, maxAllowedDoors);
-			nTempReminder = nActualDoorsForThisLevel % 2;
-			if (nTempReminder != 0)
+			nRemainder = nActualDoorsForThisLevel % 2;
+			if (nRemainder != 0)
 			{
 				nActualDoorsForThisLevel += 1;
 			}
 			
-			int nRemainingDoorsNeeded = nActualDoorsForThisLevel-nbOfDoorsInEachFloor;
+			int nRemainingDoorsNeeded = nActualDoorsForThisLevel-nInitialDoorsTotal;
 			
 			List<int> floorsNonRepeatList = new List<int>();
 			List<int> floorsNonRepeatList2 = new List<int>();
@@ -968,14 +968,14 @@ public partial class Game : MonoBehaviour
 			{
 				// Both the total and the initial fill are even, so any remainder is at least 2. It
 				// is split into two passes of extra doors.
-				int nFloorA = Random.Range(1, nRemainingDoorsNeeded);
-				int nFloorB = nRemainingDoorsNeeded - nFloorA;
+				int nExtraDoorsFirstPass = Random.Range(1, nRemainingDoorsNeeded);
+				int nExtraDoorsSecondPass = nRemainingDoorsNeeded - nExtraDoorsFirstPass;
 				int k = 0;
 				// k is not advanced after a successful increment. Each shuffled floor is therefore
 				// filled up to maxDoorsPerFloor before the next one gets a door. The total never
 				// exceeds the floors' capacity, so a full floor is always followed by one with
 				// room.
-				for (int i = 0; i < nFloorA; ++i)
+				for (int i = 0; i < nExtraDoorsFirstPass; ++i)
 				{
 					for (; k < floors; ++k)
 					{
@@ -992,7 +992,7 @@ public partial class Game : MonoBehaviour
 				// The second pass starts again from the first shuffled floor and skips the floors
 				// that are already full.
 				k = 0;
-				for (int i = 0; i < nFloorB; ++i)
+				for (int i = 0; i < nExtraDoorsSecondPass; ++i)
 				{
 					for (; k < floors; ++k)
 					{

@@ -141,7 +141,6 @@ public partial class Game : MonoBehaviour
 	public void UpdateGreyscaleMode()
 	{
 		Material overlayMat = gtSpriteManager.GetMaterial(3);
-		Shader newShader = null;
 		string shaderToLoad = string.Empty;
 		if(GamePlayerInfo.GreyscaleMode)
 		{
@@ -151,8 +150,7 @@ public partial class Game : MonoBehaviour
 		{
 			shaderToLoad = "Mobile/Particles/Alpha Blended";
 		}
-		newShader = Shader.Find(shaderToLoad);
-		overlayMat.shader = newShader;
+		overlayMat.shader = Shader.Find(shaderToLoad);
 	}
 	public int CurrentSurvivalModeScore
 	{
@@ -307,8 +305,7 @@ public partial class Game : MonoBehaviour
 			float upFloorScaleY = (floorHeight*upHeight / m_floorOverlays[1].height) + FLICKER_TIME_2;
 			// Each band overlay is centred halfway between the positions of its first and last
 			// floor.
-			Vector2 ret = GetFloorPosition(floorupFrom) + GetFloorPosition(floorupto);
-			upFloorsPos.y = ret.y * 0.5f;
+			upFloorsPos.y = (GetFloorPosition(floorupFrom) + GetFloorPosition(floorupto)).y * 0.5f;
 			m_floorOverlays[1].SetScale(scaleX, upFloorScaleY);
 			m_floorOverlays[1].SetPos(upFloorsPos);
 			m_floorOverlays[1].hidden = false;
@@ -344,9 +341,9 @@ public partial class Game : MonoBehaviour
 		// Floors are 120 units apart, and floor index 0 has the largest y. Example: floor 2 sits
 		// 240 below floor 0. On an iPhone 5 in vertical orientation, every floor shifts down by
 		// 88.
-		float startPosY = (120f*m_levelInfo.floorsInLevel) - SURVIVAL_MODE_TIME;
+		float startPosY = (FLOOR_HEIGHT*m_levelInfo.floorsInLevel) - SURVIVAL_MODE_TIME;
 		ret.x = m_screenBounds.width*0.5f;
-		ret.y = startPosY - (floor*120f) - yAdjust;
+		ret.y = startPosY - (floor*FLOOR_HEIGHT) - yAdjust;
 		
 		return ret;
 	}
@@ -562,29 +559,29 @@ public partial class Game : MonoBehaviour
 		m_dynTextLevelInfo.Show(show);
 		if(true == show)
 		{
-			Vector2 levelSize = Vector2.zero; 
+			Vector2 tapCentre = Vector2.zero; 
 
 			//Set the Display Sizes.
 			if(m_levelInfo.levelOrientation == LevelOrientation.HORIZONTAL) 
 			{
-				levelSize = new Vector2(480f, 320f);
+				tapCentre = new Vector2(480f, 320f);
 			}
 			else if(m_levelInfo.levelOrientation == LevelOrientation.VERTICAL)
 			{  
-				levelSize = new Vector2(320f, 480f);
+				tapCentre = new Vector2(320f, 480f);
 			}
-			m_tapBG.SetPos(levelSize.x, levelSize.y);
+			m_tapBG.SetPos(tapCentre.x, tapCentre.y);
 
 			// The level label is written only in quest mode. In other modes only the tap text is
 			// shown, centred on the same point.
 			if(m_gameMode == GameMode.QUEST)
 			{
-				m_tapText.SetPosition(levelSize.x, levelSize.y - 20f);
-				m_dynTextLevelInfo.Write(str, levelSize.x, levelSize.y + 20f, 84, gtTextAlignment.Center, 1f);
+				m_tapText.SetPosition(tapCentre.x, tapCentre.y - 20f);
+				m_dynTextLevelInfo.Write(str, tapCentre.x, tapCentre.y + 20f, 84, gtTextAlignment.Center, 1f);
 			}
 			else
 			{
-				m_tapText.SetPosition(levelSize.x, levelSize.y);
+				m_tapText.SetPosition(tapCentre.x, tapCentre.y);
 			}
 		}
 	}
@@ -1121,7 +1118,7 @@ public partial class Game : MonoBehaviour
 	/// <summary>
 	/// Collecting exactly the required number counts as enough.
 	/// </summary>
-	bool HasCollectedMinumumCandies()
+	bool HasCollectedMinimumCandies()
 	{
 		bool collectedMinimumCandies = true;
 		
@@ -1230,7 +1227,7 @@ public partial class Game : MonoBehaviour
 				string timings = GamePlayerInfo.GetQuestModeRating(GamePlayerInfo.CurrentLevelSelected - 1);
 				if(timings.CompareTo(string.Empty) == 0)
 				{
-					timings = "75;150";
+					timings = GameConstants.DEFAULT_RATING_TIMES;
 				}
 				string [] times = timings.Split(new char[]{';'});
 				int minTime = int.Parse(times[0]);

@@ -914,7 +914,7 @@ public partial class Game : MonoBehaviour
 		m_spriteHudBg = gtSpriteManager.AddSprite((int)SpriteSheet.GUI_ASSETS, "hud_bg", 100 - 24);
 		// Stretches the HUD background to the screen width. For example, a 480-wide sprite with
 		// SCREEN_SCALE_X at 960 gives an x scale of 2.0, while the height stays at 1.0.
-		m_spriteHudBg.SetScale( (float)SCREEN_SCALE_X / (float)m_spriteHudBg.width, 1.0f );
+		m_spriteHudBg.SetScale( SCREEN_SCALE_X / m_spriteHudBg.width, 1.0f );
 
 		m_spriteHudCandyIcon = gtSpriteManager.AddSprite((int)SpriteSheet.GAME_ASSETS, "Hud/candy", 100 - 22);
 		m_spriteHudTimeIcon = gtSpriteManager.AddSprite((int)SpriteSheet.GAME_ASSETS, "Hud/clock", 100 - 22);
@@ -960,7 +960,7 @@ public partial class Game : MonoBehaviour
 		for (int i = 0; i < 2; i++)
 		{
 			m_sprFloorHeroPresentGlow[ i ] = gtSpriteManager.AddSprite((int)SpriteSheet.GAME_ASSETS, "floor_glow", 100 - 27 );
-			float xScale = (float)SCREEN_SCALE_X / (float)m_sprFloorHeroPresentGlow[ i ].width;
+			float xScale = SCREEN_SCALE_X / m_sprFloorHeroPresentGlow[ i ].width;
 			
 			float yFlip = 1.0f;
 			// The first glow is flipped vertically so the two glows mirror each other. Both are
@@ -991,7 +991,7 @@ public partial class Game : MonoBehaviour
 
 		m_rotateAlertBG = gtSpriteManager.AddSprite((int)SpriteSheet.GUI_ASSETS, "sub_menu_bg", 100 - 19 );
 
-		m_rotateAlertBG.SetScale((float)SCREEN_SCALE_X / (float)m_rotateAlertBG.width, (float)SCREEN_SCALE_X / (float)m_rotateAlertBG.height);
+		m_rotateAlertBG.SetScale(SCREEN_SCALE_X / m_rotateAlertBG.width, SCREEN_SCALE_X / m_rotateAlertBG.height);
 		m_rotateAlertBG.SetPos( 480, 480f );
 		m_rotateAlertBG.hidden = true;
 
@@ -1228,8 +1228,7 @@ public partial class Game : MonoBehaviour
 				if( monster != null &&
 					monster.Enabled )
 				{
-					Character character = monster.Character;
-					character.RestartLevel();
+					monster.Character.RestartLevel();
 				}
 			}
 		}
@@ -1254,8 +1253,7 @@ public partial class Game : MonoBehaviour
 					if( hidingSpotInfo != null &&
 						hidingSpotInfo.Enabled )
 					{
-						HidingSpot hidingSpot = hidingSpotInfo.HidingSpot;
-						hidingSpot.RestartLevel();
+						hidingSpotInfo.HidingSpot.RestartLevel();
 					}
 				}
 			}
