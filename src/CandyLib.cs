@@ -1,4 +1,4 @@
-// The game library's namespace, opened by Game.6.cs; nothing src/ uses is declared in it.
+// The game library's namespace, opened by Game.FloorsAndAssets.cs; nothing src/ uses is declared in it.
 namespace CandyLib
 {
 }
