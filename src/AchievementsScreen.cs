@@ -121,6 +121,7 @@ public class AchievementsScreen : BaseScreen
         Color textColor = new Color(241 * ratio, 155 * ratio, 0 * ratio);
         achievementGO.Heading = new Text(achievementName, FontName.HUD_FONT, headingLocation.x, headingLocation.y, 81, textColor, gtTextAlignment.Left);
         achievementGO.Info = new DynamicText(FontName.HUD_SMALL_FONT, Color.white);
+        achievementGO.Info.Write(achievementDesc, infoLocation.x, infoLocation.y, 81, gtTextAlignment.Center, 1f);
         achievementGO.Icon.SetPos(iconLocation);
     }
 
