@@ -94,11 +94,11 @@ public partial class Game : MonoBehaviour
 			if(isLevelLoaded)
 			{
 				// Level loaded successfully, update UI accordingly!
-				bool isLandscapeOrientation = true;
-				// The flag passed on is false only for HORIZONTAL levels.
+				bool isLandscapeOrientation = false;
+				// The flag passed on is true only for HORIZONTAL levels.
 				if (LevelOrientation.HORIZONTAL == m_levelInfo.levelOrientation) 
 				{
-					isLandscapeOrientation = false;
+					isLandscapeOrientation = true;
 				}
 				
 				// Update device reference
