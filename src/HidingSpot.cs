@@ -4,10 +4,9 @@ using UnityEngine;
 public class HidingSpot : MonoBehaviour
 {
 	/// <summary>
-	/// Only one hero sprite slot exists, so SetState can show a hero only when (int)HeroType is 0;
-	/// higher values hit the Debug.Break check.
+	/// One hero sprite slot per hero (HARRY, LARRY), indexed by (int)HeroType; NONE has no slot.
 	/// </summary>
-	private const int MAX_CHARACTERS = 1;
+	private const int MAX_CHARACTERS = 2;
 
 	private HidingSpotType m_hidingSpotType = HidingSpotType.NONE;
 
