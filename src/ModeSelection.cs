@@ -145,8 +145,8 @@ public class ModeSelection : BaseScreen {
 		}
 		else
 		{
-			// Uses a strict comparison: with an unlock value of 5, completing 5 levels is not
-			// enough and 6 is needed, unless quest mode is completed.
+			// QuestLevelsCompleted holds the next level to win, one past the levels won, so with an
+			// unlock value of 5 it reads 6 once 5 levels are won, unless quest mode is completed.
 			m_survivalModeUnlocked = GamePlayerInfo.QuestModeCompleted || (GamePlayerInfo.QuestLevelsCompleted > GamePlayerInfo.SurvivalModeUnlockAfter);
 		}
 	}
