@@ -275,8 +275,14 @@ public class MoreGames
 						qualenexButPos.x 	= 520;
 						qualenexButPos.y 	= 50;
 					
-						// The vertical layout sets no positions for the two game buttons, so they
-						// stay at zero.
+						// The two game buttons keep their place on the background, which moves
+						// from (480, 320) to (320, 480).
+						gloFloBtnPos.x		= 484;
+						gloFloBtnPos.y		= 685;
+					
+						bazzleBtnPos.x 		= 154;
+						bazzleBtnPos.y 		= 685;
+					
 						rateBtnPos.x		= 520;
 						rateBtnPos.y		= 90;
 					
