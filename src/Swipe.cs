@@ -254,7 +254,7 @@ public class Swipe
 			{
 				UnityEngine.Touch touch = UnityEngine.Input.touches[0];
 			
-				if(touch.phase == UnityEngine.TouchPhase.Began)
+				if(touch.phase == UnityEngine.TouchPhase.Began && m_swipeRect.Contains(touch.position))
 				{
 					SwipeBegan(touch.position.x, touch.position.y);
 				}
@@ -368,8 +368,6 @@ public class Swipe
 						{
 							if (diffY > 0)
 							{
-								// With free style a positive diffY sets down, while the vertical
-								// style below sets up for the same sign.
 								m_movement.down = true;
 							}
 							else
@@ -414,11 +412,11 @@ public class Swipe
 						{
 							if (diffY > 0)
 							{
-								m_movement.up = true;
+								m_movement.down = true;
 							}
 							else
 							{
-								m_movement.down = true;
+								m_movement.up = true;
 							}
 						}
 					}
