@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -158,13 +159,27 @@ public class QuestLevelTests
 	{
 		// level 8, seed 4: the witch comes down to Harry's floor and walks past the stove he hides in
 		string save = Play.NewSave(8);
-		List<string> lines = Play.Run(save, 66, TO_LEVEL_SELECTION + "25 tap 535 208; 32 tap 480 320; 34 tap 480 320; 36 tap 480 320; " +
-			"38 tap 480 320; 40 tap 640 60; 57 show; 60 show; 65 show", 4);
+		string script = TO_LEVEL_SELECTION + "25 tap 535 208; 32 tap 480 320; 34 tap 480 320; 36 tap 480 320; 38 tap 480 320; 40 tap 640 60; ";
+		List<string> lines = Play.Run(save, 66, script + "57 show; 60 show; 65 show", 4);
 		Assert.Equal(new Vector2(800, 60), Where(Shown(lines, 57), "Monster/Front_Back/witch_front"));
 		Assert.Equal(new Vector2(560, 60), Where(Shown(lines, 60), "Monster/Witch"));
 		List<string> after = Shown(lines, 65);
 		Assert.Contains("  SPRITE stove_hidden (640, 74)", after);
 		Assert.DoesNotContain(after, l => l.Contains("CAUGHT!"));
+
+		// Larry, the second hero, hides the same way: level 8 with Harry's floor given to him
+		string resources = Path.Combine(save, "Resources");
+		foreach (string file in Directory.GetFiles(Host.ResourcesRoot, "*", SearchOption.AllDirectories))
+		{
+			string copy = Path.Combine(resources, Path.GetRelativePath(Host.ResourcesRoot, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(file, copy);
+		}
+		string level8 = Path.Combine(resources, "Levels", "Puzzle_8.xml");
+		File.WriteAllText(level8, File.ReadAllText(level8).Replace(">HARRY<", ">LARRY<"));
+		lines = PlayerRunner.Run(new[] { "--save", Play.NewSave(8), "--resources", resources, "--seconds", "43", "--seed", "4", "--do", script + "42 show" });
+		Assert.DoesNotContain(lines, l => l.StartsWith("ERROR"));
+		Assert.Contains("  SPRITE stove_hidden (640, 74)", Shown(lines, 42));
 	}
 
 	[Fact]
